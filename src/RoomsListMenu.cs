@@ -1,0 +1,561 @@
+using Photon.Pun;
+using Photon.Realtime;
+using System.Text;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using ExitGames.Client.Photon;
+using System.Linq;
+
+/// <summary>
+/// Online lobby list showing rooms eight per page, with create, join, refresh and paging driven by
+/// controller input.
+/// </summary>
+public class RoomsListMenu : MenuBase
+{
+	[SerializeField]
+	private GameObject roomListEntryPrefab;
+
+	[SerializeField]
+	private GameObject loadingIndicator;
+
+	[SerializeField]
+	private GameObject noRoomstextObject;
+
+	[SerializeField]
+	private Transform itemsParent;
+
+	[SerializeField]
+	private DkNetworkManager dkNetworkManager;
+
+	[SerializeField]
+	private GameObject prevButton;
+
+	[SerializeField]
+	private GameObject nextButton;
+
+	[SerializeField]
+	private GameObject joinButton;
+
+	[SerializeField]
+	private GameObject refreshButton;
+
+	[SerializeField]
+	private GameObject createRoomButton;
+
+	/// <summary>
+	/// Eight rooms per page; pagesCounter is zero-based.
+	/// </summary>
+	private List<RoomInfo> mRoomsList; private int maxRecordPerPage = 8; private int totalPages; private int pagesCounter;
+
+	[SerializeField]
+	private float itemsStartPositionY = 500f;
+
+	private float deltaYStep = 130f;
+
+	private int firstLeaderboardIndex;
+
+	private int lastLeaderBoardIndex;
+
+	private int leaderBoardPageCounter;
+
+	private int totalRoomsCount;
+
+	[SerializeField]
+	private Transform roomCreationPopupParent;
+
+	[SerializeField]
+	private GameObject roomListChooseButtonsGroup;
+
+	private bool roomCreation;
+
+	private bool gameStarting;
+
+	private bool joiningRoom;
+
+	private string createdRoomName = "new Room";
+
+	private RoomOptions createdRoomOptions;
+
+	[SerializeField]
+	private LevelData currentLevelDataToLoad;
+
+	[SerializeField]
+	private CarStandProperty carStandProperty;
+
+	public LevelData CurrentLevelDataToLoad
+	{
+		get
+		{
+			return this.currentLevelDataToLoad;
+		}
+		set
+		{
+			this.currentLevelDataToLoad = value;
+		}
+	}
+
+	protected override void OnEnable()
+	{
+		base.OnEnable();
+		this.loadingIndicator.SetActive(true);
+		this.mRoomsList = new List<RoomInfo>();
+		// Each time the menu is enabled it reconnects and starts with an empty list behind the
+		// loading indicator.
+		this.dkNetworkManager.connectToMasterServer(this, PhotonNetwork.NickName);
+	}
+
+	public override void onConnectedToMasterServer()
+	{
+		this.dkNetworkManager.joinLobby();
+	}
+
+	public void disconnectFromMasterServer()
+	{
+		this.dkNetworkManager.DisconnectFromMasterServer();
+	}
+
+	public override void onDisconnectedFromMasterServer()
+	{
+		this.deletePage();
+		this.currentMenuItemNavigationIndex = 0;
+		this.refreshButton.SetActive(false);
+		this.createRoomButton.SetActive(false);
+		this.loadingIndicator.SetActive(true);
+		this.noRoomstextObject.SetActive(false);
+		this.mRoomsList.Clear();
+	}
+
+	private void generateTestRoomsList()
+	{
+		for (int i = 0; i < 35; i++)
+		{
+			RoomInfo item = new RoomInfo("asdasd");
+			this.mRoomsList.Add(item);
+		}
+		this.totalRoomsCount = this.mRoomsList.Count;
+		this.totalPages = this.totalRoomsCount / this.maxRecordPerPage + 1;
+		if (this.mRoomsList.Count > 0)
+		{
+			this.joinButton.SetActive(true);
+			return;
+		}
+		this.joinButton.SetActive(false);
+	}
+
+	public override void OnRoomListUpdate(List<RoomInfo> roomList)
+	{
+		this.loadingIndicator.SetActive(false);
+		this.refreshButton.SetActive(true);
+		this.createRoomButton.SetActive(true);
+		if (roomList.Count == 0)
+		{
+			this.noRoomstextObject.SetActive(true);
+			// On an empty update it redraws from the stored list rather than the empty one passed
+			// in, passing page 0.
+			this.showRoomsList(this.mRoomsList, 0);
+			return;
+		}
+		this.noRoomstextObject.SetActive(false);
+		this.showRoomsList(roomList, this.pagesCounter);
+	}
+
+	private void refreshLobby()
+	{
+		this.deletePage();
+		this.currentMenuItemNavigationIndex = 0;
+		this.refreshButton.SetActive(false);
+		this.createRoomButton.SetActive(false);
+		this.loadingIndicator.SetActive(true);
+		this.noRoomstextObject.SetActive(false);
+		this.mRoomsList.Clear();
+		this.dkNetworkManager.refreshRooms();
+	}
+
+	public void createRoomAndStartGame(LevelData curLevelData, string roomName, RoomOptions roomOptions)
+	{
+		this.gameStarting = true;
+		this.createdRoomOptions = roomOptions;
+		this.currentLevelDataToLoad = curLevelData;
+		this.createdRoomName = roomName;
+		PhotonNetwork.CreateRoom(roomName, roomOptions, null, null);
+		this.loadingIndicator.SetActive(true);
+	}
+
+	/// <summary>
+	/// Publishes the local car setup as player properties; the player index is the current room
+	/// count plus one, so a creator gets 1.
+	/// </summary>
+	private void initializePlayerBeforeJoining(int totalPlayerCountInRoom = 0)
+	{
+		GameObject currentCarObject = this.carStandProperty.getCurrentCarObject();
+		CarManager component = currentCarObject.GetComponent<CarManager>();
+		CarLookManager component2 = currentCarObject.GetComponent<CarLookManager>();
+		CarDynoManager component3 = currentCarObject.GetComponent<CarDynoManager>();
+		int num = totalPlayerCountInRoom + 1;
+		string carName = component.carName;
+		int @int = SavesManager.GetInt("current_car_key_", 0);
+		int rimsIndex = component2.CurrentDisksKitNumber;
+		string playerName = DriftKingPlayer.playerName;
+		string carColorSaveString = component2.CarColorSaveString;
+		string rimColorSaveString = component2.RimColorSaveString;
+		string outerRimsColorSaveString = component2.OuterRimsColorSaveString;
+		string windowColorSaveString = component2.WindowColorSaveString;
+		string breaksColorSaveString = component2.BreaksColorSaveString;
+		string smokeColorSaveString = component2.SmokeColorSaveString;
+		int @int2 = SavesManager.GetInt(component.carName + "_car_current_decal_group_index_", 0);
+		// Decal JSON is sent as UTF-8 bytes; with no save a JSON skeleton holding an empty decal
+		// array is used.
+		string @string = SavesManager.GetString(component.carName + "_car_decal_json_data", "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}");
+		byte[] bytes = Encoding.UTF8.GetBytes(@string);
+		float currentFrontOffsetValue = component3.CurrentFrontOffsetValue;
+		float currentRareOffsetValue = component3.CurrentRareOffsetValue;
+		float currentFrontDistanceValue = component3.CurrentFrontDistanceValue;
+		float currentRareDistanceValue = component3.CurrentRareDistanceValue;
+		ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable
+		{
+			{
+				"playerIndexKey",
+				num
+			},
+			{
+				"playerNameKey",
+				playerName
+			},
+			{
+				"carNameKey",
+				carName
+			},
+			{
+				"carIndexKey",
+				@int
+			},
+			{
+				"rimsIndex",
+				rimsIndex
+			},
+			{
+				"bodyColorStringKey",
+				carColorSaveString
+			},
+			{
+				"rimsColorStringKey",
+				rimColorSaveString
+			},
+			{
+				"outerRimsColorStringKey",
+				outerRimsColorSaveString
+			},
+			{
+				"windowColorStringKey",
+				windowColorSaveString
+			},
+			{
+				"breaksColorStringKey",
+				breaksColorSaveString
+			},
+			{
+				"smokeColorStringKey",
+				smokeColorSaveString
+			},
+			{
+				"decalJsonStringKey",
+				bytes
+			},
+			{
+				"currentDecalIndexKey",
+				@int2
+			},
+			{
+				"onlineFrontOffsetKey",
+				currentFrontOffsetValue
+			},
+			{
+				"onlineRareOffsetKey",
+				currentRareOffsetValue
+			},
+			{
+				"onlineFrontSuspensionDistancesetKey",
+				currentFrontDistanceValue
+			},
+			{
+				"onlineRareSuspensionDistanceKey",
+				currentRareDistanceValue
+			}
+		};
+		PhotonNetwork.LocalPlayer.SetCustomProperties(customProperties, null, null);
+	}
+
+	public override void OnCreatedRoom()
+	{
+		// Room options must carry an int "trackIndex" custom property, or the cast throws.
+		int currentTrackToLoad = (int)this.createdRoomOptions.CustomRoomProperties["trackIndex"];
+		GameUtils.GoingToMenu = false;
+		GameUtils.photonLevelLoading = true;
+		GameUtils.currentLevelData = this.currentLevelDataToLoad;
+		GameUtils.currentTrackToLoad = currentTrackToLoad;
+		this.initializePlayerBeforeJoining(0);
+		this.loadingIndicator.SetActive(true);
+		this.gameStarting = true;
+		// Loading waits one second after room creation before the track scene starts.
+		base.Invoke("startGameAfterCreatingRoom", 1f);
+	}
+
+	private void startGameAfterCreatingRoom()
+	{
+		SceneManager.LoadSceneAsync("TrackLoader");
+	}
+
+	public void showRoomCreationPopup(bool showFlag)
+	{
+		this.roomCreation = showFlag;
+		this.roomCreationPopupParent.gameObject.SetActive(showFlag);
+		this.roomListChooseButtonsGroup.SetActive(!showFlag);
+		this.itemsParent.gameObject.SetActive(!showFlag);
+	}
+
+	private void showRoomsList(List<RoomInfo> roomList, int pageIndex)
+	{
+		this.mRoomsList = roomList;
+		this.totalRoomsCount = this.mRoomsList.Count;
+		// Integer division plus one: 8 rooms give 2 pages, 7 give 1, 0 give 1.
+		this.totalPages = this.totalRoomsCount / this.maxRecordPerPage + 1;
+		if (this.mRoomsList.Count > 0)
+		{
+			this.joinButton.SetActive(true);
+		}
+		else
+		{
+			this.joinButton.SetActive(false);
+		}
+		this.showRoomsOnScreen();
+	}
+
+	private void updateNextAndPrevButtons()
+	{
+		if (this.pagesCounter < this.totalPages && this.totalPages > 1)
+		{
+			this.nextButton.SetActive(true);
+			if (this.pagesCounter > 0)
+			{
+				this.prevButton.SetActive(true);
+			}
+			if (this.pagesCounter == this.totalPages - 1)
+			{
+				this.nextButton.SetActive(false);
+			}
+			else
+			{
+				this.nextButton.SetActive(true);
+			}
+		}
+		// On the first page of a multi-page list, previous is hidden and next shown.
+		if (this.pagesCounter == 0 && this.totalPages > 1)
+		{
+			this.prevButton.SetActive(false);
+			this.nextButton.SetActive(true);
+		}
+	}
+
+	private void deletePage()
+	{
+		// The array is cleared at once while Destroy removes entries only at frame end, so new
+		// entries can be added in the same frame.
+		this.menuItemsArray = null;
+		if (this.itemsParent.childCount > 0)
+		{
+			// Iterating a Transform yields its direct children.
+			foreach (object obj in this.itemsParent)
+			{
+				Object.Destroy(((Transform)obj).gameObject);
+			}
+		}
+	}
+
+	private void changePage(int direction)
+	{
+		if (direction > 0)
+		{
+			// Paging forward stops at totalPages - 1; a page then shows the rooms from index page
+			// * 8.
+			if (this.pagesCounter < this.totalPages - 1)
+			{
+				this.deletePage();
+				this.pagesCounter += direction;
+				this.showRoomsOnScreen();
+				this.PlayMenuNavigationClick();
+				return;
+			}
+		}
+		else if (direction < 0 && this.pagesCounter > 0)
+		{
+			this.deletePage();
+			this.pagesCounter += direction;
+			this.showRoomsOnScreen();
+			this.PlayMenuNavigationClick();
+		}
+	}
+
+	private void showRoomsOnScreen()
+	{
+		this.firstLeaderboardIndex = this.pagesCounter * this.maxRecordPerPage;
+		// Example: 19 rooms on page 2 gives first 16 and last min(24, 19) = 19, so three entries
+		// are shown.
+		this.lastLeaderBoardIndex = ((this.totalRoomsCount > this.maxRecordPerPage) ? Mathf.Min(this.firstLeaderboardIndex + this.maxRecordPerPage, this.totalRoomsCount) : this.totalRoomsCount);
+		this.lastLeaderBoardIndex = ((this.lastLeaderBoardIndex > this.totalRoomsCount) ? this.totalRoomsCount : this.lastLeaderBoardIndex);
+		int num = this.lastLeaderBoardIndex - this.firstLeaderboardIndex;
+		this.menuItemsArray = new Transform[num];
+		this.currentMenuItemNavigationIndex = 0;
+		float num2 = this.itemsStartPositionY;
+
+		// i indexes the whole room list while j indexes the entries on this page.
+		for (int i = this.firstLeaderboardIndex, j = 0; i < this.lastLeaderBoardIndex; i++, j++)
+		{
+			GameObject gameObject = Object.Instantiate<GameObject>(this.roomListEntryPrefab, Vector2.zero, Quaternion.identity);
+			gameObject.transform.SetParent(this.itemsParent);
+			// Entries stack downward from itemsStartPositionY in 130-unit steps: 500, 370, 240 and
+			// so on.
+			gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, num2);
+			gameObject.transform.localScale = Vector3.one;
+			gameObject.GetComponent<RoomListEntry>().initializeRoomListItemWithInfo(i + 1, this.mRoomsList[i]);
+			this.menuItemsArray[j] = gameObject.transform;
+			num2 -= this.deltaYStep;
+		}
+		this.activateItem(this.currentMenuItemNavigationIndex);
+		this.updateNextAndPrevButtons();
+	}
+
+	private void Update()
+	{
+		// Input is ignored while the creation popup is open or a create or join is in progress.
+		if (!this.menuActivated || this.roomCreation || this.gameStarting || this.joiningRoom)
+		{
+			return;
+		}
+		this.BackInput();
+		this.ChooseInput();
+		if (CarInputController.leftBumperWasPressed())
+		{
+			this.changePage(-1);
+		}
+		else if (CarInputController.rightBumperWasPressed())
+		{
+			this.changePage(1);
+		}
+		if (CarInputController.cameraChangeWasPressed())
+		{
+			this.refreshLobby();
+		}
+		// Room creation is allowed only once the create button has been shown by a room list
+		// update.
+		if (CarInputController.handBrakeIsPressed() && this.createRoomButton.activeSelf)
+		{
+			this.showRoomCreationPopup(true);
+		}
+		this.VerticalInput();
+	}
+
+	protected override void ChooseMenuItem(int back = 0)
+	{
+		this.PlayMenuSelectionClick();
+		if (back == -1)
+		{
+			this.goBackEvent.Invoke();
+			return;
+		}
+		if (this.joinButton.activeSelf && this.menuItemsArray.Length != 0)
+		{
+			this.joiningRoom = true;
+			RoomInfo info = this.menuItemsArray[this.currentMenuItemNavigationIndex].GetComponent<RoomListEntry>().Info;
+			// The join is sent only for rooms that advertise a "trackName" property.
+			if (info.CustomProperties.ContainsKey("trackName"))
+			{
+				this.initializePlayerBeforeJoining(info.PlayerCount);
+				this.dkNetworkManager.joinRoom(info.Name);
+				this.loadingIndicator.SetActive(true);
+			}
+		}
+	}
+
+	public override void onJoinedRoom()
+	{
+		// The chosen room is read again from the highlighted entry, so the selection must not
+		// change between the join request and this callback.
+		if (this.joinButton.activeSelf && !this.roomCreation && this.menuItemsArray.Length != 0)
+		{
+			RoomInfo info = this.menuItemsArray[this.currentMenuItemNavigationIndex].GetComponent<RoomListEntry>().Info;
+			// Rooms without an int "trackIndex" property stay joined but never load a track.
+			if (info.CustomProperties.ContainsKey("trackIndex"))
+			{
+				GameUtils.GoingToMenu = false;
+				GameUtils.photonLevelLoading = true;
+				GameUtils.currentTrackToLoad = (int)info.CustomProperties["trackIndex"];
+				this.initializePlayerBeforeJoining(info.PlayerCount);
+				SceneManager.LoadSceneAsync("TrackLoader");
+			}
+		}
+	}
+
+	protected override void NavigateThroughMenuItems(float direction)
+	{
+		if (this.menuItemsArray == null)
+		{
+			return;
+		}
+		if (direction < 0f)
+		{
+			// Lobby navigation clamps at both ends instead of wrapping.
+			if (this.currentMenuItemNavigationIndex >= this.menuItemsArray.Length - 1)
+			{
+				return;
+			}
+			this.currentMenuItemNavigationIndex++;
+		}
+		else
+		{
+			if (this.currentMenuItemNavigationIndex <= 0)
+			{
+				return;
+			}
+			this.currentMenuItemNavigationIndex--;
+		}
+		this.activateItem(this.currentMenuItemNavigationIndex);
+	}
+
+	protected override void activateItem(int index)
+	{
+		UnityEngine.UI.Image image = null;
+		if (this.menuItemsArray.Length != 0)
+		{
+			image = this.menuItemsArray[index].GetChild(0).GetComponent<UnityEngine.UI.Image>();
+		}
+		// Entries whose first-child Image is disabled are never highlighted or rescaled.
+		if (image && image.enabled)
+		{
+			image.color = new Color(this.activeMenuItemColor.r, this.activeMenuItemColor.g, this.activeMenuItemColor.b, 255f);
+			this.menuItemsArray[index].localScale = new Vector2(this.activeMenuItemScale, this.activeMenuItemScale);
+			// Full rooms hide the join button, which ChooseMenuItem requires to be active.
+			if (this.menuItemsArray[index].GetComponent<RoomListEntry>().IsFull)
+			{
+				this.joinButton.SetActive(false);
+			}
+			else
+			{
+				this.joinButton.SetActive(true);
+			}
+		}
+		for (int i = 0; i < this.menuItemsArray.Length; i++)
+		{
+			Transform rectTransform = this.menuItemsArray[i];
+			if (i != index)
+			{
+				UnityEngine.UI.Image image2 = this.menuItemsArray[i].GetChild(0).GetComponent<UnityEngine.UI.Image>();
+				if (image2 && image2.enabled)
+				{
+					image2.color = new Color(this.inactiveMenuItemColor.r, this.inactiveMenuItemColor.g, this.inactiveMenuItemColor.b, 255f);
+					rectTransform.localScale = new Vector2(this.inActiveMenuItemScale, this.inActiveMenuItemScale);
+				}
+			}
+		}
+	}
+}
