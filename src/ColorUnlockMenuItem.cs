@@ -273,7 +273,7 @@ protected override  void Update()
             lockParent.gameObject.SetActive(false);
             unlocked = true;
            
-            DriftKingPlayer.Instance.updateMoney(levelData.levelUnlockPrice);
+            DriftKingPlayer.Instance.updateMoney(levelData.levelUnlockPrice, false);
             unlockable = false;//prevent calling item to be bought multiple times
 
             if (audioSource != null)

@@ -7,11 +7,6 @@ using UnityEngine.UI;
 using Photon.Pun;
 using Photon.Realtime;
 
-[System.Serializable]
-public class CustomActivatorEvent : UnityEvent<bool>
-{
-
-}
 /// <summary>
 /// Shared menu logic: stick navigation with wrap-around, highlighting, choose/back events and click
 /// sounds.

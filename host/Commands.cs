@@ -1,0 +1,93 @@
+// Typed commands of the start: each one presses keys or steps frames of the engine stand-in.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public class Commands
+    {
+        readonly TextWriter output;
+
+        public Commands(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        /// <summary>
+        /// Runs one typed line; false once the line asks to quit.
+        /// </summary>
+        public bool Run(string line)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return true;
+            }
+            switch (words[0])
+            {
+                case "key":
+                    Hold(ParseKey(words, 1), 0f);
+                    break;
+                case "hold":
+                    Hold(ParseKey(words, 1), ParseFloat(words, 2));
+                    break;
+                case "wait":
+                    Engine.Wait(ParseFloat(words, 1));
+                    break;
+                case "show":
+                    Show();
+                    break;
+                case "quit":
+                    Application.Quit();
+                    return false;
+                default:
+                    output.WriteLine("unknown command: " + words[0]);
+                    break;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Keeps the key down for the given time (at least one frame), then lets it go.
+        /// </summary>
+        public static void Hold(KeyCode key, float seconds)
+        {
+            Engine.SetKey(key, true);
+            Engine.Step();
+            Engine.Wait(seconds);
+            Engine.SetKey(key, false);
+            Engine.Step();
+        }
+
+        void Show()
+        {
+            output.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+            {
+                if (text.isActiveAndEnabled)
+                {
+                    output.WriteLine(PathOf(text.transform) + ": " + text.text);
+                }
+            }
+        }
+
+        public static string PathOf(Transform transform)
+        {
+            return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
+        }
+
+        static KeyCode ParseKey(string[] words, int index)
+        {
+            return (KeyCode)Enum.Parse(typeof(KeyCode), words[index], true);
+        }
+
+        static float ParseFloat(string[] words, int index)
+        {
+            return float.Parse(words[index], CultureInfo.InvariantCulture);
+        }
+    }
+}

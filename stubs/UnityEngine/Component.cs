@@ -1,0 +1,100 @@
+// Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour (invokes, coroutines), ScriptableObject.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+
+        public GameObject gameObject { get { return m_GameObject; } }
+        public Transform transform { get { return m_GameObject.transform; } }
+
+        public string tag
+        {
+            get { return m_GameObject.tag; }
+            set { m_GameObject.tag = value; }
+        }
+
+        internal override string GetName() { return m_GameObject.name; }
+        internal override void SetName(string value) { m_GameObject.name = value; }
+
+        public bool CompareTag(string t) { return m_GameObject.tag == t; }
+
+        public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+        public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
+    }
+
+    public class Behaviour : Component
+    {
+        [SerializeField] internal bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                if (!m_Destroyed) Engine.RefreshComponent(this);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return m_Enabled && !m_Destroyed && m_GameObject.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_Awoken, m_IsOn, m_Started;
+
+        public static void print(object message) { Debug.Log(message); }
+
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+
+        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+
+        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+
+        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return Engine.StartCoroutine(this, Engine.CallMessage(this, methodName) as IEnumerator);
+        }
+
+        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
+
+        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
+
+        public void StopAllCoroutines() { Engine.StopCoroutine(this, null, null); }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Serialization.FillIn(so);
+            Engine.RegisterScriptable(so);
+            Engine.CallMessage(so, "Awake");
+            Engine.CallMessage(so, "OnEnable");
+            return so;
+        }
+    }
+}
