@@ -68,7 +68,7 @@ namespace Host
             output.WriteLine("scene: " + SceneManager.GetActiveScene().name);
             foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             {
-                if (text.isActiveAndEnabled)
+                if (text.enabled && text.gameObject.activeInHierarchy)
                 {
                     output.WriteLine(PathOf(text.transform) + ": " + text.text);
                 }

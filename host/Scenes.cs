@@ -2,6 +2,8 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 
 namespace Host
@@ -38,9 +40,120 @@ namespace Host
             canvas.SetActive(true);
         }
 
+        /// <summary>
+        /// The garage: camera with its effects, light, music, money label, network manager and the
+        /// main menu whose eight items open the other screens.
+        /// </summary>
         static void BuildGarage()
         {
-            new GameObject("Main Camera");
+            GameObject world = Root("Garage");
+            GameObject camera = Child(world, "Main Camera");
+            camera.AddComponent<PostProcessLayer>();
+            PostProcessVolume volume = Child(world, "Global Volume").AddComponent<PostProcessVolume>();
+            volume.profile.AddSettings<AmbientOcclusion>();
+            volume.profile.AddSettings<MotionBlur>();
+            Child(world, "Directional Light").AddComponent<Light>();
+            GameObject music = Child(world, "Music");
+            music.AddComponent<AudioSource>();
+            Set(music.AddComponent<MainMusicManager>(), "mainMenuMusicThemes", new[] { Clip("theme") });
+            Set(music.AddComponent<SoundEnabler>(), "isGameMusic", true);
+            DkNetworkManager networkManager = Child(world, "NetworkManager").AddComponent<DkNetworkManager>();
+
+            GameObject canvas = Child(world, "Canvas");
+            canvas.AddComponent<RectTransform>();
+            Child(canvas, "Money").AddComponent<Text>().gameObject.AddComponent<MenuMoneyValue>();
+
+            GameObject menu = Child(canvas, "MainMenu");
+            Animator animator = menu.AddComponent<Animator>();
+            MainMenu mainMenu = AddMenu<MainMenu>(menu, "Play", "Online", "Garage", "Settings", "About", "Demo", "Discord", "Quit");
+            Set(mainMenu, "menuAnimator", animator);
+            Set(mainMenu, "networkManager", networkManager);
+            Set(mainMenu, "profileUIImage", Child(menu, "ProfileImage").AddComponent<Image>());
+            Set(mainMenu, "profileNameLabel", Child(menu, "ProfileName").AddComponent<Text>());
+            Transform online = menu.transform.GetChild(1).GetChild(0);
+            Child(online.gameObject, "Label").AddComponent<Text>().text = "ONLINE";
+            Child(online.gameObject, "Icon").AddComponent<Image>();
+            online.parent.GetChild(1).gameObject.AddComponent<Button>();
+            AnimationEvents.After(animator, "blurOut", 1f, mainMenu.activateMenu);
+
+            GameObject demoOnly = Child(canvas, "DemoBanner");
+            world.AddComponent<DemoGameObjectEnabler>().objectsToEnable = new[] { demoOnly };
+            world.AddComponent<DemoGameObjectDisabler>().objectsToDisable = new[] { Child(canvas, "FullGameBanner") };
+
+            // The choose events follow the seven items left once MainMenu.Start drops the demo item;
+            // the last item quits without an event.
+            mainMenu.menuItemChooseEvents = new[]
+            {
+                Event(() => Debug.Log("Play menu")),
+                Event(() => Debug.Log("Online menu")),
+                Event(() => Debug.Log("Garage menu")),
+                Event(() => Debug.Log("Settings menu")),
+                Open(mainMenu, AboutScreen(canvas, mainMenu)),
+                Event(mainMenu.wishlistGame),
+            };
+            mainMenu.dynoStandMenuAction = Event(() => Debug.Log("Dyno stand menu"));
+            world.SetActive(true);
+        }
+
+        static MenuBase AboutScreen(GameObject canvas, MainMenu mainMenu)
+        {
+            GameObject about = Child(canvas, "About");
+            Child(about, "Credits").AddComponent<Text>().text = "CREDITS";
+            about.SetActive(false);
+            AboutMenu menu = AddMenu<AboutMenu>(about);
+            menu.goBackEvent = Open(menu, mainMenu);
+            return menu;
+        }
+
+        /// <summary>
+        /// A menu with the two click sounds and one item a name: child 0 holds the Image and Button
+        /// that highlight, child 1 the border Image.
+        /// </summary>
+        public static T AddMenu<T>(GameObject menuObject, params string[] items) where T : MenuBase
+        {
+            menuObject.AddComponent<AudioSource>();
+            menuObject.AddComponent<AudioSource>().clip = Clip("select");
+            Transform[] menuItems = new Transform[items.Length];
+            for (int i = 0; i < items.Length; i++)
+            {
+                GameObject item = Child(menuObject, items[i]);
+                item.AddComponent<RectTransform>().anchoredPosition = new Vector2(0, -70 * i);
+                GameObject main = Child(item, "Main");
+                Button button = main.AddComponent<Button>();
+                button.targetGraphic = main.AddComponent<Image>();
+                Child(item, "Border").AddComponent<Image>();
+                menuItems[i] = item.transform;
+            }
+            T menu = menuObject.AddComponent<T>();
+            Set(menu, "menuItemsArray", menuItems);
+            Set(menu, "activeMenuItemColor", Color.white);
+            Set(menu, "inactiveMenuItemColor", new Color(0.5f, 0.5f, 0.5f));
+            Set(menu, "activeMenuItemScale", 1.1f);
+            return menu;
+        }
+
+        /// <summary>
+        /// What the inspector wires on a choose event: this menu closes and the next one opens.
+        /// </summary>
+        public static UnityEvent Open(MenuBase from, MenuBase to)
+        {
+            return Event(() =>
+            {
+                from.gameObject.SetActive(false);
+                to.gameObject.SetActive(true);
+            });
+        }
+
+        public static UnityEvent Event(UnityAction action)
+        {
+            UnityEvent unityEvent = new UnityEvent();
+            unityEvent.AddListener(action);
+            return unityEvent;
+        }
+
+        public static AudioClip Clip(string name)
+        {
+            return AudioClip.Create(name, 44100, 1, 44100, false);
         }
 
         /// <summary>

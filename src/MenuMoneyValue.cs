@@ -23,10 +23,10 @@ public class MenuMoneyValue : MonoBehaviour
         if(prevMoneyAmount != Singleton<DriftKingPlayer>.Instance.Money)
         {
 
-            // The per-second step is the target balance itself, so a rise takes about one second;
-            // falls use a third of it and take longer. Changes far from the balance can take much
-            // longer.
-            float lerpValue = prevMoneyAmount > Singleton<DriftKingPlayer>.Instance.Money? Time.deltaTime * Singleton<DriftKingPlayer>.Instance.Money/3f: Time.deltaTime * Singleton<DriftKingPlayer>.Instance.Money ;
+            // The per-second step is the target balance itself on a rise, so a rise takes about one
+            // second; a fall steps by a third of the shown amount, so it slows near the end but
+            // reaches the new balance even when that is 0.
+            float lerpValue = prevMoneyAmount > Singleton<DriftKingPlayer>.Instance.Money? Time.deltaTime * prevMoneyAmount/3f: Time.deltaTime * Singleton<DriftKingPlayer>.Instance.Money ;
             float finalMoney = Singleton<DriftKingPlayer>.Instance.Money;
             moneyLerpCounter = Mathf.MoveTowards(moneyLerpCounter, (float)finalMoney, lerpValue);
 

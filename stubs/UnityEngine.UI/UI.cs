@@ -39,7 +39,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
-        [SerializeField] int m_FontSize = 14;
 
         public virtual string text
         {
@@ -47,11 +46,6 @@ namespace UnityEngine.UI
             set { m_Text = value ?? ""; }
         }
 
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -136,17 +130,15 @@ namespace UnityEngine.UI
 
         public virtual float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_WholeNumbers ? (float)Math.Round(m_Value) : m_Value; }
             set { Set(value, true); }
         }
-
-        public void SetValueWithoutNotify(float input) { Set(input, false); }
 
         // Clamped to [minValue, maxValue], rounded when wholeNumbers; onValueChanged fires on a change.
         void Set(float input, bool sendCallback)
         {
             float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) v = Mathf.Round(v);
+            if (m_WholeNumbers) v = (float)Math.Round(v);
             if (m_Value == v) return;
             m_Value = v;
             if (sendCallback) m_OnValueChanged.Invoke(v);
@@ -155,29 +147,13 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        [Serializable]
-        public class ScrollEvent : UnityEvent<float> { }
-
         [SerializeField] float m_Value;
         [SerializeField] float m_Size = 0.2f;
-        [SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
-
-        public ScrollEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
 
         public float value
         {
             get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp01(value);
-                if (m_Value == v) return;
-                m_Value = v;
-                m_OnValueChanged.Invoke(v);
-            }
+            set { m_Value = Mathf.Clamp01(value); }
         }
 
         public float size
@@ -189,51 +165,19 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
-
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
         [SerializeField] string m_Text = "";
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-        bool m_Focused;
-
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
-        public SubmitEvent onEndEdit
-        {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
-        }
 
         public string text
         {
             get { return m_Text; }
-            set
-            {
-                string v = value ?? "";
-                if (m_Text == v) return;
-                m_Text = v;
-                m_OnValueChanged.Invoke(v);
-            }
+            set { m_Text = value ?? ""; }
         }
 
-        public bool isFocused { get { return m_Focused; } }
+        public bool isFocused { get; private set; }
 
-        public void ActivateInputField() { m_Focused = true; }
+        public void ActivateInputField() { isFocused = true; }
 
-        public void DeactivateInputField()
-        {
-            if (!m_Focused) return;
-            m_Focused = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
+        public void DeactivateInputField() { isFocused = false; }
     }
 
     public class CanvasScaler : MonoBehaviour

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public static int targetFrameRate { get; set; } = -1;
         public static string productName { get { return "Game"; } }
-        public static bool isEditor { get { return false; } }
 
         // The folder named by GAME_DATA_DIR, else ./data; read on every call and created if missing.
         public static string persistentDataPath
@@ -173,12 +172,8 @@ namespace UnityEngine
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
         public static void Log(object message) { Write(Text(message)); }
-        public static void Log(object message, Object context) { Write(Text(message)); }
-        public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: " + Text(message)); }
-        public static void LogWarning(object message, Object context) { Write("Warning: " + Text(message)); }
         public static void LogError(object message) { Write("Error: " + Text(message)); }
-        public static void LogError(object message, Object context) { Write("Error: " + Text(message)); }
 
         public static void LogException(Exception exception)
         {

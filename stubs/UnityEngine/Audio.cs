@@ -16,9 +16,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool mute;
-        public bool loop;
-        public bool playOnAwake = true;
 
         public bool isPlaying { get; private set; }
 
@@ -26,10 +23,5 @@ namespace UnityEngine
 
         public void Stop() { isPlaying = false; }
 
-        public void Pause() { isPlaying = false; }
-
-        public void PlayOneShot(AudioClip clip) { }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

@@ -20,17 +20,11 @@ namespace UnityEngine
         internal override string GetName() { return m_GameObject.name; }
         internal override void SetName(string value) { m_GameObject.name = value; }
 
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
-
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -48,7 +42,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && !m_Destroyed && m_GameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -63,18 +56,9 @@ namespace UnityEngine
 
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return Engine.StartCoroutine(this, Engine.CallMessage(this, methodName) as IEnumerator);
-        }
 
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
 

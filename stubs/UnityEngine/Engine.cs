@@ -155,7 +155,7 @@ namespace UnityEngine
             List<KeyValuePair<Object, double>> due = s_PendingDestroy.FindAll(p => p.Value <= s_Time + 1e-9);
             s_PendingDestroy.RemoveAll(p => p.Value <= s_Time + 1e-9);
             foreach (KeyValuePair<Object, double> p in due) DestroyNow(p.Key);
-            if (s_PendingScene != null && (s_PendingOp == null || s_PendingOp.allowSceneActivation)) LoadPendingScene();
+            if (s_PendingScene != null) LoadPendingScene();
             s_Objects.RemoveAll(g => g.m_Destroyed);
             s_Behaviours.RemoveAll(m => m.m_Destroyed);
         }
@@ -382,6 +382,11 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
+            if (!owner.m_GameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
             Coroutine co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             co.lastFrame = s_FrameCount;
@@ -421,7 +426,6 @@ namespace UnityEngine
         {
             if (w == null) return true;
             if (w is WaitForSeconds ws) return s_Time >= ws.until - 1e-9;
-            if (w is WaitForSecondsRealtime wr) return s_UnscaledTime >= wr.until - 1e-9;
             if (w is AsyncOperation op) return op.isDone;
             if (w is Coroutine c) return c.done;
             return true;
@@ -456,7 +460,6 @@ namespace UnityEngine
                     continue;
                 }
                 if (y is WaitForSeconds ws) ws.until = s_Time + ws.seconds;
-                if (y is WaitForSecondsRealtime wr) wr.until = s_UnscaledTime + wr.seconds;
                 co.waiting = y;
                 return;
             }
@@ -476,7 +479,6 @@ namespace UnityEngine
                     : "Scene with build index: " + index + " couldn't be loaded because it has not been added to the build settings.");
                 return null;
             }
-            if (s_PendingOp != null) s_PendingOp.allowSceneActivation = true;
             s_PendingScene = e;
             s_PendingOp = new AsyncOperation();
             return s_PendingOp;
@@ -559,7 +561,6 @@ namespace UnityEngine
             GameObject go = st is RectTransform ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.tag = src.tag;
-            go.layer = src.layer;
             go.isStatic = src.isStatic;
             Transform t = go.transform;
             t.m_LocalPosition = st.m_LocalPosition;
@@ -601,8 +602,6 @@ namespace UnityEngine
         public static float deltaTime { get { return Engine.s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return 1f / 60f; } }
         public static float time { get { return (float)Engine.s_Time; } }
-        public static float unscaledTime { get { return (float)Engine.s_UnscaledTime; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.s_UnscaledTime; } }
         public static int frameCount { get { return Engine.s_FrameCount; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
@@ -631,14 +630,4 @@ namespace UnityEngine
 
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-
-    public class WaitForSecondsRealtime
-    {
-        internal float seconds;
-        internal double until;
-
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

@@ -13,10 +13,7 @@ namespace UnityEngine
         string m_GoName;
 
         public string tag = "Untagged";
-        public int layer;
         public bool isStatic;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, null) { }
 
@@ -60,8 +57,6 @@ namespace UnityEngine
             Engine.RefreshTree(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)
@@ -73,9 +68,8 @@ namespace UnityEngine
             }
             foreach (object a in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                RequireComponent r = (RequireComponent)a;
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                Type req = ((RequireComponent)a).m_Type0;
+                if (GetComponent(req) == null) AddComponent(req);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
@@ -88,7 +82,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
@@ -101,14 +95,6 @@ namespace UnityEngine
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && c is T t) list.Add(t);
             return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -133,14 +119,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> list = new List<T>();
-            for (Transform t = transform; t != null; t = t.m_Parent)
-                list.AddRange(t.m_GameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
         public static GameObject Find(string name)
         {
             if (name == null) return null;
@@ -163,8 +141,6 @@ namespace UnityEngine
                 if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {

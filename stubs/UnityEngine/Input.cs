@@ -158,16 +158,6 @@ namespace UnityEngine
 
         public static bool anyKey { get { return s_Down.Count > 0; } }
 
-        public static bool anyKeyDown
-        {
-            get
-            {
-                foreach (KeyCode k in s_Down)
-                    if (!s_Prev.Contains(k)) return true;
-                return false;
-            }
-        }
-
         public static float GetAxis(string axisName)
         {
             float v;
@@ -178,7 +168,6 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         public static Vector3 mousePosition { get { return Vector3.zero; } }
     }

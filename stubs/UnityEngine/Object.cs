@@ -19,7 +19,7 @@ namespace UnityEngine
         internal virtual string GetName() { return m_Name; }
         internal virtual void SetName(string value) { m_Name = value; }
 
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
+        internal int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
 
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 
@@ -52,12 +52,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             if (IsNull(target)) return;
@@ -76,19 +70,9 @@ namespace UnityEngine
             return (T)Engine.Clone(original, null, false, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, parent, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Engine.Clone(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Engine.Clone(original, parent, instantiateInWorldSpace, null, null);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -104,15 +88,5 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object o in Engine.FindLive(type, false)) return o;
-            return null;
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Engine.FindLive(type, false)).ToArray();
-        }
     }
 }

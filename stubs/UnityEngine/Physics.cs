@@ -6,9 +6,7 @@ namespace UnityEngine
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1f;
-        public bool isKinematic;
     }
 
     public sealed class PhysicMaterial : Object { }
@@ -16,7 +14,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public PhysicMaterial material;
 
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -49,45 +46,27 @@ namespace UnityEngine
     {
         public float suspensionDistance = 0.3f;
         public float steerAngle;
-        public float radius = 0.5f;
-        public float motorTorque;
-        public float brakeTorque;
-        public float rpm;
     }
 
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
     }
 
     public class Collision
     {
         public ContactPoint[] contacts = new ContactPoint[0];
         public Vector3 relativeVelocity;
-        public Collider collider;
-
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public struct Ray
     {
-        public Vector3 origin;
-        public Vector3 direction;
-
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction.normalized;
-        }
+        public Ray(Vector3 origin, Vector3 direction) { }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point;
         public Vector3 normal;
-        public float distance;
         public Collider collider;
 
         public Transform transform { get { return collider != null ? collider.transform : null; } }

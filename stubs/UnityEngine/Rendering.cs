@@ -37,12 +37,6 @@ namespace UnityEngine
             return m_Colors.ContainsKey(nameID) || m_Floats.ContainsKey(nameID) || m_Textures.ContainsKey(nameID);
         }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         public void SetColor(string nameID, Color value) { m_Colors[nameID] = value; }
 
         public Color GetColor(string nameID)
@@ -51,21 +45,6 @@ namespace UnityEngine
             return m_Colors.TryGetValue(nameID, out c) ? c : new Color(0f, 0f, 0f, 0f);
         }
 
-        public void SetFloat(string nameID, float value) { m_Floats[nameID] = value; }
-
-        public float GetFloat(string nameID)
-        {
-            float f;
-            return m_Floats.TryGetValue(nameID, out f) ? f : 0f;
-        }
-
-        public void SetTexture(string nameID, Texture value) { m_Textures[nameID] = value; }
-
-        public Texture GetTexture(string nameID)
-        {
-            Texture t;
-            return m_Textures.TryGetValue(nameID, out t) ? t : null;
-        }
     }
 
     public class Renderer : Component
@@ -73,22 +52,6 @@ namespace UnityEngine
         [SerializeField] Material[] m_Materials = new Material[0];
         bool m_Instanced;
         public bool enabled = true;
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-            set
-            {
-                if (m_Materials.Length == 0) m_Materials = new Material[1];
-                m_Materials[0] = value;
-            }
-        }
 
         // Like Unity, the first read gives this renderer its own copies of its materials.
         public Material[] materials
@@ -137,21 +100,18 @@ namespace UnityEngine
     public sealed class Light : Behaviour
     {
         public LightShadows shadows;
-        public Color color = Color.white;
-        public float intensity = 1f;
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; internal set; }
+        public int height { get; internal set; }
     }
 
     public sealed class Texture2D : Texture
     {
-        byte[] m_Raw;
 
         public Texture2D(int width, int height)
         {
@@ -161,7 +121,7 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height) { }
 
-        public void LoadRawTextureData(byte[] data) { m_Raw = (byte[])data.Clone(); }
+        public void LoadRawTextureData(byte[] data) { }
 
         public void Apply() { }
     }
@@ -170,16 +130,7 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
 
         public void OverrideGeometry(Vector2[] vertices, ushort[] triangles) { }
     }
@@ -220,9 +171,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { m_Params[name] = true; }
         public void ResetTrigger(string name) { m_Params[name] = false; }
-        public void SetBool(string name, bool value) { m_Params[name] = value; }
         public void SetFloat(string name, float value) { m_Params[name] = value; }
-        public void SetInteger(string name, int value) { m_Params[name] = value; }
 
         public bool GetBool(string name)
         {

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Resources
@@ -16,14 +15,11 @@ namespace UnityEngine
 
         public static Object Load(string path) { return Engine.LoadResource(path, null); }
 
-        public static Object Load(string path, Type systemTypeInstance) { return Engine.LoadResource(path, systemTypeInstance); }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
-
     public struct Scene
     {
         public string name { get; }
@@ -35,7 +31,6 @@ namespace UnityEngine.SceneManagement
             this.buildIndex = buildIndex;
         }
 
-        public bool IsValid() { return buildIndex >= 0 || !string.IsNullOrEmpty(name); }
     }
 
     public static class SceneManager

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +21,18 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
             Host.Scenes.Register();
             Engine.Reset();
+        }
+
+        /// <summary>
+        /// Loads the garage and passes its title gate, so the main menu takes navigation.
+        /// </summary>
+        protected static MainMenu OpenMainMenu()
+        {
+            SceneManager.LoadScene("Garage");
+            Engine.Step();
+            Host.Commands.Hold(KeyCode.Return, 0f);
+            Engine.Wait(1.1f);
+            return UnityEngine.Object.FindObjectOfType<MainMenu>();
         }
 
         public void Dispose()
