@@ -10,6 +10,7 @@ namespace Host
         /// </summary>
         public static GameObject[] Prefabs { get; private set; }
 
+        static readonly Color Grey = new Color(0.5f, 0.5f, 0.5f);
         static bool subscribed;
 
         /// <summary>
@@ -41,6 +42,7 @@ namespace Host
         static GameObject Car(string name, int price, bool owned, float rpm, float maxSpeed, float mass, Color paint)
         {
             GameObject car = Engine.CreateAsset(name);
+            car.tag = "Player";
             car.AddComponent<Rigidbody>().mass = mass;
             RCC_CarControllerV3 controller = car.AddComponent<RCC_CarControllerV3>();
             controller.maxEngineRPM = rpm;
@@ -106,11 +108,20 @@ namespace Host
             Scenes.Set(look, "carMainMesh", body);
             Scenes.Set(look, "carMainMaterialIndexInMesh", 0);
             Scenes.Set(look, "carWindowMaterialIndexInMesh", 1);
-            Scenes.Set(look, "disksMaterial", Paint("Disks", Color.gray));
-            Scenes.Set(look, "outerDiskMaterial", Paint("OuterDisks", Color.gray));
+            Scenes.Set(look, "disksMaterial", Paint("Disks", Grey));
+            Scenes.Set(look, "outerDiskMaterial", Paint("OuterDisks", Grey));
             Scenes.Set(look, "breaksMaterial", Paint("Brakes", Color.red));
             Scenes.Set(look, "driverObject", Scenes.Child(car, "Driver"));
             Scenes.Set(look, "tireBurnutParticleObject", Scenes.Child(car, "TireSmoke"));
+            // Body kits: kit 0 is the stock body (BodyKitChooseMenu's item 0, always owned).
+            GameObject kits = Scenes.Child(car, "BodyKits");
+            Transform[] bodyKits = new Transform[3];
+            for (int kit = 0; kit < bodyKits.Length; kit++)
+            {
+                bodyKits[kit] = Scenes.Child(kits, "Kit" + kit).transform;
+                bodyKits[kit].gameObject.SetActive(kit == 0);
+            }
+            Scenes.Set(look, "bodyKits", bodyKits);
 
             CarDynoManager dyno = car.AddComponent<CarDynoManager>();
             Scenes.Set(dyno, "carController", controller);
@@ -128,6 +139,7 @@ namespace Host
                 Scenes.Child(bounds, sides[i]).transform.localPosition = sidePositions[i];
             }
             Scenes.Set(decals, "decalBoundingBoxParent", bounds.transform);
+            VinylsScreen.CarParts(decals);
 
             DriftFactor drift = car.AddComponent<DriftFactor>();
             Scenes.Set(drift, "ComPoint", Scenes.Child(car, "ComPoint").transform);
@@ -135,6 +147,7 @@ namespace Host
             direction.transform.localPosition = new Vector3(0f, 0f, 1f);
             Scenes.Set(drift, "ComDirPoint", direction.transform);
             Scenes.Set(drift, "minimumSpeedToCountDrift", 20f);
+            Scenes.Set(drift, "ConstDriftFactor", 10f);
             Scenes.Set(car.AddComponent<CollisionHandler>(), "minimumCollisionForce", 5f);
             car.AddComponent<Photon.Pun.PhotonView>();
             car.AddComponent<RCC_PhotonNetwork>();
@@ -146,13 +159,31 @@ namespace Host
             CarDataStorage data = ScriptableObject.CreateInstance<CarDataStorage>();
             data.name = name + "Data";
             data.carMainColor = paint;
-            data.wheelsColor = Color.gray;
-            data.outerRimsColor = Color.gray;
+            data.wheelsColor = Grey;
+            data.outerRimsColor = Grey;
             data.breaksColor = Color.red;
+            // Body kits and rims are bought with gold (PlayerData), saved under these keys.
+            data.bodyKitUnlockPrices = new[] { 20, 40 };
+            data.rimsUnlockPrice = 30;
+            data.BodyKitKey = name + "_body_kit_";
+            data.RimKey = name + "_rim_";
+            data.LastUnlockedBodyKitKey = name + "_body_kit";
+            data.LastUnlockedRimKey = name + "_rim";
             data.enginePowerPercentageIncreaseValues = new[] { 0f, 10f, 20f, 30f };
             data.maxSpeedPercentageIncreaseValues = new[] { 0f, 5f, 10f, 15f };
             data.weightGainPercentageValues = new[] { 0, 2, 4, 6 };
             data.powerUpPrices = new[] { 0, 5000, 10000, 20000 };
+            // Chassis sliders (CarCustomizationManager): the dyno's own keys, in physics units; springs and dampers on the slider scale.
+            data.LastUnlockedDynoKeys = new[] { "_front_camber", "_Rear_camber", "_front_suspension_offset", "_Rear_suspension_offset", "_front_suspension_distance", "_Rear_suspension_distance" };
+            float[] stock = { 0f, 0f, 0.72f, 0.72f, 0.3f, 0.3f };
+            data.dynoParamterDataValues = new DynoParameterDataValue[stock.Length];
+            for (int i = 0; i < stock.Length; i++)
+            {
+                data.LastUnlockedDynoKeys[i] = name + data.LastUnlockedDynoKeys[i];
+                data.dynoParamterDataValues[i] = new DynoParameterDataValue { dynoParameterValues = new[] { stock[i] } };
+            }
+            data.frontSuspensionSprings = data.rearSuspensionSprings = 0.4f;
+            data.frontSuspensionDampers = data.rearSuspensionDampers = 0.2f;
             return data;
         }
 
@@ -168,7 +199,7 @@ namespace Host
         {
             GameObject part = Scenes.Child(parent, name);
             part.tag = tag;
-            part.AddComponent<MeshRenderer>().material = Paint(name, Color.gray);
+            part.AddComponent<MeshRenderer>().material = Paint(name, Grey);
         }
     }
 }

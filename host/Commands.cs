@@ -41,6 +41,36 @@ namespace Host
                 case "show":
                     Show();
                     break;
+                case "drive":
+                    RaceScene.Drive(ParseFloat(words, 1), ParseFloat(words, 2), words.Length > 3 ? ParseFloat(words, 3) : 0f);
+                    break;
+                case "enter":
+                    RaceScene.Enter(words[1]);
+                    break;
+                case "hit":
+                    RaceScene.Hit(words[1], words.Length > 2 ? ParseFloat(words, 2) : -1f);
+                    break;
+                case "offroad":
+                    RaceScene.PlayerCar.offRoad = words[1] == "on";
+                    break;
+                case "pad":
+                    ControlsScreen.Pad(Enum.Parse<InControl.InputControlType>(words[1], true), words.Length > 2 ? ParseFloat(words, 2) : 0f);
+                    break;
+                case "wheel":
+                    ControlsScreen.WheelCommand(words);
+                    break;
+                case "type":
+                    OnlineScreen.Type(line.Trim().Substring(4).Trim());
+                    break;
+                case "room":
+                    OnlineScreen.AddRoom(words[1], int.Parse(words[2]), int.Parse(words[3]), byte.Parse(words[4]));
+                    break;
+                case "click":
+                    LooksScreen.Click(words[1]);
+                    break;
+                case "pick":
+                    LooksScreen.Pick(words[1]);
+                    break;
                 case "quit":
                     Application.Quit();
                     return false;
@@ -71,6 +101,13 @@ namespace Host
                 if (text.enabled && text.gameObject.activeInHierarchy)
                 {
                     output.WriteLine(PathOf(text.transform) + ": " + text.text);
+                }
+            }
+            foreach (Slider slider in UnityEngine.Object.FindObjectsOfType<Slider>())
+            {
+                if (slider.gameObject.activeInHierarchy)
+                {
+                    output.WriteLine(PathOf(slider.transform) + ": " + slider.value.ToString(CultureInfo.InvariantCulture));
                 }
             }
         }

@@ -19,6 +19,8 @@ namespace Host
         {
             Engine.RegisterScene("TrackLoader", -1, BuildTrackLoader);
             Engine.RegisterScene("Garage", 0, BuildGarage);
+            Cars.Register();
+            RaceScene.Register();
         }
 
         static void BuildTrackLoader()
@@ -84,14 +86,14 @@ namespace Host
             // the last item quits without an event.
             mainMenu.menuItemChooseEvents = new[]
             {
-                Event(() => Debug.Log("Play menu")),
-                Event(() => Debug.Log("Online menu")),
-                Event(() => Debug.Log("Garage menu")),
-                Event(() => Debug.Log("Settings menu")),
+                Open(mainMenu, PlayScreen.Build(canvas, mainMenu)),
+                OnlineScreen.Build(canvas, mainMenu, networkManager),
+                Open(mainMenu, GarageScreen.Build(canvas, mainMenu)),
+                SettingsScreen.Build(canvas, mainMenu),
                 Open(mainMenu, AboutScreen(canvas, mainMenu)),
                 Event(mainMenu.wishlistGame),
             };
-            mainMenu.dynoStandMenuAction = Event(() => Debug.Log("Dyno stand menu"));
+            mainMenu.dynoStandMenuAction = Open(mainMenu, GarageScreen.Dyno);
             world.SetActive(true);
         }
 

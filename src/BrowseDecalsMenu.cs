@@ -61,7 +61,7 @@ public class BrowseDecalsMenu : MenuBase
 
         //This is the current array with all the decals from all the decal groups
         CarDecalArrayGroup groupArray = JsonUtility.FromJson<CarDecalArrayGroup>(
-            SavesManager.GetString(carManager.carName + "_car_decal_json_data","{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}"));
+            SavesManager.GetString(carManager.carName + "_car_decal_json_data","{\"carDecalGroupArray\":[]}"));
 
         //sets the number of menu items dinamically based on the decal groups count + 1 (+1 for the create new decals group item)
         int itemsCount = groupArray.carDecalGroupArray.Count;
@@ -144,7 +144,8 @@ public class BrowseDecalsMenu : MenuBase
             }
         }
         activateItem(currentMenuItemNavigationIndex);
-        moveItemsPage((int)direction);
+        // A partial tilt is one step, as in EditDecalsMenu.
+        moveItemsPage(direction > 0 ? 1 : -1);
     }
 
     /// <summary>
@@ -337,7 +338,8 @@ public class BrowseDecalsMenu : MenuBase
     private void deleteDecalGroupAfterInput()
     {
         carDecalManager.deleteDecalGroup(currentMenuItemNavigationIndex);
-        // Selection falls back to the first item, since the deleted index may no longer exist.
+        // initMenuItems restores the stored group index, which deleteDecalGroup keeps within the
+        // groups left.
         currentMenuItemNavigationIndex = 0;
         resetMenuItems();
         // initMenuItems already calls resetMenuItems, so items are destroyed before each rebuild.

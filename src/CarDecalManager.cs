@@ -51,6 +51,8 @@ public class CarDecalManager : MonoBehaviour
   private int currentDecalGroupIndexToEdit;
   private bool decalColoringMenuShown;
   private float directionRotationCounter;
+  // The frame in which a menu started editing or closed the colour menu: that press is the menu's.
+  private int menuInputFrame = -1;
   /// <summary>
   /// Entries are indexed by side index, so their order must match DecalSides and the children of
   /// decalBoundingBoxParent. Each holds the local start position and Euler rotation of a fresh
@@ -88,7 +90,11 @@ public class CarDecalManager : MonoBehaviour
   public bool DecalColoringMenuShown
   {
     get => this.decalColoringMenuShown;
-    set => this.decalColoringMenuShown = value;
+    set
+    {
+      this.decalColoringMenuShown = value;
+      this.menuInputFrame = Time.frameCount;
+    }
   }
 
   public Transform DecalBoundingBoxParent => this.decalBoundingBoxParent;
@@ -180,16 +186,16 @@ public class CarDecalManager : MonoBehaviour
 
   private void initialize(int decalGroupIndex = -1)
   {
-    // The default JSON holds one empty group, so a car with no saved data deserializes without a
-    // null group array.
-    this.initialize(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}"), decalGroupIndex);
+    // The default JSON holds an empty group array under the model's field name, so a car with no
+    // saved data deserializes to no groups rather than a null group array.
+    this.initialize(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}"), decalGroupIndex);
   }
 
   private void Update()
   {
     // All editing input is ignored while the colour menu is open, so the sticks and triggers can
     // drive that menu instead.
-    if (!this.editing || this.decalColoringMenuShown)
+    if (!this.editing || this.decalColoringMenuShown || this.menuInputFrame == Time.frameCount)
       return;
     this.move();
     this.rotate();
@@ -214,6 +220,7 @@ public class CarDecalManager : MonoBehaviour
   public void modify(EditDecalsMenu editDecalsMenu, int categoryIndex, int decalIndex)
   {
     this.editDecalsMenu = editDecalsMenu;
+    this.menuInputFrame = Time.frameCount;
     DecalBoundingBox component = this.allDecalObjectsList[decalIndex].GetComponent<DecalBoundingBox>();
     this.currentDecal = component.DecalObject;
     this.boundingBox = this.allDecalObjectsList[decalIndex];
@@ -227,11 +234,15 @@ public class CarDecalManager : MonoBehaviour
     this.mirroring = false;
     this.categoryIndex = component.CategoryIndex;
     this.decalIndex = decalIndex;
+    // The side comes from the box, so move, scale and mirror use the axes of the decal's own side.
+    this.sideIndex = component.SideIndex;
+    this.currentDecalSide = (CarDecalManager.DecalSides) this.sideIndex;
+    this.currentDecalPosition = this.decalTransforms[this.sideIndex].position;
   }
 
   private void refreshDecalsArrayWithGroupIndex(int decalGroupIndex)
   {
-    _ = JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}")).carDecalGroupArray[decalGroupIndex].decalObjectsList.Count;
+    _ = JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}")).carDecalGroupArray[decalGroupIndex].decalObjectsList.Count;
     this.allDecalObjectsList.Clear();
   }
 
@@ -242,6 +253,7 @@ public class CarDecalManager : MonoBehaviour
   public void create(EditDecalsMenu editDecalsMenu, int sideIndex, int categoryIndex, int decalIndex)
   {
     this.editDecalsMenu = editDecalsMenu;
+    this.menuInputFrame = Time.frameCount;
     this.categoryIndex = categoryIndex;
     this.directionRotationCounter = 0.0f;
     if (sideIndex != this.sideIndex)
@@ -350,7 +362,7 @@ public class CarDecalManager : MonoBehaviour
     // This keeps the colour of the last edited decal, so the next decal created starts with the
     // same colour.
     this.currentDecalColor = this.currentDecal.GetComponent<Decal>().InstancedColor;
-    CarDecalArrayGroup carDecalArrayGroup = JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}"));
+    CarDecalArrayGroup carDecalArrayGroup = JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}"));
     if (carDecalArrayGroup.carDecalGroupArray.Count == 0)
       carDecalArrayGroup.carDecalGroupArray = new System.Collections.Generic.List<DecalSaveObject>();
     DecalSaveObject decalGroup = new DecalSaveObject();
@@ -411,7 +423,7 @@ public class CarDecalManager : MonoBehaviour
   public bool deleteDecal(int groupIndex, int decalIndex)
   {
     bool groupDeleted = false;
-    CarDecalArrayGroup carDecalArrayGroup = JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}"));
+    CarDecalArrayGroup carDecalArrayGroup = JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}"));
     DecalSaveObject carDecalGroup = carDecalArrayGroup.carDecalGroupArray[groupIndex];
     DecalSaveArayObject savedDecal = carDecalGroup.decalObjectsList[decalIndex];
     carDecalGroup.decalObjectsList.Remove(savedDecal);
@@ -437,12 +449,15 @@ public class CarDecalManager : MonoBehaviour
 
   public void deleteDecalGroup(int groupIndex)
   {
-    CarDecalArrayGroup carDecalArrayGroup = JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}"));
-    // Later groups shift down by one, so any stored group index above groupIndex then points to
-    // the next group.
+    CarDecalArrayGroup carDecalArrayGroup = JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}"));
     carDecalArrayGroup.carDecalGroupArray.Remove(carDecalArrayGroup.carDecalGroupArray[groupIndex]);
     string json = JsonUtility.ToJson(carDecalArrayGroup);
     SavesManager.SetString(this.carManager.carName + "_car_decal_json_data", json);
+    // Later groups shift down by one, so a stored group index above groupIndex follows its group,
+    // and one past the last group left falls back to the last (or 0 with none).
+    int selectedGroup = SavesManager.GetInt(this.carManager.carName + "_car_current_decal_group_index_", 0);
+    if (selectedGroup > groupIndex || selectedGroup >= carDecalArrayGroup.carDecalGroupArray.Count)
+      SavesManager.SetInt(this.carManager.carName + "_car_current_decal_group_index_", selectedGroup > 0 ? selectedGroup - 1 : 0);
   }
 
   /// <summary>
@@ -534,7 +549,8 @@ public class CarDecalManager : MonoBehaviour
       // The signed time the bumpers are held builds up here. createMirrorDecal reads it to choose
       // which mirrored angle formula to use.
       component.RotationDirectionCounter += direction * Time.deltaTime;
-      component.RotationDirectionCounter = Mathf.Abs(this.directionRotationCounter) > this.maxDirectionalCount ? 0.0f : component.RotationDirectionCounter;
+      // The decal's own counter wraps to 0 after a full turn (12 s at 30 degrees a second).
+      component.RotationDirectionCounter = Mathf.Abs(component.RotationDirectionCounter) > this.maxDirectionalCount ? 0.0f : component.RotationDirectionCounter;
       // At 30 degrees a second and 0.02 s per frame, each frame turns the decal 0.6 degrees.
       this.currentDecalRotationCounter = direction * Vector3.up * this.decalRotateSpeed * Time.deltaTime;
       this.currentDecal.transform.Rotate(this.currentDecalRotationCounter);
@@ -742,7 +758,7 @@ public class CarDecalManager : MonoBehaviour
   /// </summary>
   public void highlightDecalGroup(int index)
   {
-    JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}"));
+    JsonUtility.FromJson<CarDecalArrayGroup>(SavesManager.GetString(this.carManager.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}"));
     this.initialize(index);
   }
 

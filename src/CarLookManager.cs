@@ -273,7 +273,9 @@ public class CarLookManager : MonoBehaviour
         if (Photon.Pun.PhotonNetwork.IsConnected && Photon.Pun.PhotonNetwork.InRoom && !GetComponent<Photon.Pun.PhotonView>().IsMine)
         { return; }
 
+        // The body kit kept in the storage object (set by changeBodyKit) is shown again.
         int currentBodykit = carDataObject.bodyKitIndex;
+        changeBodyKit(currentBodykit);
         // This value is overwritten below by the saved index, which defaults to 0 rather than to
         // the storage's wheelsKitIndex.
         currentDisksKitNumber = carDataObject.wheelsKitIndex;

@@ -23,6 +23,7 @@ public class CarStandProperty : MonoBehaviour
     [SerializeField] Text carSpeedTextLabel;
     [SerializeField] Text carWeightLabel;
     [SerializeField] CarSelectionMenu carSelectionMenu;
+    [SerializeField] CarCustomizationManager carCustomizationManager;
 
     private bool carsAreDisabled;
     public int CurrrentIndexToRotate
@@ -101,6 +102,9 @@ public class CarStandProperty : MonoBehaviour
         // new car.
         carSelectionMenu.onCarChanged(currentCar.GetComponent<CarManager>());
         currentCar.GetComponent<CarLookManager>().initCarVisual();
+        // The chassis sliders tune the car on the stand.
+        if (carCustomizationManager != null)
+            carCustomizationManager.initCar(rccCarControllerV3);
     }
 
     void Start()

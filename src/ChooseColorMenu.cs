@@ -382,7 +382,8 @@ public class ChooseColorMenu : MenuBase
 
 
         // On back, the car visual is re-initialised from its stored look, which discards any
-        // previewed colour, and the items are destroyed so the next opening rebuilds them.
+        // previewed colour, and the items are destroyed so the next opening rebuilds them; nothing
+        // is applied or saved.
         if (back == -1)
         {
             goBackEvent.Invoke();
@@ -398,6 +399,7 @@ public class ChooseColorMenu : MenuBase
             }
 
             destroyMenuItems();
+            return;
         }
 
         // Locked items cannot be applied; they only become selectable after the hold-to-unlock

@@ -33,8 +33,9 @@ public class ColorPickerMenu : MenuBase
     {
         base.OnEnable();
         // Start is re-run on every enable so that base setup happens again each time the picker
-        // opens.
+        // opens, and the car to edit is the saved current car.
         base.Start();
+        currentCarIndex = SavesManager.GetInt("current_car_key_", 0);
 
         initMenuItems();  
     }

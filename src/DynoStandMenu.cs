@@ -119,12 +119,12 @@ public class DynoStandMenu : MenuBase
 
     /// <summary>
     /// Defaults are the values captured in initDyno, rescaled the same way as the saved ones.
-    /// Camber is written negated, which does not match the unnegated load in initDyno.
+    /// Camber is written unnegated, as initDyno loads it.
     /// </summary>
     void resetDynoToDefault()
     {
-        menuItemsArray[0].GetComponent<Slider>().value = -defaultFrontCamber;
-        menuItemsArray[1].GetComponent<Slider>().value = -defaultRareCamber;
+        menuItemsArray[0].GetComponent<Slider>().value = defaultFrontCamber;
+        menuItemsArray[1].GetComponent<Slider>().value = defaultRareCamber;
         menuItemsArray[2].GetComponent<Slider>().value = defaultFronSuspensionOffset * 100;
         menuItemsArray[3].GetComponent<Slider>().value = defaultRareSuspensionOffset * 100;
         menuItemsArray[4].GetComponent<Slider>().value = defaultFrontSuspensionDistance * 100;

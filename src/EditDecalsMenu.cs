@@ -129,9 +129,9 @@ public class EditDecalsMenu : MenuBase
     {
         resetMenuItems();
 
-        // The fallback JSON describes one group with an empty decal list, so a car with no saved
-        // data still yields group 0 with zero decals and a single "add" item.
-        string carDecalData = SavesManager.GetString($"{carManager.carName}_car_decal_json_data", "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}");
+        // The fallback JSON holds no groups under the model's field name, so it never yields a null
+        // group array.
+        string carDecalData = SavesManager.GetString($"{carManager.carName}_car_decal_json_data", "{\"carDecalGroupArray\":[]}");
 
         // Throws if decalGroupIndex is outside the saved group array; callers pass either a saved
         // group index or reach here only after -1 was routed to the categories menu.

@@ -142,6 +142,14 @@ public class GameManager : MonoBehaviourPunCallbacks
     }
 
     /// <summary>
+    /// The device event is static and outlives the scene, so the handler goes with this manager.
+    /// </summary>
+    private void OnDestroy()
+    {
+        InputManager.OnDeviceDetached -= this.onGamePadDetached;
+    }
+
+    /// <summary>
     /// Pauses when a gamepad is unplugged, but never unpauses if already paused.
     /// </summary>
     private void onGamePadDetached(InputDevice inputDevice)
@@ -432,8 +440,12 @@ public class GameManager : MonoBehaviourPunCallbacks
 
     void IncreaseGlobalScore(int score)
     {
-        // The score event passes a running total, so it replaces rather than adds.
-        raceglobalScore = score;
+        // The score event passes a running total, so it replaces rather than adds; the negative
+        // values are event codes for the HUD, not a total.
+        if (score >= 0)
+        {
+            raceglobalScore = score;
+        }
         // Online, the score still updates while the pause menu is open, since the game keeps
         // running.
         if (online)

@@ -114,8 +114,7 @@ public class LeaderboardsMenu : MenuBase
     void downloadLeaderBoard()
     {
         OnLeaderboardScoresDownloadedCallResult = CallResult<LeaderboardScoresDownloaded_t>.Create(OnLeaderboardScoresDownloaded);
-        // Asks for global ranks 1 to maxLeaderboardsToShow. That field is overwritten by the last
-        // download's count, so later tracks request at most that many.
+        // Asks for global ranks 1 to maxLeaderboardsToShow, the menu's own limit for every board.
         SteamAPICall_t handle = SteamUserStats.DownloadLeaderboardEntries(m_SteamLeaderboard, ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, maxLeaderboardsToShow);
         OnLeaderboardScoresDownloadedCallResult.Set(handle, null);
     }
@@ -290,12 +289,9 @@ public class LeaderboardsMenu : MenuBase
 
         if (pCallback.m_cEntryCount > 0)
         {
-            maxLeaderboardsToShow = mLeaderboardEntries.Count;
-            // With fewer entries than a page holds, the page size shrinks to the count, so one
-            // page results and the per-page value stays smaller afterwards.
-            maxLeaderboardPerPage = Mathf.Min(maxLeaderboardPerPage,mLeaderboardEntries.Count);
-            // Example: 20 entries at 8 per page gives (20 + 7) / 8 = 3 pages.
-            totalPages = (maxLeaderboardsToShow + maxLeaderboardPerPage - 1) / maxLeaderboardPerPage;
+            // The menu's own limits are kept for the next board; only the page count follows the
+            // entries. Example: 20 entries at 8 per page gives (20 + 7) / 8 = 3 pages.
+            totalPages = (mLeaderboardEntries.Count + maxLeaderboardPerPage - 1) / maxLeaderboardPerPage;
             showLeaderboardsOnScreen();
         }
         else

@@ -157,7 +157,7 @@ public class RoomsListMenu : MenuBase
 			return;
 		}
 		this.noRoomstextObject.SetActive(false);
-		this.showRoomsList(roomList, this.pagesCounter);
+		this.showRoomsList(roomList, 0);
 	}
 
 	private void refreshLobby()
@@ -316,6 +316,9 @@ public class RoomsListMenu : MenuBase
 
 	private void showRoomsList(List<RoomInfo> roomList, int pageIndex)
 	{
+		// A rebuilt list starts again from the given page (the first), so a stale page past a shorter
+		// list cannot make a negative row count.
+		this.pagesCounter = pageIndex;
 		this.mRoomsList = roomList;
 		this.totalRoomsCount = this.mRoomsList.Count;
 		// Integer division plus one: 8 rooms give 2 pages, 7 give 1, 0 give 1.

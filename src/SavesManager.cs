@@ -75,11 +75,10 @@ public class SavesManager
             public const string CurrentCarDecalGroupIndex = "_car_current_decal_group_index_";
             public const string CarDecalJsonData = "_car_decal_json_data";
             /// <summary>
-            /// Default decal JSON: one car entry holding one decal group whose decals array is
-            /// empty.
+            /// Default decal JSON: no decal groups, under the saved model's field name.
             /// </summary>
             public const string EmptyDecalStringData =
-                "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}";
+                "{\"carDecalGroupArray\":[]}";
 
 
             public const string steeringMappingKey = "steering_key";

@@ -996,7 +996,7 @@ public class SteeringWheelController : MonoBehaviour
                     // mappings.
                     if (i == 24)
                     {
-                        if (gearDownWasPressed == false && currentButtonId != ButtonIds.kButtonPause)
+                        if (pauseGameWasPressed == false && currentButtonId != ButtonIds.kButtonPause)
                         {
                             pauseGameWasPressed = true;
                             currentButtonId = ButtonIds.kButtonPause;

@@ -5,8 +5,8 @@ using UnityEngine.Events;
 using System.Linq;
 
 /// <summary>
-/// Menu items 0-2 are axis rows, 3-15 are wheel button rows, and 16 is the force slider. Index 15
-/// is both the last button row and the range slider index.
+/// Menu items 0-2 are axis rows, 3-14 are wheel button rows, 15 is the range slider and 16 is the
+/// force slider.
 /// </summary>
 public class WheelSettingsMenu : MenuBase {
     [SerializeField]
@@ -17,7 +17,7 @@ public class WheelSettingsMenu : MenuBase {
     /// menuItemsArray.
     /// </summary>
     private int buttonMappingStartIndex = 3;
-    private int buttonMappingEndIndex = 15;
+    private int buttonMappingEndIndex = 14;
     private Dictionary<int, List<string>> settingsValues;
     private Dictionary<int, List<int>> settingsValuesIndices;
     [SerializeField]
@@ -60,7 +60,7 @@ public class WheelSettingsMenu : MenuBase {
             brakeMappingComponent.setButtonMappingText(brakeAxisIndex);
         }
 
-        // j walks ButtonMappingIndexList from 0 alongside i; the list needs at least 13 entries,
+        // j walks ButtonMappingIndexList from 0 alongside i; the list needs at least 12 entries,
         // or indexing throws.
         for (int i = buttonMappingStartIndex, j = 0; i <= buttonMappingEndIndex; i++, j++) {
             WheelMappingUIComponent buttonMappingComponent = menuItemsArray[i].GetComponent<WheelMappingUIComponent>();
@@ -100,9 +100,10 @@ public class WheelSettingsMenu : MenuBase {
         if (back == -1) {
             if (awaitingToAssign) {
                 menuItemsArray[currentMenuItemNavigationIndex].GetComponent<WheelMappingUIComponent>().mappingLoop(false);
-                // The flag is passed on while it is still true, before it is cleared.
-                steeringWheelController.AwaitingNewButtonMapping = awaitingToAssign;
+                // Both waits are cleared, so the next wheel button or axis is not assigned.
                 awaitingToAssign = false;
+                steeringWheelController.AwaitingNewButtonMapping = false;
+                steeringWheelController.AwaitingNewAxisMapping = false;
                 // switch on button
                 chooseButton.SetActive(true);
             }

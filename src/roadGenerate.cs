@@ -118,8 +118,8 @@ public class roadGenerate : MonoBehaviour {
         loadingRoadPrefab = roadPref_Straight;//first road prefab will be a straight road 
         GameObject loadedTile = Instantiate(loadingRoadPrefab, lastRoadTilePosition, Quaternion.Euler(lastRoadTileEndRotation));//spawn it
 
-        loadingRoadPrefab.GetComponent<roadDestruction>().updatePlayerDriver(playerVehicle);//sets player vehicle that found the road, needed for destroying it after passing
-        loadingRoadPrefab.transform.localScale = new Vector3(roadGlobalScale, roadGlobalScale, roadGlobalScale); //set scale of road prefab
+        loadedTile.GetComponent<roadDestruction>().updatePlayerDriver(playerVehicle);//sets player vehicle that found the road, needed for destroying it after passing
+        loadedTile.transform.localScale = new Vector3(roadGlobalScale, roadGlobalScale, roadGlobalScale); //set scale of the spawned road tile
         //road spawned
         lastTile = GameObject.Find("road_straight(Clone)");
         firstCreatedTile = lastTile;

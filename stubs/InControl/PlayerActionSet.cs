@@ -93,15 +93,25 @@ namespace InControl
             {
                 action.UpdateState();
             }
-            if (ListeningAction != null)
+            // A binding is taken when the control pressed while listening is let go, so neither the
+            // press that started listening nor the chosen press reaches the menus.
+            if (ListeningAction == null)
             {
-                BindingSource found = DetectBinding();
-                if (found != null)
-                {
-                    OfferBinding(ListeningAction, found);
-                }
+                pressedWhileListening = null;
+            }
+            else if (pressedWhileListening == null)
+            {
+                pressedWhileListening = DetectBinding();
+            }
+            else if (pressedWhileListening.GetValue() <= 0f)
+            {
+                BindingSource found = pressedWhileListening;
+                pressedWhileListening = null;
+                OfferBinding(ListeningAction, found);
             }
         }
+
+        private BindingSource pressedWhileListening;
 
         // The first key, else the first gamepad control, pressed this frame.
         private static BindingSource DetectBinding()

@@ -94,11 +94,17 @@ namespace Photon.Pun
         }
 
         /// <summary>
-        /// For the host and tests: another player's room (replaced if the name exists). Every
-        /// property is listed in the lobby; a client in the lobby gets a room-list update next frame.
+        /// For the host and tests: another player's room (replaced if the name exists; no players
+        /// closes it). Every property is listed in the lobby; a client in the lobby gets a room-list
+        /// update next frame.
         /// </summary>
         public static void AddRemoteRoom(string name, Hashtable customProperties, int playerCount, byte maxPlayers)
         {
+            if (playerCount <= 0)
+            {
+                rooms.RemoveAll(r => r.Name == name && r != room);
+                return;
+            }
             RoomData data = Find(name);
             if (data == null)
             {

@@ -210,11 +210,16 @@ public class RCC_CarControllerV3 : MonoBehaviour
     }
 
     /// <summary>
-    /// True when the car is off the asphalt; the stand-in's cars always drive on asphalt.
+    /// Set by the host or a test: the car drives on non-asphalt ground.
+    /// </summary>
+    public bool offRoad;
+
+    /// <summary>
+    /// True when the car is off the asphalt.
     /// </summary>
     public bool carMovesOnGround()
     {
-        return false;
+        return offRoad;
     }
 
     public bool wheelsAreGrounded()

@@ -145,8 +145,9 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in list)
                 if (mb.m_IsOn && mb.m_Started) CallMessage(mb, "FixedUpdate");
-            foreach (MonoBehaviour mb in list)
-                if (mb.m_IsOn && mb.m_Started) CallMessage(mb, "Update");
+            // As Unity: a behaviour switched on during the Update pass gets its first Update next frame.
+            foreach (MonoBehaviour mb in list.FindAll(m => m.m_IsOn && m.m_Started))
+                if (mb.m_IsOn) CallMessage(mb, "Update");
             StepCoroutines();
             RunInvokes();
             foreach (MonoBehaviour mb in list)
@@ -344,6 +345,24 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException ?? e);
                 return null;
+            }
+        }
+
+        internal static void CallMessage(Object target, string name, object arg)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { arg.GetType() }, null);
+                if (m == null) continue;
+                try
+                {
+                    m.Invoke(target, new[] { arg });
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException ?? e);
+                }
+                return;
             }
         }
 

@@ -59,6 +59,13 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+        // Calls the named one-argument method on every script of this object (how the physics engine sends OnTriggerEnter/OnCollisionEnter).
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (Component c in m_Components.ToArray())
+                if (c is MonoBehaviour mb && !mb.m_Destroyed) Engine.CallMessage(mb, methodName, value);
+        }
+
         public Component AddComponent(Type type)
         {
             if (type == typeof(RectTransform))

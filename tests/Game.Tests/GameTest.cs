@@ -21,6 +21,14 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
             Host.Scenes.Register();
             Engine.Reset();
+            // The game's own statics outlive a reset, as they outlive scenes: back to a new run's.
+            GameUtils.GoingToMenu = true;
+            GameUtils.photonLevelLoading = false;
+            GameUtils.currentTrackToLoad = 3;
+            GameUtils.endlessMode = false;
+            GameUtils.raceIsFinished = false;
+            GameUtils.currentLevelData = null;
+            Singleton<DriftKingPlayer>.Instance.updateMoney(int.MaxValue, false);
         }
 
         /// <summary>
@@ -29,10 +37,29 @@ namespace Game.Tests
         protected static MainMenu OpenMainMenu()
         {
             SceneManager.LoadScene("Garage");
-            Engine.Step();
+            // The scene's first frame creates the input action sets, which read keys from then on.
+            Engine.Step(2);
             Host.Commands.Hold(KeyCode.Return, 0f);
             Engine.Wait(1.1f);
             return UnityEngine.Object.FindObjectOfType<MainMenu>();
+        }
+
+        /// <summary>
+        /// Main-menu item 3: the settings screen on its general tab.
+        /// </summary>
+        protected static void OpenSettings()
+        {
+            OpenMainMenu();
+            for (int i = 0; i < 3; i++)
+            {
+                Host.Commands.Hold(KeyCode.DownArrow, 0f);
+            }
+            Host.Commands.Hold(KeyCode.Return, 0f);
+        }
+
+        protected static string Label(string path)
+        {
+            return GameObject.Find("Canvas/Settings/" + path).GetComponent<UnityEngine.UI.Text>().text;
         }
 
         public void Dispose()

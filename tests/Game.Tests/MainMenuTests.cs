@@ -146,9 +146,9 @@ namespace Game.Tests
         public void DynoShortcutRunsOnceAtStart()
         {
             GameUtils.runDynoStandInMenu = true;
-            OpenMainMenu();
+            Assert.Null(OpenMainMenu());
             Assert.False(GameUtils.runDynoStandInMenu);
-            Assert.Single(Engine.LogLines, line => line == "Dyno stand menu");
+            Assert.NotNull(Object.FindObjectOfType<DynoStandMenu>());
         }
     }
 }

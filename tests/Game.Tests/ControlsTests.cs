@@ -1,0 +1,159 @@
+using InControl;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ControlsTests : GameTest
+    {
+        static void Press(KeyCode key, int times = 1)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                Host.Commands.Hold(key, 0f);
+            }
+        }
+
+        /// <summary>
+        /// The wheel flags are process-wide game statics: back to their first values, so this
+        /// garage's controller looks for the wheel again, as at a start with the wheel plugged in.
+        /// </summary>
+        static void OpenWheelTab(string wheelName, bool hasForceFeedback)
+        {
+            GameUtils.wheelInitialized = false;
+            GameUtils.wheelIsNotAvailable = false;
+            Host.ControlsScreen.AttachWheel(wheelName, hasForceFeedback);
+            OpenSettings();
+            Press(KeyCode.B, 3);
+        }
+
+        [Fact]
+        public void RebindingGasChangesTheCarInputAndIsSaved()
+        {
+            OpenSettings();
+            Press(KeyCode.B, 2);
+            Press(KeyCode.DownArrow, 2);
+            Press(KeyCode.Return);
+            Press(KeyCode.X);
+            Assert.Equal("X", Label("Controls/Gas/Keyboard/Text"));
+
+            Engine.SetKey(KeyCode.X, true);
+            Engine.Step();
+            Assert.Equal(1f, CarInputController.CarActionsInputController.gasInput());
+            Engine.SetKey(KeyCode.X, false);
+            Engine.SetKey(KeyCode.W, true);
+            Engine.Step();
+            Assert.Equal(0f, CarInputController.CarActionsInputController.gasInput());
+
+            Engine.Reset();
+            CarInputActions.Instance().Load(PlayerPrefs.GetString("Bindings"));
+            Engine.SetKey(KeyCode.X, true);
+            Engine.Step();
+            Assert.Equal(1f, CarInputController.CarActionsInputController.gasInput());
+        }
+
+        [Fact]
+        public void EscapeCancelsListeningForABinding()
+        {
+            OpenSettings();
+            Press(KeyCode.B, 2);
+            Press(KeyCode.Return);
+            Press(KeyCode.Escape);
+            Press(KeyCode.Q);
+            Assert.Equal("A", CarInputActions.Instance().Car_Left_Action.Bindings[0].Name);
+            Assert.False(PlayerPrefs.HasKey("Bindings"));
+        }
+
+        [Fact]
+        public void StickDeadZoneAndBothSidesOfAnAxis()
+        {
+            InputDevice pad = new InputDevice("Pad");
+            InputManager.AttachDevice(pad);
+            pad.SetControl(InputControlType.LeftStickRight, 0.4f);
+            Engine.Step();
+            Assert.Equal(0f, CarInputController.getLeftStickHorizontalAxis());
+            pad.SetControl(InputControlType.LeftStickRight, 0.5f);
+            Engine.Step();
+            Assert.Equal(0.5f, CarInputController.getLeftStickHorizontalAxis());
+
+            Engine.SetKey(KeyCode.A, true);
+            Engine.SetKey(KeyCode.D, true);
+            Engine.Step();
+            Assert.Equal(0f, CarInputController.CarActionsInputController.carSteeringHorizontalAxis());
+        }
+
+        [Fact]
+        public void HintsFollowTheLastInput()
+        {
+            OpenMainMenu();
+            Host.ControlsScreen.Pad(InputControlType.LeftBumper, 0f);
+            Assert.NotNull(GameObject.Find("Canvas/InputHints/Gamepad"));
+            Assert.Null(GameObject.Find("Canvas/InputHints/Keyboard"));
+            Press(KeyCode.W);
+            Assert.NotNull(GameObject.Find("Canvas/InputHints/Keyboard"));
+            Assert.Null(GameObject.Find("Canvas/InputHints/Gamepad"));
+        }
+
+        [Fact]
+        public void WheelIsRegisteredAndAButtonAssignmentIsSaved()
+        {
+            OpenWheelTab("Thrustmaster Ferrari 458 Wheel", false);
+            Assert.True(GameUtils.wheelInitialized);
+            Assert.Equal("Thrustmaster Ferrari 458 Wheel", GameUtils.steeringWheelName);
+
+            Press(KeyCode.DownArrow, 4);
+            Press(KeyCode.Return);
+            Host.ControlsScreen.WheelButton(7, 0f);
+            Assert.Equal(7, SavesManager.GetInt("gear_down_key_index", -1));
+            Assert.Equal("Wheel_button_ 7", Label("Wheel/GearDown/Mapping/Text"));
+
+            Press(KeyCode.V, 3);
+            Assert.Equal("Thrustmaster Ferrari 458 Wheel", Label("General/Wheel/Main/Value"));
+        }
+
+        [Fact]
+        public void CancelledWheelAssignmentAssignsNothing()
+        {
+            OpenWheelTab("Any Force Wheel", true);
+            Press(KeyCode.DownArrow, 4);
+            string before = Label("Wheel/GearDown/Mapping/Text");
+            Press(KeyCode.Return);
+            Press(KeyCode.Escape);
+            Host.ControlsScreen.WheelButton(7, 0f);
+            Assert.Equal(4, SavesManager.GetInt("gear_down_key_index", -1));
+            Assert.Equal(before, Label("Wheel/GearDown/Mapping/Text"));
+        }
+
+        [Fact]
+        public void RangeRowTakesNoAssignmentAndIsSavedOnBack()
+        {
+            OpenWheelTab("Any Force Wheel", true);
+            Press(KeyCode.UpArrow, 2);
+            Press(KeyCode.Return);
+            Host.Commands.Hold(KeyCode.RightArrow, 0.25f);
+            Press(KeyCode.Escape);
+            Assert.True(SavesManager.GetFloat("steering_range", 0f) > 25000f);
+            Assert.DoesNotContain(Engine.LogLines, line => line.Contains("Exception"));
+            Assert.NotNull(GameObject.Find("Canvas/MainMenu"));
+        }
+
+        [Fact]
+        public void WheelPauseButtonPauses()
+        {
+            GameUtils.wheelInitialized = false;
+            GameUtils.wheelIsNotAvailable = false;
+            Host.ControlsScreen.AttachWheel("Any Force Wheel", true);
+            SceneManager.LoadScene("Garage");
+            Engine.Step(2);
+            GIC.SetSimulatedButton(0, 24, 1);
+            bool paused = false;
+            for (int i = 0; i < Host.ControlsScreen.WheelPollFrames; i++)
+            {
+                Engine.Step();
+                paused |= CarInputController.pauseButtonWasPressed();
+            }
+            Assert.True(paused);
+        }
+    }
+}

@@ -1,0 +1,172 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GarageLooksTests : GameTest
+    {
+        static readonly Color Green = new Color(0f, 0.8f, 0.2f);
+
+        static void Press(KeyCode key)
+        {
+            Host.Commands.Hold(key, 0f);
+        }
+
+        /// <summary>
+        /// Garage item 3 (body paint) or 4 (body and wheels), then that menu's item.
+        /// </summary>
+        static void OpenLooks(int garageItem, int item, int money = 0)
+        {
+            OpenMainMenu();
+            DriftKingPlayer.Instance.updateMoney(int.MaxValue, false);
+            DriftKingPlayer.Instance.updateMoney(money, true);
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.Return);
+            for (int i = 0; i < garageItem; i++)
+            {
+                Press(KeyCode.RightArrow);
+            }
+            Press(KeyCode.Return);
+            for (int i = 0; i < item; i++)
+            {
+                Press(KeyCode.DownArrow);
+            }
+            Press(KeyCode.Return);
+        }
+
+        static void Browse(int tiles)
+        {
+            for (int i = 0; i < tiles; i++)
+            {
+                Press(KeyCode.RightArrow);
+            }
+        }
+
+        static CarLookManager StandCar()
+        {
+            return Object.FindObjectOfType<CarStandProperty>().getCurrentCarObject().GetComponent<CarLookManager>();
+        }
+
+        static CarLookManager FreshCar()
+        {
+            CarLookManager car = Object.Instantiate(Host.Cars.Prefabs[0]).GetComponent<CarLookManager>();
+            car.initCarVisual();
+            return car;
+        }
+
+        static Color Paint(Component car)
+        {
+            return car.transform.Find("Body").GetComponent<MeshRenderer>().materials[0].GetColor("_Color");
+        }
+
+        static Transform ShowroomCar(int index)
+        {
+            return GameObject.Find("Garage").transform.Find("ShowroomCars").GetChild(index);
+        }
+
+        [Fact]
+        public void PaintShopPreviewsBuysAndAppliesAColourThatAFreshCarShows()
+        {
+            OpenLooks(3, 0, 6000);
+            Browse(4);
+            Assert.Equal(Green, Paint(StandCar()));
+            Host.Commands.Hold(KeyCode.Return, 1.1f);
+            Assert.Equal(1000, DriftKingPlayer.Instance.Money);
+            Assert.Equal(1, SavesManager.GetInt("Falcon_car_color_unlocked_index4", 0));
+            Press(KeyCode.Return);
+            Assert.Equal("#00CC33FF", SavesManager.GetString("Falcon_car_color_unlocked", ""));
+            Assert.NotNull(GameObject.Find("Canvas/BodyShop/Tiles/Green(Clone)/SelectionMark(Clone)"));
+            Assert.Equal(Green, Paint(FreshCar()));
+        }
+
+        [Fact]
+        public void BackAfterPreviewingAnOwnedTileKeepsTheAppliedColour()
+        {
+            SavesManager.SetInt("Falcon_car_color_unlocked_index2", 1);
+            OpenLooks(3, 0);
+            Browse(2);
+            Assert.Equal(Color.black, Paint(StandCar()));
+            Press(KeyCode.Escape);
+            Assert.Equal(0, SavesManager.GetInt("Falcon_car_color_unlocked_index", 0));
+            Assert.NotEqual(Color.black, Paint(StandCar()));
+            Assert.NotEqual(Color.black, Paint(FreshCar()));
+            Assert.True(GameObject.Find("Canvas/BodyPaint").activeSelf);
+        }
+
+        [Fact]
+        public void RimTilesSaveTheKitIndexAndTileZeroIsFree()
+        {
+            OpenLooks(4, 2, 3000);
+            Browse(1);
+            Host.Commands.Hold(KeyCode.Return, 1.1f);
+            Press(KeyCode.Return);
+            Assert.Equal(0, DriftKingPlayer.Instance.Money);
+            Assert.Equal(1, SavesManager.GetInt("Falcon_rims_unlocked_index", 0));
+            Assert.True(FreshCar().transform.Find("Wheels/FL/Rims1").gameObject.activeSelf);
+            Press(KeyCode.LeftArrow);
+            Press(KeyCode.Return);
+            Assert.Equal(0, SavesManager.GetInt("Falcon_rims_unlocked_index", 1));
+        }
+
+        [Fact]
+        public void AnUnaffordableTileCannotBeBought()
+        {
+            OpenLooks(4, 3, 1000);
+            Browse(5);
+            Host.Commands.Hold(KeyCode.Return, 1.2f);
+            Assert.Equal(1000, DriftKingPlayer.Instance.Money);
+            Assert.Equal(0, SavesManager.GetInt("Falcon_rims_color_unlocked_index5", 0));
+            Assert.Equal(0, SavesManager.GetInt("Falcon_rims_color_unlocked_index", 0));
+        }
+
+        [Fact]
+        public void ThePickerColourReachesTheSavedCurrentCar()
+        {
+            SavesManager.SetInt("current_car_key_", 1);
+            OpenLooks(3, 2);
+            Host.LooksScreen.Pick("#00CC33");
+            Assert.Equal(Green, Paint(ShowroomCar(1)));
+            Assert.NotEqual(Green, Paint(ShowroomCar(0)));
+        }
+
+        [Fact]
+        public void BuyingARimWithGoldLowersGoldAndKeepsTheChoice()
+        {
+            OpenLooks(4, 1);
+            Host.LooksScreen.Click("Canvas/BodyKits/RimsPanel/Items/Rim1");
+            Assert.Equal("30", GameObject.Find("Canvas/BodyKits/Buy/Price/Label").GetComponent<Text>().text);
+            Host.LooksScreen.Click("Canvas/BodyKits/Buy");
+            Assert.Equal(20, SingletonMonoBehavior<PlayerProfile>.Instance.CurrentPlayerData.gold);
+            Assert.Equal(1, SavesManager.GetInt("Falcon_rim", 0));
+            Press(KeyCode.Escape);
+            Assert.True(ShowroomCar(0).Find("Wheels/FL/Rims1").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AChosenBodyKitShowsOnACarSetUpAgain()
+        {
+            OpenLooks(4, 0);
+            Host.LooksScreen.Click("Canvas/BodyKits/BodyKitsPanel/Items/BodyKit2");
+            Host.LooksScreen.Click("Canvas/BodyKits/Buy");
+            Assert.Equal(10, SingletonMonoBehavior<PlayerProfile>.Instance.CurrentPlayerData.gold);
+            Assert.True(FreshCar().transform.Find("BodyKits/Kit2").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ABodyMenuMovesTheCameraToItsPosition()
+        {
+            OpenLooks(4, 0);
+            Engine.Wait(3f);
+            Vector3 camera = GameObject.Find("Garage/Main Camera").transform.position;
+            Assert.True(Vector3.Distance(camera, new Vector3(0f, 1f, -3f)) < 0.01f);
+            Press(KeyCode.Escape);
+            Press(KeyCode.LeftArrow);
+            Press(KeyCode.Return);
+            Engine.Wait(3f);
+            camera = GameObject.Find("Garage/Main Camera").transform.position;
+            Assert.True(Vector3.Distance(camera, new Vector3(-3f, 1.5f, -4f)) < 0.01f);
+        }
+    }
+}
