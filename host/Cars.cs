@@ -151,6 +151,7 @@ namespace Host
             Scenes.Set(car.AddComponent<CollisionHandler>(), "minimumCollisionForce", 5f);
             car.AddComponent<Photon.Pun.PhotonView>();
             car.AddComponent<RCC_PhotonNetwork>();
+            OnlineScreen.CarParts(car, controller, manager);
             return car;
         }
 

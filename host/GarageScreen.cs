@@ -136,7 +136,7 @@ namespace Host
             Set(menu, "applyButton", apply);
             Set(menu, "resetButton", Child(screen, "ResetButton"));
             Set(menu, "sliderValueChangeSpeed", 20f);
-            menu.trainingLevelData = Tracks.Levels != null ? Tracks.Training : null;
+            menu.trainingLevelData = Tracks.Training;
             menu.goBackEvent = Open(menu, garage);
             return menu;
         }

@@ -25,14 +25,15 @@ namespace Host
             Set(menu, "leaderboardEntryPrefab", Row());
             Set(menu, "prevButton", Child(screen, "Prev"));
             Set(menu, "nextButton", Child(screen, "Next"));
-            Set(menu, "noDataObject", Child(screen, "NoData"));
+            Text noData = Child(screen, "NoData").AddComponent<Text>();
+            noData.text = "NO SCORES YET";
+            Set(menu, "noDataObject", noData.gameObject);
             menu.goBackEvent = Open(menu, trackSelection);
 
             trackSelection.leaderboardsShowEvent = Open(trackSelection, menu);
             trackSelection.leaderboardsShowEvent.AddListener(() => menu.setRootObject(trackSelection.gameObject));
             trackSelection.leaderboardsShowEvent.AddListener(trackSelection.goToLeaderboardsView);
             Set(trackSelection, "leaderboardsMenu", menu);
-            Set(trackSelection, "leaderBoardsButton", Child(trackSelection.gameObject, "LeaderboardsButton"));
             return menu;
         }
 

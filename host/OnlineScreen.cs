@@ -63,7 +63,7 @@ namespace Host
             Set(menu, "playersCountTextLabel", Child(row.GetChild(1).gameObject, "Value").AddComponent<Text>());
             Set(menu, "levelNameTextLabel", Child(row.GetChild(2).gameObject, "Value").AddComponent<Text>());
             Set(menu, "levelThumbImage", Child(row.GetChild(2).gameObject, "Thumb").AddComponent<Image>());
-            Set(menu, "levelDataArray", Tracks());
+            Set(menu, "levelDataArray", OnlineTracks());
             Set(menu, "roomListMenu", rooms);
             Set(menu, "createButton", Button(popup, "CreateButton", "CREATE (RETURN)"));
             menu.goBackEvent = Event(() => rooms.showRoomCreationPopup(false));
@@ -100,23 +100,35 @@ namespace Host
             return button;
         }
 
-        static LevelData[] Tracks()
+        /// <summary>
+        /// The tracks a room can race on: the race scenes' tracks but training.
+        /// </summary>
+        static LevelData[] OnlineTracks()
         {
-            // TEMP until the race scenes' track assets exist.
-            LevelData level = ScriptableObject.CreateInstance<LevelData>();
-            level.translatedWordId = WordIDs.training_id;
-            level.translatedWordSuffix = " 1";
-            level.levelBuildIndex = 3;
-            LevelData level2 = ScriptableObject.CreateInstance<LevelData>();
-            level2.translatedWordId = WordIDs.circuit_id;
-            level2.translatedWordSuffix = " 2";
-            level2.levelBuildIndex = 4;
-            return new[] { level, level2 };
+            return System.Array.FindAll(Tracks.Levels, level => !level.isTrainingLevel);
         }
 
         static string TrackName(LevelData track)
         {
             return GleyLocalization.Manager.GetText(track.translatedWordId).ToUpper() + track.translatedWordSuffix.ToUpper();
+        }
+
+        /// <summary>
+        /// A car prefab's online parts: the input sync and serializers its PhotonView observes, and
+        /// the name billboard (hidden until a remote player's name arrives).
+        /// </summary>
+        public static void CarParts(GameObject car, RCC_CarControllerV3 controller, CarManager manager)
+        {
+            car.AddComponent<NetworkSyncController>();
+            Set(car.AddComponent<CarPropertiesSerializer>(), "carController", controller);
+            foreach (RCC_WheelCollider wheel in new[] { controller.FrontLeftWheelCollider, controller.FrontRightWheelCollider, controller.RearLeftWheelCollider, controller.RearRightWheelCollider })
+            {
+                wheel.gameObject.AddComponent<WheelPropertiesSerializer>();
+            }
+            GameObject billboard = Child(car, "NameBillboard");
+            billboard.SetActive(false);
+            Set(billboard.AddComponent<PlayerNameBillboard>(), "playerNameText", billboard.AddComponent<TMPro.TextMeshPro>());
+            Set(manager, "playerNameBillboard", billboard.GetComponent<PlayerNameBillboard>());
         }
 
         /// <summary>
@@ -140,7 +152,7 @@ namespace Host
         /// </summary>
         public static void AddRoom(string name, int trackIndex, int players, byte maxPlayers)
         {
-            LevelData track = System.Array.Find(Tracks(), level => level.levelBuildIndex == trackIndex);
+            LevelData track = System.Array.Find(OnlineTracks(), level => level.levelBuildIndex == trackIndex);
             if (track == null)
             {
                 Debug.Log("room: no track with build index " + trackIndex);

@@ -185,14 +185,15 @@ namespace Host
         static PauseMenuController Pause(GameObject canvas, GameManager manager)
         {
             GameObject pause = Child(canvas, "PauseMenu");
-            Child(Child(pause, "Panel"), "Overlay").SetActive(false);
-            GameObject items = Child(pause, "Items");
+            GameObject overlay = Child(Child(pause, "Panel"), "Overlay");
+            overlay.SetActive(false);
+            GameObject items = Child(overlay, "Items");
             items.AddComponent<RectTransform>();
             PauseMenu menu = AddMenu<PauseMenu>(pause);
             Set(menu, "menuItemsArray", Items(items, "Resume", "Restart", "Menu", "Dyno"));
-            Set(menu, "titleObject", Child(pause, "Title").AddComponent<RectTransform>().transform);
+            Set(menu, "titleObject", Child(overlay, "Title").AddComponent<RectTransform>().transform);
             Set(menu, "itemsObject", items.transform);
-            Set(menu, "chooseButtonsObject", Child(pause, "ChooseButtons").AddComponent<RectTransform>().transform);
+            Set(menu, "chooseButtonsObject", Child(overlay, "ChooseButtons").AddComponent<RectTransform>().transform);
             Set(menu, "titleLastPosition", new Vector2(0f, -300f));
             Set(menu, "itemsLastPosition", new Vector2(600f, 0f));
             Set(menu, "chooseButtonsLastPosition", new Vector2(0f, 300f));

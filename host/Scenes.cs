@@ -93,6 +93,7 @@ namespace Host
                 Open(mainMenu, AboutScreen(canvas, mainMenu)),
                 Event(mainMenu.wishlistGame),
             };
+            LeaderboardsScreen.Build(PlayScreen.TrackList);
             mainMenu.dynoStandMenuAction = Open(mainMenu, GarageScreen.Dyno);
             world.SetActive(true);
         }

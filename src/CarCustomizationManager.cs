@@ -171,13 +171,13 @@ public class CarCustomizationManager : MonoBehaviour
     public void SetFrontSuspensionsSpringForceBySlider(Slider slider)
     {
         // Slider 0.5 gives 50000. The car only gets 10000 to 100000, so slider values below 0.1 or
-        // above 1 are clamped, but the stored value is not.
+        // above 1 are clamped; the slider value itself is stored, as initializeUI reads it back.
         float tempValue = slider.value * 10 * 10000;
         if (currentCarController != null)
         {
             RCC_Customization.SetFrontSuspensionsSpringForce(currentCarController, Mathf.Clamp(tempValue, 10000, 100000));
         }
-        carDataStorage.frontSuspensionSprings = tempValue;
+        carDataStorage.frontSuspensionSprings = slider.value;
     }
     public void SetRearSuspensionsSpringForceBySlider(Slider slider)
     {
@@ -186,18 +186,18 @@ public class CarCustomizationManager : MonoBehaviour
         {
             RCC_Customization.SetRearSuspensionsSpringForce(currentCarController, Mathf.Clamp(tempValue, 10000, 100000));
         }
-        carDataStorage.rearSuspensionSprings = tempValue;
+        carDataStorage.rearSuspensionSprings = slider.value;
     }
     public void SetFrontSuspensionsSpringDamperBySlider(Slider slider)
     {
-        // Slider 0.5 gives 5000. The car gets it clamped to 1000–10000, while the stored value is
-        // unclamped.
+        // Slider 0.5 gives 5000. The car gets it clamped to 1000–10000; the slider value itself is
+        // stored, as initializeUI reads it back.
         float tempValue = slider.value * 10 * 1000;
         if (currentCarController != null)
         {
             RCC_Customization.SetFrontSuspensionsSpringDamper(currentCarController, Mathf.Clamp(tempValue, 1000, 10000));
         }
-        carDataStorage.frontSuspensionDampers = tempValue;
+        carDataStorage.frontSuspensionDampers = slider.value;
     }
     public void SetRearSuspensionsSpringDamperBySlider(Slider slider)
     {
@@ -206,7 +206,7 @@ public class CarCustomizationManager : MonoBehaviour
         {
             RCC_Customization.SetRearSuspensionsSpringDamper(currentCarController, Mathf.Clamp(tempValue, 1000, 10000));
         }
-        carDataStorage.rearSuspensionDampers = tempValue;
+        carDataStorage.rearSuspensionDampers = slider.value;
     }
 
     /// <summary>

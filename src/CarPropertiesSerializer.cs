@@ -24,7 +24,12 @@ public class CarPropertiesSerializer : MonoBehaviourPun, IPunObservable
     // Update is called once per frame
     void Update()
     {
-        interpolateGasInput();
+        // Only a copy that is not ours follows the received values; the owner's own inputs are left
+        // as they are.
+        if (!photonView.IsMine)
+        {
+            interpolateGasInput();
+        }
     }
 
 

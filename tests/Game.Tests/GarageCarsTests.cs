@@ -181,5 +181,26 @@ namespace Game.Tests
             Assert.Equal(105, CarManager.convertRpmToSpeed(2626f));
             Assert.Equal(279, CarManager.convertRpmToSpeed(7000f));
         }
+
+        [Fact]
+        public void ChassisSpringsKeepTheirForceOnTheNextStandCar()
+        {
+            OpenGarage(0);
+            Assert.Equal(40000f, StandCar().FrontLeftWheelCollider.suspensionSpringForce);
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.LeftArrow);
+            Assert.Equal(40000f, StandCar().FrontLeftWheelCollider.suspensionSpringForce);
+            Assert.Equal(2000f, StandCar().RearRightWheelCollider.suspensionSpringDamper);
+        }
+
+        [Fact]
+        public void HandbrakeOnTheDynoStartsATestDriveOnTheTrainingTrack()
+        {
+            OpenGarage(2);
+            Press(KeyCode.Space);
+            Assert.Equal("TrackLoader", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Engine.Wait(2.5f);
+            Assert.Equal(Host.Tracks.Training.levelBuildIndex, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+        }
     }
 }

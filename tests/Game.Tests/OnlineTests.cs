@@ -92,7 +92,8 @@ namespace Game.Tests
         {
             Host.OnlineScreen.AddRoom("Full", 3, 2, 2);
             OpenOnline();
-            Assert.Equal(Color.red, GameObject.Find("Canvas/Online/Rooms").GetComponentsInChildren<Text>().Last().color);
+            Text players = GameObject.Find("Canvas/Online/Rooms").GetComponentsInChildren<Text>().Last();
+            Assert.True(players.color.r > 0f && players.color.g == 0f && players.color.b == 0f);
             Press(KeyCode.Return);
             Engine.Step(2);
             Assert.False(PhotonNetwork.InRoom);

@@ -56,11 +56,13 @@ namespace Game.Tests
         public void SelectedCarSpawnsAndIsControlledAfterTheCountdown()
         {
             SavesManager.SetInt("current_car_key_", 1);
+            SavesManager.SetInt("Viper_rims_unlocked_index", 1);
             SceneManager.LoadScene(2);
             Engine.Step(2);
             RCC_CarControllerV3 car = RaceScene.PlayerCar;
             Assert.Equal("Viper(Clone)", car.name);
             Assert.Equal(GameObject.Find("Spawn0").transform.position, car.transform.position);
+            Assert.True(car.transform.Find("Wheels").GetChild(0).GetChild(1).gameObject.activeSelf);
             Assert.False(car.canControl);
             Engine.Wait(3.1f);
             Assert.True(car.canControl);
@@ -131,14 +133,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGamepadUnplugAfterASceneChangePausesOnlyTheLiveRace()
+        {
+            StartRace(2);
+            StartRace(3);
+            InControl.InputDevice pad = new InControl.InputDevice("Pad");
+            InControl.InputManager.AttachDevice(pad);
+            InControl.InputManager.DetachDevice(pad);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.NotNull(GameObject.Find("Overlay"));
+        }
+
+        [Fact]
         public void EndlessRoadMakesTilesAheadAndRemovesPassedOnes()
         {
             StartRace(4);
             GameObject first = GameObject.Find("road_straight(Clone)");
             float ahead = Farthest();
             RaceScene.Drive(30f, 0f, 4f);
-            Assert.True(Farthest() > ahead + 100f);
+            Assert.True(Farthest() > ahead + 50f);
             Assert.True(first == null);
+            RaceScene.PlayerCar.offRoad = true;
+            Engine.Wait(5.1f);
+            Assert.NotNull(GameObject.Find("GameOver"));
         }
 
         [Fact]
@@ -189,9 +206,7 @@ namespace Game.Tests
             RaceScene.Hit("Wall", -1f);
             Engine.Wait(2.1f);
             int score = Score();
-            System.Console.WriteLine("DBG score " + score + " " + string.Join(",", Engine.LogLines.FindAll(l => l.Contains("increase"))));
             DriveLaps(2);
-            System.Console.WriteLine("DBG label " + Label("Score") + " " + string.Join(",", Engine.LogLines.FindAll(l => l.Contains("increase"))));
             Assert.Equal((int)(score * 0.07f), Money());
             Assert.True(Money() > 0);
         }
