@@ -132,6 +132,33 @@ namespace Host
         }
 
         /// <summary>
+        /// Another player in the room, as their client's PhotonNetwork.Instantiate and GameManager
+        /// RPCs reach this one: a copy of their car that is not ours at their spawn slot, started,
+        /// then their look and tuning (here the copy is the RPCs' only receiver).
+        /// </summary>
+        public static GameObject RemotePlayer(string carName, Hashtable properties)
+        {
+            Transform slot = GameObject.Find("SpawnPoints").transform.GetChild((int)properties["playerIndexKey"] - 1);
+            GameObject car = Object.Instantiate(Resources.Load(carName) as GameObject, slot.position, Quaternion.identity);
+            PhotonView view = car.GetComponent<PhotonView>();
+            view.IsMine = false;
+            Engine.Step();
+            view.RPC("initializeCarRPC", RpcTarget.All, properties);
+            view.RPC("initializeCarDynoRPC", RpcTarget.All, properties);
+            return car;
+        }
+
+        /// <summary>
+        /// The streams the other player's car sends (NetworkSyncController: gas, brake, steer;
+        /// CarPropertiesSerializer: gas, steer, rpm) arriving at its copy here.
+        /// </summary>
+        public static void RemoteInputs(GameObject car, float gas, float brake, float steer, float rpm)
+        {
+            car.GetComponent<NetworkSyncController>().OnPhotonSerializeView(new PhotonStream(false, new object[] { gas, brake, steer }), new PhotonMessageInfo());
+            car.GetComponent<CarPropertiesSerializer>().OnPhotonSerializeView(new PhotonStream(false, new object[] { gas, steer, rpm }), new PhotonMessageInfo());
+        }
+
+        /// <summary>
         /// The `type` command: what the keyboard would type into the focused field (focus selects
         /// the whole text, so typing replaces it).
         /// </summary>

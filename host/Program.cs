@@ -17,9 +17,16 @@ namespace Host
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {
-                if (!commands.Run(line))
+                try
                 {
-                    break;
+                    if (!commands.Run(line))
+                    {
+                        break;
+                    }
+                }
+                catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+                {
+                    Console.WriteLine("bad command: " + line);
                 }
             }
             if (!Engine.QuitRequested)

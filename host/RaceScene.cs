@@ -104,7 +104,8 @@ namespace Host
             Set(manager, "mainCanvas", canvas);
             Set(manager, "pauseMenuController", Pause(canvas, manager));
             Set(manager, "gameOverController", Results(canvas, manager));
-            Set(manager, "objectsToDisableWhenOnline", new GameObject[0]);
+            // The solo-race banner: the scene hides it in an online race.
+            Set(manager, "objectsToDisableWhenOnline", new[] { Label(canvas, "SoloBanner", "SOLO RACE").gameObject });
             if (index == Endless)
             {
                 Set(manager, "roadGenerateObject", Road(world));

@@ -204,9 +204,8 @@ public class RoomsListMenu : MenuBase
 		string breaksColorSaveString = component2.BreaksColorSaveString;
 		string smokeColorSaveString = component2.SmokeColorSaveString;
 		int @int2 = SavesManager.GetInt(component.carName + "_car_current_decal_group_index_", 0);
-		// Decal JSON is sent as UTF-8 bytes; with no save a JSON skeleton holding an empty decal
-		// array is used.
-		string @string = SavesManager.GetString(component.carName + "_car_decal_json_data", "{\"car_decals\":[{\"decal_data_object_array\":[{\"decals_array\":[]}]}]}");
+		// Decal JSON is sent as UTF-8 bytes; with no save a JSON holding no decal groups is used.
+		string @string = SavesManager.GetString(component.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}");
 		byte[] bytes = Encoding.UTF8.GetBytes(@string);
 		float currentFrontOffsetValue = component3.CurrentFrontOffsetValue;
 		float currentRareOffsetValue = component3.CurrentRareOffsetValue;

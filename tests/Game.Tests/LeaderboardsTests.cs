@@ -10,23 +10,6 @@ namespace Game.Tests
 {
     public class LeaderboardsTests : GameTest
     {
-        string Stats()
-        {
-            return File.ReadAllText(Path.Combine(dataDir, "steam_stats.json"));
-        }
-
-        [Fact]
-        public void KeepBestKeepsTheHigherScore()
-        {
-            SteamScoreUploader.getInstance().uploadScoreToSteam(0, 500);
-            Engine.Step(2);
-            SteamScoreUploader.getInstance().uploadScoreToSteam(0, 300);
-            Engine.Step(2);
-            Assert.Contains("\"Score\": 500", Stats());
-            Assert.DoesNotContain("\"Score\": 300", Stats());
-            Assert.Equal(2, Engine.LogLines.FindAll(l => l.Contains("LeaderboardScoreUploaded")).Count);
-        }
-
         static readonly string Me = SteamFriends.GetPersonaName();
 
         /// <summary>
@@ -66,6 +49,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFinishedRaceIsOnItsTracksBoardInTheNextRun()
+        {
+            Host.Tracks.Listed[0].levelDuration = 5f;
+            SceneManager.LoadScene(Host.Tracks.Listed[0].levelBuildIndex);
+            Engine.Step();
+            Engine.Wait(3.1f);
+            Host.RaceScene.Drive(20f, 40f, 1f);
+            Engine.Wait(5f);
+            string score = GameObject.Find("FinalScore").GetComponent<Text>().text;
+            Engine.Reset();
+            OpenTrackList();
+            ShowBoard();
+            SteamLeaderboardEntry row = Object.FindObjectOfType<SteamLeaderboardEntry>();
+            Assert.Equal(Me, row.transform.Find("Name").GetComponent<Text>().text);
+            Assert.Equal(score, row.transform.Find("Score").GetComponent<Text>().text);
+        }
+
+        [Fact]
         public void BoardShowsEightAPageInRankOrderWithTheLocalRowHighlighted()
         {
             Boards(10);
@@ -82,6 +83,21 @@ namespace Game.Tests
             Host.Commands.Hold(KeyCode.Escape, 0f);
             Assert.True(trackList.gameObject.activeSelf);
             Assert.Empty(Names());
+            ShowBoard();
+            Assert.Equal("P10", Names()[0].text);
+        }
+
+        [Fact]
+        public void KeepBestKeepsTheHigherScore()
+        {
+            SteamScoreUploader.getInstance().uploadScoreToSteam(0, 500);
+            Engine.Step(2);
+            SteamScoreUploader.getInstance().uploadScoreToSteam(0, 300);
+            Engine.Step(2);
+            string stats = File.ReadAllText(Path.Combine(dataDir, "steam_stats.json"));
+            Assert.Contains("\"Score\": 500", stats);
+            Assert.DoesNotContain("\"Score\": 300", stats);
+            Assert.Equal(2, Engine.LogLines.FindAll(l => l.Contains("LeaderboardScoreUploaded")).Count);
         }
 
         [Fact]
@@ -95,24 +111,6 @@ namespace Game.Tests
             Host.Commands.Hold(KeyCode.RightArrow, 0f);
             ShowBoard();
             Assert.Equal(8, Names().Length);
-        }
-
-        [Fact]
-        public void AFinishedRaceIsOnItsTracksBoardInTheNextRun()
-        {
-            Host.Tracks.Listed[0].levelDuration = 5f;
-            SceneManager.LoadScene(Host.Tracks.Listed[0].levelBuildIndex);
-            Engine.Step();
-            Engine.Wait(3.1f);
-            Host.RaceScene.Drive(20f, 40f, 1f);
-            Engine.Wait(5f);
-            string score = GameObject.Find("FinalScore").GetComponent<Text>().text;
-            Engine.Reset();
-            OpenTrackList();
-            ShowBoard();
-            SteamLeaderboardEntry row = Object.FindObjectOfType<SteamLeaderboardEntry>();
-            Assert.Equal(Me, row.transform.Find("Name").GetComponent<Text>().text);
-            Assert.Equal(score, row.transform.Find("Score").GetComponent<Text>().text);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Game.Tests
             Host.OnlineScreen.AddRoom("Beta", 4, 2, 3);
             MainMenu mainMenu = OpenOnline();
             Assert.Equal("us", PhotonNetwork.PhotonServerSettings.AppSettings.FixedRegion);
-            Assert.Equal(new[] { "1.|Alpha|TRAINING 1|1/4", "2.|Beta|CIRCUIT 2|2/3" }, Rows());
+            Assert.Equal(new[] { "1.|Alpha|NORMANDY, FRANCE|1/4", "2.|Beta|ICELAND|2/3" }, Rows());
 
             Press(KeyCode.Escape);
             Assert.False(PhotonNetwork.IsConnected);
@@ -65,7 +65,7 @@ namespace Game.Tests
             OpenOnline();
             Assert.Equal(8, Rows().Length);
             Press(KeyCode.B);
-            Assert.Equal(new[] { "9.|Room9|TRAINING 1|1/4" }, Rows());
+            Assert.Equal(new[] { "9.|Room9|NORMANDY, FRANCE|1/4" }, Rows());
             Press(KeyCode.B);
             Assert.Single(Rows());
             Press(KeyCode.V);
@@ -100,16 +100,72 @@ namespace Game.Tests
             Assert.Equal("Garage", SceneManager.GetActiveScene().name);
         }
 
-        [Fact]
-        public void ChoosingARoomPublishesTheNextPlayerIndexJoinsAndLoadsTheTrack()
+        /// <summary>
+        /// Joins another player's room on the first circuit (build index 2) and waits for its race.
+        /// </summary>
+        static void JoinAndRace()
         {
-            Host.OnlineScreen.AddRoom("Alpha", 3, 1, 4);
+            Host.OnlineScreen.AddRoom("Alpha", 2, 1, 4);
             OpenOnline();
             Press(KeyCode.Return);
             Engine.Step(2);
+            Assert.Equal("TrackLoader", SceneManager.GetActiveScene().name);
+            Engine.Wait(2.1f);
+        }
+
+        [Fact]
+        public void ChoosingARoomPublishesTheNextPlayerIndexJoinsAndLoadsTheTrack()
+        {
+            JoinAndRace();
             Assert.True(PhotonNetwork.InRoom);
             Assert.Equal(2, PhotonNetwork.LocalPlayer.CustomProperties["playerIndexKey"]);
+            Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+        }
+
+        [Fact]
+        public void AnOnlineRaceHidesTheTimerKeepsTimeRunningInPauseAndTheMenuLeavesTheRoom()
+        {
+            JoinAndRace();
+            Assert.Equal(GameObject.Find("SpawnPoints/Spawn1").transform.position, Host.RaceScene.PlayerCar.transform.position);
+            Assert.Null(GameObject.Find("TimePanel"));
+            Assert.Null(GameObject.Find("SoloBanner"));
+            Press(KeyCode.Escape);
+            Assert.Equal(1f, Time.timeScale);
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.Return);
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.Return);
+            Engine.Step();
+            Assert.False(PhotonNetwork.InRoom);
+            Assert.False(PhotonNetwork.IsConnected);
             Assert.Equal("TrackLoader", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void ARemoteCopyTakesItsPlayersLookAndFollowsTheReceivedInputs()
+        {
+            JoinAndRace();
+            ExitGames.Client.Photon.Hashtable rival = new ExitGames.Client.Photon.Hashtable
+            {
+                { "playerIndexKey", 1 }, { "playerNameKey", "Rival" }, { "bodyColorStringKey", "#00FF00FF" }, { "rimsIndex", 1 },
+                { "onlineFrontOffsetKey", 0.8f }, { "onlineRareOffsetKey", 0.8f }, { "onlineFrontSuspensionDistancesetKey", 0.2f }, { "onlineRareSuspensionDistanceKey", 0.2f },
+            };
+            GameObject car = Host.OnlineScreen.RemotePlayer("Viper", rival);
+            Assert.Equal("Rival", car.transform.Find("NameBillboard").GetComponent<TMPro.TextMeshPro>().text);
+            Assert.Equal(new Color(0f, 1f, 0f), car.transform.Find("Body").GetComponent<MeshRenderer>().materials[0].GetColor("_Color"));
+            Assert.True(car.transform.Find("Wheels/FL/Rims1").gameObject.activeSelf);
+
+            Host.OnlineScreen.RemoteInputs(car, 1f, 0f, -0.5f, 3000f);
+            Engine.Step();
+            RCC_CarControllerV3 controller = car.GetComponent<RCC_CarControllerV3>();
+            Assert.Equal(1f, controller.gasInput);
+            Assert.Equal(-0.5f, controller.steerInput);
+
+            // Our own car keeps its own steering: only copies that are not ours follow received values.
+            Engine.Wait(1f);
+            Engine.SetKey(KeyCode.A, true);
+            Engine.Step(2);
+            Assert.Equal(1f, System.Math.Abs(Host.RaceScene.PlayerCar.steerInput));
         }
 
         [Fact]
@@ -122,6 +178,7 @@ namespace Game.Tests
             Press(KeyCode.LeftArrow);
             Press(KeyCode.DownArrow);
             Press(KeyCode.RightArrow);
+            Assert.Equal("< 4 >", GameObject.Find("Canvas/Online/CreateRoom/Players/Value").GetComponent<Text>().text);
             Press(KeyCode.DownArrow);
             Press(KeyCode.Return);
             Engine.Step();
@@ -129,6 +186,11 @@ namespace Game.Tests
             Assert.Equal(1, PhotonNetwork.LocalPlayer.CustomProperties["playerIndexKey"]);
             Engine.Wait(1.1f);
             Assert.Equal("TrackLoader", SceneManager.GetActiveScene().name);
+            Engine.Wait(2.1f);
+            Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+            RCC_CarControllerV3 car = Host.RaceScene.PlayerCar;
+            Assert.True(car.GetComponent<PhotonView>().IsMine);
+            Assert.Equal(GameObject.Find("SpawnPoints/Spawn0").transform.position, car.transform.position);
         }
     }
 }
