@@ -11,19 +11,12 @@ namespace Host
         public static GameObject[] Prefabs { get; private set; }
 
         static readonly Color Grey = new Color(0.5f, 0.5f, 0.5f);
-        static bool subscribed;
-
         /// <summary>
         /// Builds the prefabs and registers them as resources by name (Photon spawns them by name).
         /// </summary>
         public static void Register()
         {
-            if (!subscribed)
-            {
-                subscribed = true;
-                Engine.OnReset += Build;
-            }
-            Build();
+            Scenes.KeepBuilt(Build);
         }
 
         static void Build()

@@ -160,6 +160,16 @@ namespace Host
         }
 
         /// <summary>
+        /// Builds assets now and again after every engine reset, which destroys them with the scene.
+        /// </summary>
+        public static void KeepBuilt(Action build)
+        {
+            Engine.OnReset -= build;
+            Engine.OnReset += build;
+            build();
+        }
+
+        /// <summary>
         /// A scene root that stays inactive while it is wired, so Awake sees its fields set, as
         /// in a loaded scene.
         /// </summary>

@@ -22,16 +22,9 @@ namespace Host
         public static LevelData FreeRide { get { return Levels[0]; } }
         public static LevelData Training { get { return Levels[4]; } }
 
-        static bool subscribed;
-
         public static void Register()
         {
-            if (!subscribed)
-            {
-                subscribed = true;
-                Engine.OnReset += Build;
-            }
-            Build();
+            Scenes.KeepBuilt(Build);
         }
 
         static void Build()

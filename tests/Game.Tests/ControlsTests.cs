@@ -36,7 +36,7 @@ namespace Game.Tests
             Press(KeyCode.DownArrow, 2);
             Press(KeyCode.Return);
             Press(KeyCode.X);
-            Assert.Equal("X", Label("Controls/Gas/Keyboard/Text"));
+            Assert.Equal("X", SettingsLabel("Controls/Gas/Keyboard/Text"));
 
             Engine.SetKey(KeyCode.X, true);
             Engine.Step();
@@ -106,10 +106,10 @@ namespace Game.Tests
             Press(KeyCode.Return);
             Host.ControlsScreen.WheelButton(7, 0f);
             Assert.Equal(7, SavesManager.GetInt("gear_down_key_index", -1));
-            Assert.Equal("Wheel_button_ 7", Label("Wheel/GearDown/Mapping/Text"));
+            Assert.Equal("Wheel_button_ 7", SettingsLabel("Wheel/GearDown/Mapping/Text"));
 
             Press(KeyCode.V, 3);
-            Assert.Equal("Thrustmaster Ferrari 458 Wheel", Label("General/Wheel/Main/Value"));
+            Assert.Equal("Thrustmaster Ferrari 458 Wheel", SettingsLabel("General/Wheel/Main/Value"));
         }
 
         [Fact]
@@ -117,12 +117,12 @@ namespace Game.Tests
         {
             OpenWheelTab("Any Force Wheel", true);
             Press(KeyCode.DownArrow, 4);
-            string before = Label("Wheel/GearDown/Mapping/Text");
+            string before = SettingsLabel("Wheel/GearDown/Mapping/Text");
             Press(KeyCode.Return);
             Press(KeyCode.Escape);
             Host.ControlsScreen.WheelButton(7, 0f);
             Assert.Equal(4, SavesManager.GetInt("gear_down_key_index", -1));
-            Assert.Equal(before, Label("Wheel/GearDown/Mapping/Text"));
+            Assert.Equal(before, SettingsLabel("Wheel/GearDown/Mapping/Text"));
         }
 
         [Fact]

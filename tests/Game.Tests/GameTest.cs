@@ -57,9 +57,28 @@ namespace Game.Tests
             Host.Commands.Hold(KeyCode.Return, 0f);
         }
 
-        protected static string Label(string path)
+        protected static string SettingsLabel(string path)
         {
             return GameObject.Find("Canvas/Settings/" + path).GetComponent<UnityEngine.UI.Text>().text;
+        }
+
+        /// <summary>
+        /// Main-menu item 2 with that much money, then garage item 0 (cars), 1 (engine), 2 (dyno),
+        /// 3 (body paint), 4 (body and wheels) or 5 (vinyls).
+        /// </summary>
+        protected static void OpenGarage(int item, int money = 0)
+        {
+            OpenMainMenu();
+            DriftKingPlayer.Instance.updateMoney(int.MaxValue, false);
+            DriftKingPlayer.Instance.updateMoney(money, true);
+            Host.Commands.Hold(KeyCode.DownArrow, 0f);
+            Host.Commands.Hold(KeyCode.DownArrow, 0f);
+            Host.Commands.Hold(KeyCode.Return, 0f);
+            for (int i = 0; i < item; i++)
+            {
+                Host.Commands.Hold(KeyCode.RightArrow, 0f);
+            }
+            Host.Commands.Hold(KeyCode.Return, 0f);
         }
 
         public void Dispose()

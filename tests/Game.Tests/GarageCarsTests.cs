@@ -12,24 +12,6 @@ namespace Game.Tests
             Host.Commands.Hold(key, 0f);
         }
 
-        /// <summary>
-        /// Main-menu item 2, then garage item 0 (cars), 1 (engine) or 2 (dyno).
-        /// </summary>
-        static void OpenGarage(int item, int money = 0)
-        {
-            OpenMainMenu();
-            DriftKingPlayer.Instance.updateMoney(int.MaxValue, false);
-            DriftKingPlayer.Instance.updateMoney(money, true);
-            Press(KeyCode.DownArrow);
-            Press(KeyCode.DownArrow);
-            Press(KeyCode.Return);
-            for (int i = 0; i < item; i++)
-            {
-                Press(KeyCode.RightArrow);
-            }
-            Press(KeyCode.Return);
-        }
-
         static string Text(string path)
         {
             return GameObject.Find("Canvas/" + path).GetComponent<Text>().text;

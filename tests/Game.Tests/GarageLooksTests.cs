@@ -18,17 +18,7 @@ namespace Game.Tests
         /// </summary>
         static void OpenLooks(int garageItem, int item, int money = 0)
         {
-            OpenMainMenu();
-            DriftKingPlayer.Instance.updateMoney(int.MaxValue, false);
-            DriftKingPlayer.Instance.updateMoney(money, true);
-            Press(KeyCode.DownArrow);
-            Press(KeyCode.DownArrow);
-            Press(KeyCode.Return);
-            for (int i = 0; i < garageItem; i++)
-            {
-                Press(KeyCode.RightArrow);
-            }
-            Press(KeyCode.Return);
+            OpenGarage(garageItem, money);
             for (int i = 0; i < item; i++)
             {
                 Press(KeyCode.DownArrow);

@@ -75,9 +75,9 @@ namespace Game.Tests
 
             Press(KeyCode.Escape);
             Press(KeyCode.Return);
-            Assert.Equal("<Low>", Label("General/Quality/Main/Value"));
-            Assert.Equal("<Manual>", Label("General/Gearbox/Main/Value"));
-            Assert.Equal("us", Label("General/Region/Main/Value"));
+            Assert.Equal("<Low>", SettingsLabel("General/Quality/Main/Value"));
+            Assert.Equal("<Manual>", SettingsLabel("General/Gearbox/Main/Value"));
+            Assert.Equal("us", SettingsLabel("General/Region/Main/Value"));
             Assert.Equal(smoke, RowSlider("SmokeOpacity").value);
         }
 
@@ -103,12 +103,12 @@ namespace Game.Tests
             Press(KeyCode.LeftArrow);
             Assert.Equal(SupportedLanguages.Unknown, Manager.GetCurrentLanguage());
             string georgianHigh = SupportedLanguagesObjectClass.getGeorgianLanguageTranslatedWord(WordIDs.quality_high);
-            Assert.Equal("<" + georgianHigh + ">", Label("General/Quality/Main/Value"));
-            Assert.Equal(SupportedLanguagesObjectClass.getCurrentLanguageString(SupportedLanguages.Unknown), Label("General/Language/Main/Value"));
+            Assert.Equal("<" + georgianHigh + ">", SettingsLabel("General/Quality/Main/Value"));
+            Assert.Equal(SupportedLanguagesObjectClass.getCurrentLanguageString(SupportedLanguages.Unknown), SettingsLabel("General/Language/Main/Value"));
 
             Press(KeyCode.RightArrow);
             Assert.Equal(SupportedLanguages.English, Manager.GetCurrentLanguage());
-            Assert.Equal("<High>", Label("General/Quality/Main/Value"));
+            Assert.Equal("<High>", SettingsLabel("General/Quality/Main/Value"));
 
             Press(KeyCode.LeftArrow);
             Engine.Reset();
@@ -123,7 +123,7 @@ namespace Game.Tests
             Press(KeyCode.DownArrow);
             Press(KeyCode.RightArrow, 2);
             Assert.Equal(1, SavesManager.GetInt("current_antialiasing", -1));
-            Assert.Equal("< FXAA >", Label("Graphics/Antialiasing/Border/Value"));
+            Assert.Equal("< FXAA >", SettingsLabel("Graphics/Antialiasing/Border/Value"));
             Assert.Equal(PostProcessLayer.Antialiasing.FastApproximateAntialiasing, Object.FindObjectOfType<PostProcessLayer>().antialiasingMode);
 
             SceneManager.LoadScene("Garage");
