@@ -60,6 +60,7 @@ namespace Game.Tests
             Press(KeyCode.B, 2);
             Press(KeyCode.Return);
             Press(KeyCode.Escape);
+            Assert.NotNull(Object.FindObjectOfType<ControllerMappingSettingsMenu>());
             Press(KeyCode.Q);
             Assert.Equal("A", CarInputActions.Instance().Car_Left_Action.Bindings[0].Name);
             Assert.False(PlayerPrefs.HasKey("Bindings"));
