@@ -21,18 +21,11 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         [SerializeField] Sprite m_Sprite;
-        [SerializeField] float m_FillAmount = 1f;
 
         public Sprite sprite
         {
             get { return m_Sprite; }
             set { m_Sprite = value; }
-        }
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
         }
     }
 
@@ -51,14 +44,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : MonoBehaviour
     {
-        [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
 
         public Graphic targetGraphic
         {

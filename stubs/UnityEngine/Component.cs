@@ -59,12 +59,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
-
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
-
-        public void StopAllCoroutines() { Engine.StopCoroutine(this, null, null); }
     }
 
     public class ScriptableObject : Object

@@ -414,15 +414,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine)
-        {
-            foreach (Coroutine c in s_Coroutines.ToArray())
-            {
-                if (!ReferenceEquals(c.owner, owner)) continue;
-                if ((co == null && routine == null) || ReferenceEquals(c, co) || c.stack.Contains(routine)) Finish(c);
-            }
-        }
-
         static void Finish(Coroutine co)
         {
             co.done = true;

@@ -16,14 +16,6 @@ namespace UnityEngine.Events
 
         internal void Add(Delegate d) { if (d != null) m_Calls.Add(d); }
 
-        internal void Remove(Delegate d)
-        {
-            int i = m_Calls.FindLastIndex(c => c.Equals(d));
-            if (i >= 0) m_Calls.RemoveAt(i);
-        }
-
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-
         internal Delegate[] Calls() { return m_Calls.ToArray(); }
 
         // Instantiate: listeners aimed at a copied object are re-aimed at its copy.
@@ -44,7 +36,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
 
         public void Invoke()
         {
@@ -56,7 +47,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -68,7 +58,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
 
         public void Invoke(T0 arg0, T1 arg1)
         {
@@ -80,7 +69,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {

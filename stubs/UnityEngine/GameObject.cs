@@ -148,13 +148,5 @@ namespace UnityEngine
                 if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveObjects())
-                if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
     }
 }

@@ -156,7 +156,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key) && !s_Prev.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !s_Down.Contains(key) && s_Prev.Contains(key); }
 
-        public static bool anyKey { get { return s_Down.Count > 0; } }
 
         public static float GetAxis(string axisName)
         {
