@@ -135,7 +135,16 @@ namespace Host
         }
 
         /// <summary>
-        /// The typed "wheel attach NAME…", "wheel axis N VALUE" and "wheel button N [SECONDS]".
+        /// POV flag N (0 up, 2 right, 4 down, 6 left) set to 1 or 0.
+        /// </summary>
+        public static void WheelPov(int index, int value)
+        {
+            GIC.SetSimulatedPov(wheel, index, value);
+            Engine.Step(WheelPollFrames);
+        }
+
+        /// <summary>
+        /// The typed "wheel attach NAME…", "wheel axis N VALUE", "wheel pov N VALUE" and "wheel button N [SECONDS]".
         /// </summary>
         public static void WheelCommand(string[] words)
         {
@@ -146,6 +155,9 @@ namespace Host
                     break;
                 case "axis":
                     WheelAxis(int.Parse(words[2]), int.Parse(words[3]));
+                    break;
+                case "pov":
+                    WheelPov(int.Parse(words[2]), int.Parse(words[3]));
                     break;
                 case "button":
                     WheelButton(int.Parse(words[2]), words.Length > 3 ? float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture) : 0f);

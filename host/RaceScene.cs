@@ -83,6 +83,7 @@ namespace Host
             volume.profile.AddSettings<MotionBlur>();
             Child(world, "Directional light").AddComponent<Light>();
             Child(world, "Snow").AddComponent<SnowParticle>().transform.position = new Vector3(0f, 20f, 0f);
+            Child(world, "SteeringWheel").AddComponent<SteeringWheelController>();
 
             GameObject managerObject = Child(world, "GameManager");
             managerObject.AddComponent<RCC_SceneManager>();

@@ -458,7 +458,13 @@ public class SteeringWheelController : MonoBehaviour
     {
         updateSteeringWheelSettings();
         // This runs only once per process. The shared GameUtils flags stop later instances from
-        // reinitialising GIC, but the saved steering settings are still reloaded.
+        // reinitialising GIC, but the saved steering settings are still reloaded, and a later
+        // instance (the next scene's) takes over from the destroyed one of the scene before.
+        if (GameUtils.wheelInitialized)
+        {
+            CarInputController.steeringWheelController = this;
+            Controllers = GIC.controllers;
+        }
         if (GIC.initalized || GameUtils.wheelInitialized || GameUtils.wheelIsNotAvailable) { return; }
 
         if (string.IsNullOrEmpty(projectName))

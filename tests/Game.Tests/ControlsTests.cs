@@ -15,14 +15,8 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// The wheel flags are process-wide game statics: back to their first values, so this
-        /// garage's controller looks for the wheel again, as at a start with the wheel plugged in.
-        /// </summary>
         static void OpenWheelTab(string wheelName, bool hasForceFeedback)
         {
-            GameUtils.wheelInitialized = false;
-            GameUtils.wheelIsNotAvailable = false;
             Host.ControlsScreen.AttachWheel(wheelName, hasForceFeedback);
             OpenSettings();
             Press(KeyCode.B, 3);
@@ -114,6 +108,50 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WheelAxisAssignmentIsSavedUnderItsRow()
+        {
+            OpenWheelTab("Any Force Wheel", true);
+            Press(KeyCode.DownArrow, 2);
+            Press(KeyCode.Return);
+            Host.ControlsScreen.WheelAxis(3, 20000);
+            Assert.Equal(3, SavesManager.GetInt("brake_key_index", -1));
+            Assert.Equal("Wheel_axis_ 3", SettingsLabel("Wheel/Brake/Mapping/Text"));
+        }
+
+        [Fact]
+        public void WheelPovAndButtonsDriveTheMenus()
+        {
+            Host.ControlsScreen.AttachWheel("Any Force Wheel", true);
+            OpenMainMenu();
+            for (int i = 0; i < 3; i++)
+            {
+                Host.ControlsScreen.WheelPov(4, 1);
+                Host.ControlsScreen.WheelPov(4, 0);
+            }
+            Host.ControlsScreen.WheelButton(0, 0f);
+            Assert.NotNull(GameObject.Find("Canvas/Settings"));
+            Host.ControlsScreen.WheelButton(2, 0f);
+            Assert.Null(GameObject.Find("Canvas/Settings"));
+            Assert.NotNull(GameObject.Find("Canvas/MainMenu"));
+        }
+
+        [Fact]
+        public void WheelSteersAndDrivesTheCar()
+        {
+            Host.ControlsScreen.AttachWheel("Any Force Wheel", true);
+            SceneManager.LoadScene("Garage");
+            Engine.Step(2);
+            SceneManager.LoadScene(2);
+            Engine.Step();
+            Engine.Wait(3.1f);
+            Host.ControlsScreen.WheelAxis(0, 12500);
+            Host.ControlsScreen.WheelAxis(1, 8192);
+            RCC_CarControllerV3 car = Host.RaceScene.PlayerCar;
+            Assert.Equal(0.5f, car.steerInput);
+            Assert.Equal(0.75f, car.gasInput, 3);
+        }
+
+        [Fact]
         public void CancelledWheelAssignmentAssignsNothing()
         {
             OpenWheelTab("Any Force Wheel", true);
@@ -142,8 +180,6 @@ namespace Game.Tests
         [Fact]
         public void WheelPauseButtonPauses()
         {
-            GameUtils.wheelInitialized = false;
-            GameUtils.wheelIsNotAvailable = false;
             Host.ControlsScreen.AttachWheel("Any Force Wheel", true);
             SceneManager.LoadScene("Garage");
             Engine.Step(2);

@@ -28,6 +28,10 @@ namespace Game.Tests
             GameUtils.endlessMode = false;
             GameUtils.raceIsFinished = false;
             GameUtils.currentLevelData = null;
+            GameUtils.wheelInitialized = false;
+            GameUtils.wheelIsNotAvailable = false;
+            GameUtils.currentForceFeedbackControllerIndex = -1;
+            CarInputController.wheelIsEnabled = false;
             Singleton<DriftKingPlayer>.Instance.updateMoney(int.MaxValue, false);
         }
 
