@@ -162,7 +162,7 @@ namespace Host
             data.BodyKitKey = name + "_body_kit_";
             data.RimKey = name + "_rim_";
             data.LastUnlockedBodyKitKey = name + "_body_kit";
-            data.LastUnlockedRimKey = name + "_rim";
+            data.LastUnlockedRimKey = name + SavesManager.SavesDataKeys.RimsunlockedString;
             data.enginePowerPercentageIncreaseValues = new[] { 0f, 10f, 20f, 30f };
             data.maxSpeedPercentageIncreaseValues = new[] { 0f, 5f, 10f, 15f };
             data.weightGainPercentageValues = new[] { 0, 2, 4, 6 };

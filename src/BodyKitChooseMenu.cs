@@ -16,14 +16,15 @@ public class BodyKitChooseMenu : MenuBase
     public override void Start()
     {
         base.Start();
-        currentCarIndex = SavesManager.GetInt("current_car_key_", 0);
-        // Marks rim 0 and body kit 0 as owned for the current car on every start.
-        SavesManager.SetInt(carScriptableObjects[currentCarIndex].RimKey + 0, 1);
-        SavesManager.SetInt(carScriptableObjects[currentCarIndex].BodyKitKey + 0, 1);
     }
     protected override void OnEnable()
     {
         base.OnEnable();
+        // The current car is read on every enable (the first runs before Start), and its rim 0 and
+        // body kit 0 are marked as owned.
+        currentCarIndex = SavesManager.GetInt("current_car_key_", 0);
+        SavesManager.SetInt(carScriptableObjects[currentCarIndex].RimKey + 0, 1);
+        SavesManager.SetInt(carScriptableObjects[currentCarIndex].BodyKitKey + 0, 1);
         // Shows the last chosen rims or kit again; only the branch for currentBodyKitType is used.
         changeKit(
            SavesManager.GetInt(carScriptableObjects[currentCarIndex].LastUnlockedRimKey,0),

@@ -172,9 +172,10 @@ public class BrowseDecalsMenu : MenuBase
     {
         if (setDirectPosition)
         {
-            // For a restored index of 4 or more, with at least 8 items, the row is shifted left.
-            // Example: 10 items at index 5 gives 5-2=3 steps; index 8 (past Length-3) gives
-            // 8-(6-(10-8))=4 steps, keeping the last items in view.
+            // For a restored index of 4 or more, with at least 8 items, the row is shifted left by
+            // as many steps as paging from index 0 would make. Example: 10 items at index 5 gives
+            // 5-3=2 steps; index 8 (past Length-3) gives 8-(6-(10-8))=4 steps, keeping the last
+            // items in view.
             if (directPositionIndex > 3 && menuItemsArray.Length >= 8)
             {
                 //position items in middle of screen
@@ -182,7 +183,7 @@ public class BrowseDecalsMenu : MenuBase
                 //the index isn't close to the end of the array 
                 //case 2
                 //the index is < than the -2(isAfter2lastItemIndex)
-                int stepsCount = directPositionIndex > menuItemsArray.Length-3 ? directPositionIndex - (6 - (menuItemsArray.Length - directPositionIndex)) : directPositionIndex - 2;
+                int stepsCount = directPositionIndex > menuItemsArray.Length-3 ? directPositionIndex - (6 - (menuItemsArray.Length - directPositionIndex)) : directPositionIndex - 3;
                 foreach (Transform menuItem in menuItemsArray)
                 {
                     menuItem.GetComponent<RectTransform>().anchoredPosition =

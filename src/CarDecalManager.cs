@@ -334,9 +334,10 @@ public class CarDecalManager : MonoBehaviour
     }
     else
     {
-      // decalIndex here is the list position set by modify.
+      // decalIndex here is the list position set by modify. A mirror already set by an earlier
+      // confirm is in the list and is not appended again.
       this.allDecalObjectsList[this.decalIndex] = this.boundingBox;
-      if (this.mirroring && this.mirrorBoundingBox != null)
+      if (this.mirroring && this.mirrorBoundingBox != null && !this.allDecalObjectsList.Contains(this.mirrorBoundingBox))
       {
         DecalBoundingBox mirrorBoxComponent = this.mirrorBoundingBox.GetComponent<DecalBoundingBox>();
         mirrorBoxComponent.SideIndex = this.mirrorSideIndex;
@@ -470,6 +471,9 @@ public class CarDecalManager : MonoBehaviour
       return;
     if (this.modifying)
     {
+      // A mirror made while modifying and never set is destroyed too.
+      if (this.mirroring && this.mirrorBoundingBox != null && !this.allDecalObjectsList.Contains(this.mirrorBoundingBox))
+        Object.Destroy(this.mirrorBoundingBox);
       this.editDecalsMenu.returnedFromDecalModifying();
     }
     else
@@ -892,7 +896,9 @@ public class CarDecalManager : MonoBehaviour
     {
       if (this.mirrorBoundingBox == null)
         return;
-      // Destroying the box also removes the mirror decal parented under it.
+      // Destroying the box also removes the mirror decal parented under it; a mirror already set
+      // leaves the list too, so it is no longer saved.
+      this.allDecalObjectsList.Remove(this.mirrorBoundingBox);
       Object.Destroy(this.mirrorBoundingBox);
     }
   }

@@ -84,7 +84,7 @@ public class CollisionHandler : MonoBehaviour
             {
                 // Approximates the bottom of the chassis box in world Y. A contact more than 0.5
                 // units above or below it counts as a wall, not the ground.
-                var groundY = Mathf.Abs(bound.center.y - bound.extents.y);
+                var groundY = bound.center.y - bound.extents.y;
 
                 if (Mathf.Abs(contact.point.y - groundY) > 0.5f)
                 {

@@ -36,8 +36,8 @@ public class ControllerMappingSettingsMenu : MenuBase
         };
 
         // After a binding is accepted the labels are redrawn and the bindings are saved right
-        // away.
-        CarInputActions.Instance().ListenOptions.OnBindingAdded += (action, binding) =>
+        // away. The options outlive the scene, so this menu's handlers replace the last one's.
+        CarInputActions.Instance().ListenOptions.OnBindingAdded = (action, binding) =>
         {
             Debug.Log("Binding added... " + binding.DeviceName + ": " + binding.Name);
             listenForBinding = false;
@@ -47,7 +47,7 @@ public class ControllerMappingSettingsMenu : MenuBase
             selectButton.SetActive(true);
         };
 
-        CarInputActions.Instance().ListenOptions.OnBindingRejected += (action, binding, reason) =>
+        CarInputActions.Instance().ListenOptions.OnBindingRejected = (action, binding, reason) =>
         {
             Debug.Log("Binding rejected... " + reason);
             // A rejected binding only ends listening; the highlight and select button are not

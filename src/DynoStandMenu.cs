@@ -168,25 +168,14 @@ public class DynoStandMenu : MenuBase
     }
 
     /// <summary>
-    /// Captures the car's current physics as the defaults, then loads the saved values over them.
-    /// If nothing is saved for a key, the car's current value is the fallback. Calling this after
-    /// values have been applied makes those values the new defaults.
+    /// Loads the saved values onto the sliders and the car, then captures the car's physics as the
+    /// defaults, so a back drops unsaved tweaks from the defaults too. If nothing is saved for a
+    /// key, the car's current value is the fallback.
     /// </summary>
     public void initDyno()
     {
         if (currentCar != null)
         {
-            defaultFrontCamber = currentCar.FrontLeftWheelCollider.camber;
-            defaultRareCamber = currentCar.RearLeftWheelCollider.camber;
-            defaultFronSuspensionOffset = currentCarDynoManager.DefaultFrontOffsetValue;
-            defaultRareSuspensionOffset = currentCarDynoManager.DefaultRearOffsetValue;
-            defaultFrontSuspensionDistance = currentCar.FrontLeftWheelCollider.wheelCollider.suspensionDistance;
-            defaultRareSuspensionDistance = currentCar.RearLeftWheelCollider.wheelCollider.suspensionDistance;
-            defaultForwardStiffness = currentCar.FrontLeftWheelCollider.CarGroundMaterial.frictions[0].forwardStiffness;
-            defaultSidewaysStiffness = currentCar.RearLeftWheelCollider.CarGroundMaterial.frictions[0].sidewaysStiffness;
-            defaultCounterSteeringFactor = currentCar.counterSteeringFactor;
-            defaultMaxSteerAngle = currentCar.steerAngle;
-
             menuItemsArray[0].GetComponent<Slider>().value = SavesManager.GetFloat(currentCarManager.carName + "_front_camber", currentCar.FrontLeftWheelCollider.camber);
             menuItemsArray[1].GetComponent<Slider>().value =  SavesManager.GetFloat(currentCarManager.carName + "_Rear_camber", currentCar.RearLeftWheelCollider.camber);
             // Mathf.Abs drops the sign of the wheel's local x position, so a left wheel at -0.8
@@ -210,6 +199,17 @@ public class DynoStandMenu : MenuBase
             setMaxSteeringAngle(menuItemsArray[9].GetComponent<Slider>());
             setFrontCamber(menuItemsArray[0].GetComponent<Slider>());
             setRearCamber(menuItemsArray[1].GetComponent<Slider>());
+
+            defaultFrontCamber = currentCar.FrontLeftWheelCollider.camber;
+            defaultRareCamber = currentCar.RearLeftWheelCollider.camber;
+            defaultFronSuspensionOffset = currentCarDynoManager.DefaultFrontOffsetValue;
+            defaultRareSuspensionOffset = currentCarDynoManager.DefaultRearOffsetValue;
+            defaultFrontSuspensionDistance = currentCar.FrontLeftWheelCollider.wheelCollider.suspensionDistance;
+            defaultRareSuspensionDistance = currentCar.RearLeftWheelCollider.wheelCollider.suspensionDistance;
+            defaultForwardStiffness = currentCar.FrontLeftWheelCollider.CarGroundMaterial.frictions[0].forwardStiffness;
+            defaultSidewaysStiffness = currentCar.RearLeftWheelCollider.CarGroundMaterial.frictions[0].sidewaysStiffness;
+            defaultCounterSteeringFactor = currentCar.counterSteeringFactor;
+            defaultMaxSteerAngle = currentCar.steerAngle;
         }
     }
 

@@ -510,11 +510,12 @@ public class EditDecalsMenu : MenuBase
     {
         if (setDirectPosition)
         {
-            if (directPositionIndex > 3)
+            if (directPositionIndex > 3 && menuItemsArray.Length >= 7)
             {
                 // Scrolls so the cursor sits in the fourth visible slot, or near the end so the
-                // last items fill the window. Example with 10 items and cursor 8: 8 - (6 - (10 -
-                // 8)) = 4 steps left; with cursor 5: 5 - 3 = 2 steps.
+                // last items fill the window; with fewer than 7 items the strip fits and stays.
+                // Example with 10 items and cursor 8: 8 - (6 - (10 - 8)) = 4 steps left; with
+                // cursor 5: 5 - 3 = 2 steps.
                 int indexBeforeMove = directPositionIndex > menuItemsArray.Length - 3
                     ? directPositionIndex - (6 - (menuItemsArray.Length - directPositionIndex))
                     : directPositionIndex - 3;

@@ -73,9 +73,11 @@ public class EngineUpgradeCanvas : MenuBase
                 // has to be below menuItemsArray.Length.
                 currentMenuItemNavigationIndex = SavesManager.GetInt(carManager.carName + "_engine_index", 0);
                 activateItem(currentMenuItemNavigationIndex);
+                // The last child of each item is the "equipped" mark. The previous car's mark is
+                // turned off first; ChooseMenuItem moves it between the previous index and the
+                // current one.
+                menuItemsArray[prevMenuItemNavigationIndex].GetChild(menuItemsArray[prevMenuItemNavigationIndex].childCount - 1).gameObject.SetActive(false);
                 prevMenuItemNavigationIndex = currentMenuItemNavigationIndex;
-                // The last child of each item is the "equipped" mark. ChooseMenuItem moves it
-                // between the previous index and the current one.
                 menuItemsArray[currentMenuItemNavigationIndex].GetChild(menuItemsArray[currentMenuItemNavigationIndex].childCount - 1).gameObject.SetActive(true);
                 // initMenuItems runs after activateItem, so the stats UI is drawn before the
                 // unlock items are initialised.

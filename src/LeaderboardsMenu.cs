@@ -79,6 +79,9 @@ public class LeaderboardsMenu : MenuBase
         // to.
         mLeaderboardEntries = new List<LeaderboardEntry_t>();
         pagesCounter = 0;
+        // The page buttons start hidden too, so a board of one page or none shows neither.
+        prevButton.SetActive(false);
+        nextButton.SetActive(false);
         loadingIndicator.SetActive(true);
         leaderboardTrackTitleLabel.text = GleyLocalization.Manager.GetText(levelData.translatedWordId).ToUpper() + "-"+ GleyLocalization.Manager.GetText(WordIDs.leaderboard_id).ToUpper();
         findLeaderboard(levelData.leaderBoardIndex);

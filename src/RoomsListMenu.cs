@@ -320,8 +320,8 @@ public class RoomsListMenu : MenuBase
 		this.pagesCounter = pageIndex;
 		this.mRoomsList = roomList;
 		this.totalRoomsCount = this.mRoomsList.Count;
-		// Integer division plus one: 8 rooms give 2 pages, 7 give 1, 0 give 1.
-		this.totalPages = this.totalRoomsCount / this.maxRecordPerPage + 1;
+		// Rounded up: 8 rooms give 1 page, 9 give 2, 0 give none.
+		this.totalPages = (this.totalRoomsCount + this.maxRecordPerPage - 1) / this.maxRecordPerPage;
 		if (this.mRoomsList.Count > 0)
 		{
 			this.joinButton.SetActive(true);
@@ -335,6 +335,9 @@ public class RoomsListMenu : MenuBase
 
 	private void updateNextAndPrevButtons()
 	{
+		// Both start hidden, so a list of one page shows neither, whatever the last list showed.
+		this.prevButton.SetActive(false);
+		this.nextButton.SetActive(false);
 		if (this.pagesCounter < this.totalPages && this.totalPages > 1)
 		{
 			this.nextButton.SetActive(true);

@@ -585,11 +585,9 @@ public class SteeringWheelController : MonoBehaviour
             // about 0.167, so from 0 toward 6000 the first frame gives 1000. The int cast
             // truncates, so small gaps can stop closing short of the target.
             currentCounterSteerValue = (int)(Mathf.Lerp(currentCounterSteerValue, rawCounterSteerValue, Time.deltaTime * 10f));
-            // The sign is flipped so the wheel pushes against the counter-steer, and the value is
-            // scaled by the resistance setting (default 50). rawCounterSteerValue is already
-            // multiplied by the resistance in updateCounterSteerValues, so the resistance counts
-            // twice here.
-            GIC.UpdateForceFeedback(GameUtils.currentForceFeedbackControllerIndex, -currentCounterSteerValue * currentSteeringResistance);
+            // The sign is flipped so the wheel pushes against the counter-steer; the resistance
+            // setting (default 50) is already in rawCounterSteerValue (updateCounterSteerValues).
+            GIC.UpdateForceFeedback(GameUtils.currentForceFeedbackControllerIndex, -currentCounterSteerValue);
         }
     }
 
@@ -835,7 +833,8 @@ public class SteeringWheelController : MonoBehaviour
             }
 
             // The last non-wheel controller's slider sets the handbrake. A released external
-            // handbrake reads 0 here, which makes the wheel button below take over.
+            // handbrake, or none, reads 0 here, which makes the wheel button below take over.
+            handBrakeInput = 0;
             for (int i = 0; i < Controllers.Count; i++)
             {
                 if (i != GameUtils.currentForceFeedbackControllerIndex)

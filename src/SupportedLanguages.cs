@@ -11,7 +11,7 @@ public class SupportedLanguagesObjectClass
     public static List<LanguageObject> supportedLanguages = new List<LanguageObject>()
     {
         new LanguageObject(SupportedLanguages.English, "English"), new LanguageObject(SupportedLanguages.Dutch, "Dutch"),
-        new LanguageObject(SupportedLanguages.French, "Français"), new LanguageObject(SupportedLanguages.German, "Deutch"),
+        new LanguageObject(SupportedLanguages.French, "Français"), new LanguageObject(SupportedLanguages.German, "Deutsch"),
         new LanguageObject(SupportedLanguages.Italian, "Italiano"), new LanguageObject(SupportedLanguages.Japanese, "日本語"),
         new LanguageObject(SupportedLanguages.Polish, "Polska"), new LanguageObject(SupportedLanguages.Portuguese, "Português"),
         new LanguageObject(SupportedLanguages.Russian, "Pусский"), new LanguageObject(SupportedLanguages.Spanish, "Español"),

@@ -38,6 +38,7 @@ public class WheelSettingsMenu : MenuBase {
     protected override void OnEnable() {
         base.OnEnable();
         settingsValues = new Dictionary<int, List<string>>();
+        currentMenuItemNavigationIndex = 0;
         activateItem(0);
         initWheelSettings();
         refreshMapping();

@@ -1,3 +1,4 @@
+using System.Linq;
 using InControl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -20,6 +21,17 @@ namespace Game.Tests
             Host.ControlsScreen.AttachWheel(wheelName, hasForceFeedback);
             OpenSettings();
             Press(KeyCode.B, 3);
+        }
+
+        static RCC_CarControllerV3 StartRaceWithWheel()
+        {
+            Host.ControlsScreen.AttachWheel("Any Force Wheel", true);
+            SceneManager.LoadScene("Garage");
+            Engine.Step(2);
+            SceneManager.LoadScene(2);
+            Engine.Step();
+            Engine.Wait(3.1f);
+            return Host.RaceScene.PlayerCar;
         }
 
         [Fact]
@@ -45,6 +57,19 @@ namespace Game.Tests
             Engine.SetKey(KeyCode.X, true);
             Engine.Step();
             Assert.Equal(1f, CarInputController.CarActionsInputController.gasInput());
+        }
+
+        [Fact]
+        public void RebindingStillWorksInAReloadedGarage()
+        {
+            OpenSettings();
+            Press(KeyCode.B, 2);
+            OpenSettings();
+            Press(KeyCode.B, 2);
+            Press(KeyCode.DownArrow, 2);
+            Press(KeyCode.Return);
+            Press(KeyCode.X);
+            Assert.Equal("X", SettingsLabel("Controls/Gas/Keyboard/Text"));
         }
 
         [Fact]
@@ -138,17 +163,41 @@ namespace Game.Tests
         [Fact]
         public void WheelSteersAndDrivesTheCar()
         {
-            Host.ControlsScreen.AttachWheel("Any Force Wheel", true);
-            SceneManager.LoadScene("Garage");
-            Engine.Step(2);
-            SceneManager.LoadScene(2);
-            Engine.Step();
-            Engine.Wait(3.1f);
+            RCC_CarControllerV3 car = StartRaceWithWheel();
             Host.ControlsScreen.WheelAxis(0, 12500);
             Host.ControlsScreen.WheelAxis(1, 8192);
-            RCC_CarControllerV3 car = Host.RaceScene.PlayerCar;
             Assert.Equal(0.5f, car.steerInput);
             Assert.Equal(0.75f, car.gasInput, 3);
+        }
+
+        [Fact]
+        public void WheelHandbrakeLetsGoOnRelease()
+        {
+            RCC_CarControllerV3 car = StartRaceWithWheel();
+            Host.ControlsScreen.WheelButton(2, 0f);
+            Assert.Equal(0f, car.handbrakeInput);
+        }
+
+        [Fact]
+        public void ForceFeedbackCountsTheResistanceOnce()
+        {
+            StartRaceWithWheel();
+            Host.ControlsScreen.WheelAxis(0, 12500);
+            Host.RaceScene.Drive(20f, 90f, 1f);
+            // Full slide: 0.5 counter-steer x 40 degrees x resistance 50.
+            Assert.InRange(GIC.ForceFeedbackValues(0).Max(v => System.Math.Abs(v)), 1, 1000);
+        }
+
+        [Fact]
+        public void WheelTabReopensOnItsFirstRow()
+        {
+            OpenWheelTab("Any Force Wheel", true);
+            Press(KeyCode.DownArrow, 4);
+            Press(KeyCode.V);
+            Press(KeyCode.B);
+            Press(KeyCode.Return);
+            Host.ControlsScreen.WheelAxis(3, 20000);
+            Assert.Equal(3, SavesManager.GetInt("steering_key", -1));
         }
 
         [Fact]

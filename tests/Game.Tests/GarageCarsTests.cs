@@ -119,6 +119,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheEngineMenuMarksOnlyTheNewCarsEquippedEngine()
+        {
+            SavesManager.SetInt("Viper_unlocked", 1);
+            SavesManager.SetInt("Viper_engine_index", 2);
+            OpenGarage(1);
+            Press(KeyCode.Escape);
+            Press(KeyCode.LeftArrow);
+            Press(KeyCode.Return);
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return);
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return);
+            Assert.Null(GameObject.Find("Canvas/EngineUpgrade/Engine0/Equipped"));
+            Assert.NotNull(GameObject.Find("Canvas/EngineUpgrade/Engine2/Equipped"));
+        }
+
+        [Fact]
         public void ASavedDynoChangeReachesANewlySpawnedCar()
         {
             OpenGarage(2);
@@ -142,6 +159,19 @@ namespace Game.Tests
             Engine.Wait(0.2f);
             Assert.Equal(0f, StandCar().FrontLeftWheelCollider.camber);
             Assert.Equal(0f, SavesManager.GetFloat("Falcon_front_camber", 0f));
+        }
+
+        [Fact]
+        public void ResetAfterABackDoesNotBringBackTheDroppedChange()
+        {
+            OpenGarage(2);
+            Host.Commands.Hold(KeyCode.RightArrow, 0.25f);
+            Press(KeyCode.Escape);
+            Engine.Wait(0.2f);
+            Press(KeyCode.Return);
+            Press(KeyCode.C);
+            Engine.Wait(0.2f);
+            Assert.Equal(0f, SavesManager.GetFloat("Falcon_front_camber", 1f));
         }
 
         [Fact]

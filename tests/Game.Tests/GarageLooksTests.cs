@@ -129,9 +129,31 @@ namespace Game.Tests
             Assert.Equal("30", GameObject.Find("Canvas/BodyKits/Buy/Price/Label").GetComponent<Text>().text);
             Host.LooksScreen.Click("Canvas/BodyKits/Buy");
             Assert.Equal(20, SingletonMonoBehavior<PlayerProfile>.Instance.CurrentPlayerData.gold);
-            Assert.Equal(1, SavesManager.GetInt("Falcon_rim", 0));
             Press(KeyCode.Escape);
             Assert.True(ShowroomCar(0).Find("Wheels/FL/Rims1").gameObject.activeSelf);
+            Assert.True(FreshCar().transform.Find("Wheels/FL/Rims1").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void RimsBoughtAfterChangingCarGoToTheNewCar()
+        {
+            OpenLooks(4, 1, 25000);
+            Press(KeyCode.Escape);
+            for (int i = 0; i < 4; i++)
+            {
+                Press(KeyCode.LeftArrow);
+            }
+            Press(KeyCode.Return);
+            Press(KeyCode.RightArrow);
+            Host.Commands.Hold(KeyCode.Return, 1.1f);
+            Press(KeyCode.Return);
+            Browse(4);
+            Press(KeyCode.Return);
+            Press(KeyCode.Return);
+            Host.LooksScreen.Click("Canvas/BodyKits/RimsPanel/Items/Rim1");
+            Host.LooksScreen.Click("Canvas/BodyKits/Buy");
+            Assert.Equal(1, SavesManager.GetInt("Viper_rims_unlocked_index", 0));
+            Assert.True(ShowroomCar(1).Find("Wheels/FL/Rims1").gameObject.activeSelf);
         }
 
         [Fact]

@@ -112,5 +112,18 @@ namespace Game.Tests
             ShowBoard();
             Assert.Equal(8, Names().Length);
         }
+
+        [Fact]
+        public void AOnePageBoardAfterALongerOneShowsNoNextButton()
+        {
+            Boards(10, 3);
+            OpenTrackList();
+            ShowBoard();
+            Host.Commands.Hold(KeyCode.Escape, 0f);
+            Host.Commands.Hold(KeyCode.RightArrow, 0f);
+            ShowBoard();
+            Assert.Equal(3, Names().Length);
+            Assert.False(Object.FindObjectOfType<LeaderboardsMenu>().transform.Find("Next").gameObject.activeSelf);
+        }
     }
 }

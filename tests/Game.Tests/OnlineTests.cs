@@ -85,6 +85,16 @@ namespace Game.Tests
             Press(KeyCode.C);
             Engine.Step(2);
             Assert.Equal(new[] { "Room1", "Room2", "Room3" }, Rows().Select(row => row.Split('|')[1]));
+            Assert.Null(GameObject.Find("Canvas/Online/Buttons/Prev"));
+        }
+
+        [Fact]
+        public void EightRoomsMakeOnePage()
+        {
+            AddRooms(8);
+            OpenOnline();
+            Press(KeyCode.B);
+            Assert.Equal(8, Rows().Length);
         }
 
         [Fact]

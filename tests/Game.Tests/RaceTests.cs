@@ -159,6 +159,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRearTouchingTheEndlessRoadBelowZeroIsNoWallTap()
+        {
+            StartRace(4);
+            RaceScene.Drive(20f, 0f, 0.1f);
+            RaceScene.Drive(20f, 0f, 0f);
+            RaceScene.Hit("road_straight(Clone)", -1f);
+            Assert.Equal(0, Score());
+        }
+
+        [Fact]
         public void MultiplierStepsUpToFive()
         {
             StartRace(1);

@@ -110,9 +110,10 @@ namespace Game.Tests
             Assert.Equal(SupportedLanguages.English, Manager.GetCurrentLanguage());
             Assert.Equal("<High>", SettingsLabel("General/Quality/Main/Value"));
 
-            Press(KeyCode.LeftArrow);
+            Press(KeyCode.RightArrow, 3);
+            Assert.Equal("Deutsch", SettingsLabel("General/Language/Main/Value"));
             Engine.Reset();
-            Assert.Equal(SupportedLanguages.Unknown, Manager.GetCurrentLanguage());
+            Assert.Equal(SupportedLanguages.German, Manager.GetCurrentLanguage());
         }
 
         [Fact]

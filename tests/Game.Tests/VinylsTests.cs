@@ -133,6 +133,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WalkingBackFromARestoredGroupShowsTheFirstTile()
+        {
+            Seed(Enumerable.Repeat(new[] { 0 }, 9).ToArray());
+            SavesManager.SetInt(Livery, 4);
+            OpenVinyls();
+            Press(KeyCode.LeftArrow, 4);
+            Assert.True(GameObject.Find("Canvas/Vinyls/Items").transform.GetChild(0).gameObject.activeSelf);
+        }
+
+        [Fact]
         public void DeletingTheLastDecalRemovesTheGroupAndTheCarStillStarts()
         {
             Seed(new[] { 0 }, new[] { 4 });
@@ -149,6 +159,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DeletingTheFifthDecalKeepsTheListInPlace()
+        {
+            Seed(new[] { 0, 1, 2, 3, 4 });
+            OpenVinyls();
+            Press(KeyCode.Space);
+            Press(KeyCode.RightArrow, 4);
+            Host.Commands.Hold(KeyCode.C, 1f);
+            Assert.Equal(0f, GameObject.Find("Canvas/VinylsEdit/DecalItems/Items").transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x);
+        }
+
+        [Fact]
         public void ModifiedDecalMovesOnItsOwnSide()
         {
             Seed(new[] { 2 });
@@ -162,6 +183,34 @@ namespace Game.Tests
             DecalSaveArayObject saved = Saved().carDecalGroupArray[0].decalObjectsList.Single();
             Assert.True(saved.position.x > 0.1f);
             Assert.Equal(0.2f, saved.position.y, 4);
+        }
+
+        [Fact]
+        public void AMirrorSetTwiceAndTurnedOffWhileModifyingIsNotSaved()
+        {
+            Seed(new[] { 0 });
+            OpenVinyls();
+            Press(KeyCode.Space);
+            Press(KeyCode.Return);
+            Press(KeyCode.T);
+            Press(KeyCode.Return, 2);
+            Press(KeyCode.T);
+            Press(KeyCode.Return);
+            Press(KeyCode.Escape);
+            Assert.Single(Saved().carDecalGroupArray[0].decalObjectsList);
+            Assert.True(NoErrors());
+        }
+
+        [Fact]
+        public void AMirrorCancelledWhileModifyingLeavesTheCar()
+        {
+            Seed(new[] { 0 });
+            OpenVinyls();
+            Press(KeyCode.Space);
+            Press(KeyCode.Return);
+            Press(KeyCode.T);
+            Press(KeyCode.Escape);
+            Assert.Single(Decals(Host.GarageScreen.Stand.getCurrentCarObject()));
         }
 
         [Fact]
