@@ -207,10 +207,11 @@ public class RoomsListMenu : MenuBase
 		// Decal JSON is sent as UTF-8 bytes; with no save a JSON holding no decal groups is used.
 		string @string = SavesManager.GetString(component.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}");
 		byte[] bytes = Encoding.UTF8.GetBytes(@string);
-		float currentFrontOffsetValue = component3.CurrentFrontOffsetValue;
-		float currentRareOffsetValue = component3.CurrentRareOffsetValue;
-		float currentFrontDistanceValue = component3.CurrentFrontDistanceValue;
-		float currentRareDistanceValue = component3.CurrentRareDistanceValue;
+		// The dyno saves its tuning without touching the car on the stand, so the saved values win.
+		float currentFrontOffsetValue = SavesManager.GetFloat(carName + "_front_suspension_offset", component3.CurrentFrontOffsetValue);
+		float currentRareOffsetValue = SavesManager.GetFloat(carName + "_Rear_suspension_offset", component3.CurrentRareOffsetValue);
+		float currentFrontDistanceValue = SavesManager.GetFloat(carName + "_front_suspension_distance", component3.CurrentFrontDistanceValue);
+		float currentRareDistanceValue = SavesManager.GetFloat(carName + "_Rear_suspension_distance", component3.CurrentRareDistanceValue);
 		ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable
 		{
 			{

@@ -202,5 +202,25 @@ namespace Game.Tests
             Assert.True(car.GetComponent<PhotonView>().IsMine);
             Assert.Equal(GameObject.Find("SpawnPoints/Spawn0").transform.position, car.transform.position);
         }
+
+        [Fact]
+        public void ADynoOffsetSavedInTheGarageIsPublishedWhenJoining()
+        {
+            Host.OnlineScreen.AddRoom("Alpha", 3, 1, 4);
+            OpenGarage(2);
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.DownArrow);
+            Host.Commands.Hold(KeyCode.RightArrow, 0.25f);
+            Press(KeyCode.Return);
+            float offset = SavesManager.GetFloat("Falcon_front_suspension_offset", 0f);
+            Press(KeyCode.Escape);
+            Press(KeyCode.Escape);
+            Press(KeyCode.UpArrow);
+            Press(KeyCode.Return);
+            Engine.Step(2);
+            Press(KeyCode.Return);
+            Assert.True(PhotonNetwork.InRoom);
+            Assert.Equal(offset, PhotonNetwork.LocalPlayer.CustomProperties["onlineFrontOffsetKey"]);
+        }
     }
 }
