@@ -8,14 +8,6 @@ namespace Game.Tests
 {
     public class ControlsTests : GameTest
     {
-        static void Press(KeyCode key, int times = 1)
-        {
-            for (int i = 0; i < times; i++)
-            {
-                Host.Commands.Hold(key, 0f);
-            }
-        }
-
         static void OpenWheelTab(string wheelName, bool hasForceFeedback)
         {
             Host.ControlsScreen.AttachWheel(wheelName, hasForceFeedback);

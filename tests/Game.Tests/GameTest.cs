@@ -36,6 +36,17 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Presses a key for one frame, that many times.
+        /// </summary>
+        protected static void Press(KeyCode key, int times = 1)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                Host.Commands.Hold(key, 0f);
+            }
+        }
+
+        /// <summary>
         /// Loads the garage and passes its title gate, so the main menu takes navigation.
         /// </summary>
         protected static MainMenu OpenMainMenu()
@@ -75,14 +86,10 @@ namespace Game.Tests
             OpenMainMenu();
             DriftKingPlayer.Instance.updateMoney(int.MaxValue, false);
             DriftKingPlayer.Instance.updateMoney(money, true);
-            Host.Commands.Hold(KeyCode.DownArrow, 0f);
-            Host.Commands.Hold(KeyCode.DownArrow, 0f);
-            Host.Commands.Hold(KeyCode.Return, 0f);
-            for (int i = 0; i < item; i++)
-            {
-                Host.Commands.Hold(KeyCode.RightArrow, 0f);
-            }
-            Host.Commands.Hold(KeyCode.Return, 0f);
+            Press(KeyCode.DownArrow, 2);
+            Press(KeyCode.Return);
+            Press(KeyCode.RightArrow, item);
+            Press(KeyCode.Return);
         }
 
         public void Dispose()

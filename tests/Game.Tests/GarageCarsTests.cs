@@ -7,11 +7,6 @@ namespace Game.Tests
 {
     public class GarageCarsTests : GameTest
     {
-        static void Press(KeyCode key)
-        {
-            Host.Commands.Hold(key, 0f);
-        }
-
         static string Text(string path)
         {
             return GameObject.Find("Canvas/" + path).GetComponent<Text>().text;

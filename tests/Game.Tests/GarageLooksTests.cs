@@ -8,11 +8,6 @@ namespace Game.Tests
     {
         static readonly Color Green = new Color(0f, 0.8f, 0.2f);
 
-        static void Press(KeyCode key)
-        {
-            Host.Commands.Hold(key, 0f);
-        }
-
         /// <summary>
         /// Garage item 3 (body paint) or 4 (body and wheels), then that menu's item.
         /// </summary>

@@ -10,11 +10,6 @@ namespace Game.Tests
 {
     public class MainMenuTests : GameTest
     {
-        static void Press(KeyCode key)
-        {
-            Host.Commands.Hold(key, 0f);
-        }
-
         static bool IsHighlighted(MainMenu menu, string item)
         {
             return menu.transform.Find(item).localScale.x > 1.05f;

@@ -9,11 +9,6 @@ namespace Game.Tests
 {
     public class OnlineTests : GameTest
     {
-        static void Press(KeyCode key)
-        {
-            Host.Commands.Hold(key, 0f);
-        }
-
         /// <summary>
         /// Main-menu item 1, then the frames that connect and join the lobby.
         /// </summary>

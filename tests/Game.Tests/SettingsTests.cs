@@ -10,14 +10,6 @@ namespace Game.Tests
 {
     public class SettingsTests : GameTest
     {
-        static void Press(KeyCode key, int times = 1)
-        {
-            for (int i = 0; i < times; i++)
-            {
-                Host.Commands.Hold(key, 0f);
-            }
-        }
-
         static Slider RowSlider(string row)
         {
             return GameObject.Find("Canvas/Settings/General/" + row + "/Slider").GetComponent<Slider>();

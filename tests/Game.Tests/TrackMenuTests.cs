@@ -8,11 +8,6 @@ namespace Game.Tests
 {
     public class TrackMenuTests : GameTest
     {
-        static void Press(KeyCode key)
-        {
-            Commands.Hold(key, 0f);
-        }
-
         static void OpenPlayMenu()
         {
             OpenMainMenu();

@@ -11,14 +11,6 @@ namespace Game.Tests
         const string Json = "Falcon_car_decal_json_data";
         const string Livery = "Falcon_car_current_decal_group_index_";
 
-        static void Press(KeyCode key, int times = 1)
-        {
-            for (int i = 0; i < times; i++)
-            {
-                Host.Commands.Hold(key, 0f);
-            }
-        }
-
         /// <summary>
         /// Main menu → garage → its sixth item, the group carousel.
         /// </summary>
