@@ -177,21 +177,10 @@ namespace Host
         /// </summary>
         static CarUnlockMenuItem UnlockItem(GameObject item)
         {
-            GameObject lockOverlay = Child(item, "Lock");
-            Text price = Child(lockOverlay, "Price").AddComponent<Text>();
-            Slider slider = Child(lockOverlay, "UnlockSlider").AddComponent<Slider>();
-            slider.maxValue = 100f;
-            GameObject icon = Child(lockOverlay, "LockIcon");
-            icon.AddComponent<Image>();
             item.AddComponent<AudioSource>();
             CarUnlockMenuItem unlock = item.AddComponent<CarUnlockMenuItem>();
-            Set(unlock, "priceLabel", price);
-            Set(unlock, "lockParent", lockOverlay);
-            Set(unlock, "unlockSlider", slider);
-            Set(unlock, "lockObject", icon);
-            Set(unlock, "lockedColor", Grey);
-            Set(unlock, "unlockableColor", Color.white);
-            Set(unlock, "unlockIcon", BlankSprite());
+            GameObject lockOverlay = Child(item, "Lock");
+            AddLock(unlock, lockOverlay, lockOverlay, Grey);
             return unlock;
         }
 

@@ -190,12 +190,8 @@ namespace Host
             tile.AddComponent<AudioSource>();
             Child(tile, "Frame").AddComponent<Image>();
             Image image = Child(tile, "Colour").AddComponent<Image>();
-            GameObject lockParent = Child(tile, "Lock");
-            Text priceLabel = Child(lockParent, "Price").AddComponent<Text>();
-            GameObject lockIcon = Child(lockParent, "LockIcon");
-            lockIcon.AddComponent<Image>();
-            Slider slider = Child(tile, "UnlockSlider").AddComponent<Slider>();
-            slider.maxValue = 100f;
+            ColorUnlockMenuItem item = tile.AddComponent<ColorUnlockMenuItem>();
+            AddLock(item, Child(tile, "Lock"), tile, Locked);
             GameObject arrows = Child(tile, "Arrows");
             Child(arrows, "Left").AddComponent<Image>();
             Child(arrows, "Right").AddComponent<Image>();
@@ -205,16 +201,8 @@ namespace Host
             data.levelUnlockPrice = price;
             data.color = color;
             data.mainImage = BlankSprite();
-            ColorUnlockMenuItem item = tile.AddComponent<ColorUnlockMenuItem>();
             Set(item, "colorSpriteImage", image);
             Set(item, "levelData", data);
-            Set(item, "lockParent", lockParent);
-            Set(item, "priceLabel", priceLabel);
-            Set(item, "unlockSlider", slider);
-            Set(item, "lockObject", lockIcon);
-            Set(item, "lockedColor", Locked);
-            Set(item, "unlockableColor", Color.white);
-            Set(item, "unlockIcon", BlankSprite());
             return tile;
         }
 

@@ -66,15 +66,7 @@ namespace Host
             Set(entry, "trackImage", Child(main, "Map").AddComponent<Image>());
             GameObject lockParent = Child(main, "Lock");
             lockParent.SetActive(level.levelUnlockPrice != -1);
-            Set(entry, "lockParent", lockParent);
-            Set(entry, "lockObject", Child(lockParent, "Icon").AddComponent<Image>().gameObject);
-            Set(entry, "priceLabel", Child(lockParent, "Price").AddComponent<Text>());
-            Slider slider = Child(lockParent, "UnlockSlider").AddComponent<Slider>();
-            slider.maxValue = 100f;
-            Set(entry, "unlockSlider", slider);
-            Set(entry, "lockedColor", Color.red);
-            Set(entry, "unlockableColor", Color.white);
-            Set(entry, "unlockIcon", BlankSprite());
+            AddLock(entry, lockParent, lockParent, Color.red);
             GameObject notInDemo = Child(main, "NotInDemo");
             notInDemo.SetActive(false);
             Set(entry, "notAvailableInDemoObject", notInDemo);

@@ -160,6 +160,25 @@ namespace Host
         }
 
         /// <summary>
+        /// The lock of a tile bought by holding choose (ChooseLevelItem): its price and icon under
+        /// lockParent, and the hold slider under sliderParent.
+        /// </summary>
+        public static void AddLock(ChooseLevelItem item, GameObject lockParent, GameObject sliderParent, Color lockedColor)
+        {
+            Set(item, "lockParent", lockParent);
+            Set(item, "priceLabel", Child(lockParent, "Price").AddComponent<Text>());
+            Slider slider = Child(sliderParent, "UnlockSlider").AddComponent<Slider>();
+            slider.maxValue = 100f;
+            Set(item, "unlockSlider", slider);
+            GameObject icon = Child(lockParent, "LockIcon");
+            icon.AddComponent<Image>();
+            Set(item, "lockObject", icon);
+            Set(item, "lockedColor", lockedColor);
+            Set(item, "unlockableColor", Color.white);
+            Set(item, "unlockIcon", BlankSprite());
+        }
+
+        /// <summary>
         /// Builds assets now and again after every engine reset, which destroys them with the scene.
         /// </summary>
         public static void KeepBuilt(Action build)
