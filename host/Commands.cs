@@ -110,6 +110,11 @@ namespace Host
                     output.WriteLine(PathOf(slider.transform) + ": " + slider.value.ToString(CultureInfo.InvariantCulture));
                 }
             }
+            RCC_SceneManager race = UnityEngine.Object.FindObjectOfType<RCC_SceneManager>();
+            if (race != null && race.activePlayerVehicle != null)
+            {
+                output.WriteLine("car: gear " + race.activePlayerVehicle.currentGear + ", " + (int)race.activePlayerVehicle.speed + " km/h");
+            }
         }
 
         public static string PathOf(Transform transform)

@@ -52,6 +52,14 @@ public class RCC_CarControllerV3 : MonoBehaviour
 
     public bool Paused { get; private set; }
 
+    /// <summary>
+    /// The project's addition: the gearbox chosen in the settings (GameUtils.isManual) overrides automatic gears.
+    /// </summary>
+    private bool automaticGears
+    {
+        get { return RCC_Settings.Instance.useAutomaticGear && GameUtils.isManual == 0; }
+    }
+
     public RCC_WheelCollider[] allWheelColliders
     {
         get { return GetComponentsInChildren<RCC_WheelCollider>(); }
@@ -115,7 +123,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
             FrontRightWheelCollider.wheelCollider.steerAngle = wheelSteer;
         }
 
-        if (RCC_Settings.Instance.useAutomaticGear)
+        if (automaticGears)
         {
             automaticGear();
         }
@@ -155,7 +163,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
         brakeInput = CarInputController.CarActionsInputController.breakInput();
         handbrakeInput = CarInputController.CarActionsInputController.handBrakeIsPressing() ? 1f : 0f;
 
-        if (!RCC_Settings.Instance.useAutomaticGear)
+        if (!automaticGears)
         {
             if (CarInputController.manualShiftGear())
             {

@@ -26,6 +26,7 @@ namespace Game.Tests
             GameUtils.photonLevelLoading = false;
             GameUtils.currentTrackToLoad = 3;
             GameUtils.endlessMode = false;
+            GameUtils.isManual = 0;
             GameUtils.raceIsFinished = false;
             GameUtils.currentLevelData = null;
             GameUtils.wheelInitialized = false;

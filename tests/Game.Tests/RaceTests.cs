@@ -70,6 +70,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GearboxChosenInSettingsDecidesWhoShifts()
+        {
+            StartRace(1);
+            RCC_CarControllerV3 car = RaceScene.PlayerCar;
+            RaceScene.Drive(30f, 0f, 0f);
+            int gear = car.currentGear;
+            Press(KeyCode.Alpha1);
+            Press(KeyCode.N);
+            Assert.True(gear > 1);
+            Assert.Equal(gear, car.currentGear);
+
+            OpenSettings();
+            Press(KeyCode.DownArrow, 3);
+            Press(KeyCode.RightArrow);
+            StartRace(1);
+            car = RaceScene.PlayerCar;
+            RaceScene.Drive(30f, 0f, 0f);
+            Assert.Equal(1, car.currentGear);
+            Press(KeyCode.Alpha3);
+            Assert.Equal(3, car.currentGear);
+            Press(KeyCode.N);
+            Assert.Equal(4, car.currentGear);
+            Press(KeyCode.M);
+            Assert.Equal(3, car.currentGear);
+        }
+
+        [Fact]
         public void DriftScoresAndShowsOnTheHud()
         {
             StartRace(2);
