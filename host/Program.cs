@@ -24,7 +24,7 @@ namespace Host
                         break;
                     }
                 }
-                catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+                catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
                 {
                     Console.WriteLine("bad command: " + line);
                 }

@@ -34,7 +34,7 @@ namespace Host
                 Level("open_world", WordIDs.open_world_id, -1, 0f, 3),
                 Level("marocco", WordIDs.marocco_id, -1, 180f, 0),
                 Level("normandy", WordIDs.normandy_id, 10000, 240f, 1),
-                Level("iceland", WordIDs.iceland_id, 20000, 0f, 2),
+                Level("iceland", WordIDs.iceland_id, 20000, 0f, System.Array.IndexOf(DKSteamUtils.leaderboards, "iceland_leaderboard")),
                 Level("training", WordIDs.training_id, -1, 0f, 4),
             };
             for (int i = 0; i < Levels.Length; i++)
