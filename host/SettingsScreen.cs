@@ -1,4 +1,5 @@
-// The garage's settings screen: four tabs switched by the bumpers (general, graphics, controls, wheel).
+// The garage's settings screen: three tabs switched by the bumpers (general, graphics, controls); the general
+// tab's wheel row opens the wheel settings.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -34,7 +35,8 @@ namespace Host
         {
             GameObject screen = Child(canvas, "Settings");
             screen.SetActive(false);
-            MenuBase[] menus = { General(screen), Graphics(screen), ControlsScreen.Controls(screen), ControlsScreen.Wheel(screen) };
+            MenuBase[] menus = { General(screen), Graphics(screen), ControlsScreen.Controls(screen) };
+            MenuBase wheel = ControlsScreen.Wheel(screen);
             UnityEvent back = Event(() =>
             {
                 screen.SetActive(false);
@@ -58,12 +60,25 @@ namespace Host
             Set(switcher, "TabButtons", buttons);
             Set(switcher, "tabContents", contents);
             Set(switcher, "audioSource", screen.AddComponent<AudioSource>());
+            wheel.gameObject.SetActive(false);
+            menus[0].menuItemChooseEvents[7] = Event(() => ShowWheel(menus[0], wheel, switcher, true));
+            wheel.goBackEvent = Event(() => ShowWheel(menus[0], wheel, switcher, false));
             ControlsScreen.Hints(canvas);
             return Event(() =>
             {
                 mainMenu.gameObject.SetActive(false);
                 screen.SetActive(true);
             });
+        }
+
+        /// <summary>
+        /// The wheel settings take the general tab's place; the tabs do not switch while they show.
+        /// </summary>
+        static void ShowWheel(MenuBase general, MenuBase wheel, TabSwitcher switcher, bool show)
+        {
+            general.gameObject.SetActive(!show);
+            wheel.gameObject.SetActive(show);
+            switcher.enabled = !show;
         }
 
         /// <summary>

@@ -8,11 +8,15 @@ namespace Game.Tests
 {
     public class ControlsTests : GameTest
     {
-        static void OpenWheelTab(string wheelName, bool hasForceFeedback)
+        /// <summary>
+        /// The general tab's last row, shown once the wheel is found, opens the wheel settings.
+        /// </summary>
+        static void OpenWheelSettings(string wheelName, bool hasForceFeedback)
         {
             Host.ControlsScreen.AttachWheel(wheelName, hasForceFeedback);
             OpenSettings();
-            Press(KeyCode.B, 3);
+            Press(KeyCode.UpArrow);
+            Press(KeyCode.Return);
         }
 
         static RCC_CarControllerV3 StartRaceWithWheel()
@@ -110,7 +114,7 @@ namespace Game.Tests
         [Fact]
         public void WheelIsRegisteredAndAButtonAssignmentIsSaved()
         {
-            OpenWheelTab("Thrustmaster Ferrari 458 Wheel", false);
+            OpenWheelSettings("Thrustmaster Ferrari 458 Wheel", false);
             Assert.True(GameUtils.wheelInitialized);
             Assert.Equal("Thrustmaster Ferrari 458 Wheel", GameUtils.steeringWheelName);
 
@@ -120,14 +124,15 @@ namespace Game.Tests
             Assert.Equal(7, SavesManager.GetInt("gear_down_key_index", -1));
             Assert.Equal("Wheel_button_ 7", SettingsLabel("Wheel/GearDown/Mapping/Text"));
 
-            Press(KeyCode.V, 3);
+            Press(KeyCode.Escape);
+            Assert.Null(GameObject.Find("Canvas/Settings/Wheel"));
             Assert.Equal("Thrustmaster Ferrari 458 Wheel", SettingsLabel("General/Wheel/Main/Value"));
         }
 
         [Fact]
         public void WheelAxisAssignmentIsSavedUnderItsRow()
         {
-            OpenWheelTab("Any Force Wheel", true);
+            OpenWheelSettings("Any Force Wheel", true);
             Press(KeyCode.DownArrow, 2);
             Press(KeyCode.Return);
             Host.ControlsScreen.WheelAxis(3, 20000);
@@ -181,12 +186,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WheelTabReopensOnItsFirstRow()
+        public void WheelSettingsReopenOnTheirFirstRow()
         {
-            OpenWheelTab("Any Force Wheel", true);
+            OpenWheelSettings("Any Force Wheel", true);
             Press(KeyCode.DownArrow, 4);
-            Press(KeyCode.V);
-            Press(KeyCode.B);
+            Press(KeyCode.Escape);
+            Press(KeyCode.Return);
             Press(KeyCode.Return);
             Host.ControlsScreen.WheelAxis(3, 20000);
             Assert.Equal(3, SavesManager.GetInt("steering_key", -1));
@@ -195,7 +200,7 @@ namespace Game.Tests
         [Fact]
         public void CancelledWheelAssignmentAssignsNothing()
         {
-            OpenWheelTab("Any Force Wheel", true);
+            OpenWheelSettings("Any Force Wheel", true);
             Press(KeyCode.DownArrow, 4);
             string before = SettingsLabel("Wheel/GearDown/Mapping/Text");
             Press(KeyCode.Return);
@@ -208,14 +213,14 @@ namespace Game.Tests
         [Fact]
         public void RangeRowTakesNoAssignmentAndIsSavedOnBack()
         {
-            OpenWheelTab("Any Force Wheel", true);
+            OpenWheelSettings("Any Force Wheel", true);
             Press(KeyCode.UpArrow, 2);
             Press(KeyCode.Return);
             Host.Commands.Hold(KeyCode.RightArrow, 0.25f);
             Press(KeyCode.Escape);
             Assert.True(SavesManager.GetFloat("steering_range", 0f) > 25000f);
             Assert.DoesNotContain(Engine.LogLines, line => line.Contains("Exception"));
-            Assert.NotNull(GameObject.Find("Canvas/MainMenu"));
+            Assert.NotNull(GameObject.Find("Canvas/Settings/General"));
         }
 
         [Fact]

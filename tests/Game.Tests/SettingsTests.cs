@@ -125,7 +125,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BumpersSwitchTabsOneAtATime()
+        public void BumpersSwitchTabsOneAtATimeAndStopAtTheEnds()
         {
             OpenSettings();
             Host.ControlsScreen.Pad(InputControlType.RightBumper, 0f);
@@ -134,9 +134,14 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("Canvas/Settings/Tabs/Graphics/Highlight"));
             Assert.Null(GameObject.Find("Canvas/Settings/Tabs/General/Highlight"));
 
-            Press(KeyCode.V);
+            Press(KeyCode.V, 2);
             Assert.NotNull(GameObject.Find("Canvas/Settings/General"));
             Assert.Null(GameObject.Find("Canvas/Settings/Graphics"));
+
+            Press(KeyCode.B, 3);
+            Assert.NotNull(GameObject.Find("Canvas/Settings/Controls"));
+            Assert.Null(GameObject.Find("Canvas/Settings/Wheel"));
+            Assert.DoesNotContain(Engine.LogLines, line => line.Contains("Exception"));
         }
     }
 }
