@@ -110,11 +110,28 @@ namespace Host
                     output.WriteLine(PathOf(slider.transform) + ": " + slider.value.ToString(CultureInfo.InvariantCulture));
                 }
             }
+            foreach (CarLookManager car in UnityEngine.Object.FindObjectsOfType<CarLookManager>())
+            {
+                Color paint = car.transform.Find("Body").GetComponent<MeshRenderer>().materials[0].GetColor("_Color");
+                output.WriteLine(PathOf(car.transform) + ": paint #" + ColorUtility.ToHtmlStringRGBA(paint) + ", " + Shown(car.transform.Find("BodyKits")) + ", " + Shown(car.transform.Find("Wheels/FL")));
+            }
             RCC_SceneManager race = UnityEngine.Object.FindObjectOfType<RCC_SceneManager>();
             if (race != null && race.activePlayerVehicle != null)
             {
                 output.WriteLine("car: gear " + race.activePlayerVehicle.currentGear + ", " + (int)race.activePlayerVehicle.speed + " km/h");
             }
+        }
+
+        static string Shown(Transform parent)
+        {
+            foreach (Transform child in parent)
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    return child.name;
+                }
+            }
+            return "";
         }
 
         public static string PathOf(Transform transform)

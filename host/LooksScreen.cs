@@ -10,6 +10,8 @@ namespace Host
     public static class LooksScreen
     {
         static readonly Color Locked = new Color(0.4f, 0.4f, 0.4f);
+        static Transform showroom;
+        static PlayerData playerData;
 
         /// <summary>
         /// Builds both sub-menus of the garage under the canvas: result 0 is the body and wheels
@@ -18,16 +20,21 @@ namespace Host
         public static MenuBase[] Build(GameObject canvas, MenuBase garage, CarStandProperty stand)
         {
             // The garage's cars in catalogue order, as BodyKitChooseMenu and ColorPickerMenu index them.
-            GameObject showroom = Child(canvas.transform.parent.gameObject, "ShowroomCars");
-            showroom.SetActive(false);
+            showroom = Child(canvas.transform.parent.gameObject, "ShowroomCars").transform;
+            showroom.gameObject.SetActive(false);
             CarDataStorage[] data = new CarDataStorage[Cars.Prefabs.Length];
             for (int i = 0; i < data.Length; i++)
             {
-                Object.Instantiate(Cars.Prefabs[i], showroom.transform);
+                Object.Instantiate(Cars.Prefabs[i], showroom);
                 data[i] = Cars.Prefabs[i].GetComponent<CarLookManager>().CarDataObject;
             }
+            // One player data asset for the whole run, as the scene's asset would be.
+            if (playerData == null)
+            {
+                playerData = ScriptableObject.CreateInstance<PlayerData>();
+            }
             GameObject player = Child(canvas, "PlayerProfile");
-            Set(player.AddComponent<PlayerProfile>(), "currentPlayerData", ScriptableObject.CreateInstance<PlayerData>());
+            Set(player.AddComponent<PlayerProfile>(), "currentPlayerData", playerData);
 
             GameObject[] rimTiles = { Tile("Rims0", 0, Color.white), Tile("Rims1", 3000, Color.white) };
             GameObject[] colourTiles =
@@ -40,14 +47,14 @@ namespace Host
             bodyObject.SetActive(false);
             BodyAndWheelsChooseMenu body = AddMenu<BodyAndWheelsChooseMenu>(bodyObject, "BodyKits", "RimKits", "Rims", "RimColour", "OuterRims", "Brakes", "Smoke");
             Set(body, "cameraViewPosition", new Vector3(3f, 1.5f, -4f));
-            BodyKitChooseMenu kits = Kits(canvas, showroom.transform, data);
+            BodyKitChooseMenu kits = Kits(canvas, showroom, data);
             ChooseColorMenu rimShop = Strip(canvas, "RimShop", stand, rimTiles, false, body);
             ChooseColorMenu wheelPaint = Strip(canvas, "WheelPaint", stand, colourTiles, false, body);
             ChooseColorMenu smokeShop = Strip(canvas, "SmokeShop", stand, colourTiles, true, body);
             body.menuItemChooseEvents = new[]
             {
-                Event(() => { kits.gameObject.SetActive(true); kits.setBodyKitChange(0); }),
-                Event(() => { kits.gameObject.SetActive(true); kits.setBodyKitChange(1); }),
+                KitType(kits, 0),
+                KitType(kits, 1),
                 Shop(body, rimShop, 0, kits),
                 Shop(body, wheelPaint, 3, kits),
                 Shop(body, wheelPaint, 2, kits),
@@ -57,7 +64,7 @@ namespace Host
             body.goBackEvent = Event(() =>
             {
                 kits.ResetOnBack();
-                kits.gameObject.SetActive(false);
+                ShowPanel(kits, false);
                 bodyObject.SetActive(false);
                 garage.gameObject.SetActive(true);
             });
@@ -67,7 +74,7 @@ namespace Host
             BodyPaintChooseMenu paint = AddMenu<BodyPaintChooseMenu>(paintObject, "CarColour", "Windows", "CustomColour", "CustomRims", "CustomBrakes");
             Set(paint, "cameraViewPosition", new Vector3(-3f, 1.5f, -4f));
             ChooseColorMenu bodyShop = Strip(canvas, "BodyShop", stand, colourTiles, false, paint);
-            ColorPickerMenu picker = Picker(canvas, showroom.transform, data);
+            ColorPickerMenu picker = Picker(canvas, showroom, data);
             paint.menuItemChooseEvents = new[]
             {
                 Shop(paint, bodyShop, 1, picker),
@@ -78,7 +85,7 @@ namespace Host
             };
             paint.goBackEvent = Event(() =>
             {
-                picker.gameObject.SetActive(false);
+                ShowPanel(picker, false);
                 paintObject.SetActive(false);
                 garage.gameObject.SetActive(true);
             });
@@ -128,7 +135,7 @@ namespace Host
             return Event(() =>
             {
                 panel.ResetOnBack();
-                panel.gameObject.SetActive(false);
+                ShowPanel(panel, false);
                 from.gameObject.SetActive(false);
                 strip.initialize(setting);
                 strip.gameObject.SetActive(true);
@@ -139,9 +146,43 @@ namespace Host
         {
             return Event(() =>
             {
-                picker.gameObject.SetActive(true);
+                ShowPanel(picker, true);
                 picker.setColorChange(part);
             });
+        }
+
+        /// <summary>
+        /// Opens the kit panel on one kit type; a preview of the type shown before is dropped.
+        /// </summary>
+        static UnityEvent KitType(BodyKitChooseMenu kits, int type)
+        {
+            return Event(() =>
+            {
+                ShowPanel(kits, true);
+                kits.ResetOnBack();
+                kits.setBodyKitChange(type);
+            });
+        }
+
+        /// <summary>
+        /// The picker and the kit panel change the current car's showroom copy: while one is open,
+        /// that copy, with the saved looks, takes the stand car's place; on close the stand car
+        /// comes back with the saved looks.
+        /// </summary>
+        static void ShowPanel(MenuBase panel, bool show)
+        {
+            panel.gameObject.SetActive(show);
+            GameObject standCar = GarageScreen.Stand.getCurrentCarObject();
+            Transform copy = showroom.GetChild(SavesManager.GetInt("current_car_key_", 0));
+            foreach (Transform car in showroom)
+            {
+                car.gameObject.SetActive(car == copy);
+            }
+            copy.position = standCar.transform.position;
+            copy.rotation = standCar.transform.rotation;
+            showroom.gameObject.SetActive(show);
+            standCar.SetActive(!show);
+            (show ? copy.gameObject : standCar).GetComponent<CarLookManager>().initCarVisual();
         }
 
         /// <summary>

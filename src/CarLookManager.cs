@@ -273,8 +273,8 @@ public class CarLookManager : MonoBehaviour
         if (Photon.Pun.PhotonNetwork.IsConnected && Photon.Pun.PhotonNetwork.InRoom && !GetComponent<Photon.Pun.PhotonView>().IsMine)
         { return; }
 
-        // The body kit kept in the storage object (set by changeBodyKit) is shown again.
-        int currentBodykit = carDataObject.bodyKitIndex;
+        // The saved body kit choice is shown again, as the saved rims are below.
+        int currentBodykit = SavesManager.GetInt(carDataObject.LastUnlockedBodyKitKey, 0);
         changeBodyKit(currentBodykit);
         // This value is overwritten below by the saved index, which defaults to 0 rather than to
         // the storage's wheelsKitIndex.

@@ -46,9 +46,17 @@ namespace Game.Tests
             return car.transform.Find("Body").GetComponent<MeshRenderer>().materials[0].GetColor("_Color");
         }
 
-        static Transform ShowroomCar(int index)
+        /// <summary>
+        /// The one car the player sees in the garage.
+        /// </summary>
+        static CarLookManager SeenCar()
         {
-            return GameObject.Find("Garage").transform.Find("ShowroomCars").GetChild(index);
+            return Assert.Single(Object.FindObjectsOfType<CarLookManager>());
+        }
+
+        static bool HasKit(Component car, string kit)
+        {
+            return car.transform.Find(kit).gameObject.activeSelf;
         }
 
         [Fact]
@@ -107,17 +115,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ThePickerColourReachesTheSavedCurrentCar()
+        public void ThePickerColourShowsOnTheSavedCurrentCarInSight()
         {
             SavesManager.SetInt("current_car_key_", 1);
             OpenLooks(3, 2);
             Host.LooksScreen.Pick("#00CC33");
-            Assert.Equal(Green, Paint(ShowroomCar(1)));
-            Assert.NotEqual(Green, Paint(ShowroomCar(0)));
+            Assert.Equal("Viper", SeenCar().GetComponent<CarManager>().carName);
+            Assert.Equal(Green, Paint(SeenCar()));
         }
 
         [Fact]
-        public void BuyingARimWithGoldLowersGoldAndKeepsTheChoice()
+        public void BuyingARimWithGoldKeepsTheChoiceAndTheGoldStaysSpentForTheRun()
         {
             OpenLooks(4, 1);
             Host.LooksScreen.Click("Canvas/BodyKits/RimsPanel/Items/Rim1");
@@ -125,8 +133,12 @@ namespace Game.Tests
             Host.LooksScreen.Click("Canvas/BodyKits/Buy");
             Assert.Equal(20, SingletonMonoBehavior<PlayerProfile>.Instance.CurrentPlayerData.gold);
             Press(KeyCode.Escape);
-            Assert.True(ShowroomCar(0).Find("Wheels/FL/Rims1").gameObject.activeSelf);
-            Assert.True(FreshCar().transform.Find("Wheels/FL/Rims1").gameObject.activeSelf);
+            Assert.True(HasKit(SeenCar(), "Wheels/FL/Rims1"));
+
+            UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+            Engine.Step(2);
+            OpenMainMenu();
+            Assert.Equal(20, SingletonMonoBehavior<PlayerProfile>.Instance.CurrentPlayerData.gold);
         }
 
         [Fact]
@@ -148,17 +160,38 @@ namespace Game.Tests
             Host.LooksScreen.Click("Canvas/BodyKits/RimsPanel/Items/Rim1");
             Host.LooksScreen.Click("Canvas/BodyKits/Buy");
             Assert.Equal(1, SavesManager.GetInt("Viper_rims_unlocked_index", 0));
-            Assert.True(ShowroomCar(1).Find("Wheels/FL/Rims1").gameObject.activeSelf);
+            Assert.Equal("Viper", SeenCar().GetComponent<CarManager>().carName);
+            Assert.True(HasKit(SeenCar(), "Wheels/FL/Rims1"));
         }
 
         [Fact]
-        public void AChosenBodyKitShowsOnACarSetUpAgain()
+        public void ABoughtBodyKitShowsOnTheStandCarAndAfterARestart()
         {
             OpenLooks(4, 0);
             Host.LooksScreen.Click("Canvas/BodyKits/BodyKitsPanel/Items/BodyKit2");
             Host.LooksScreen.Click("Canvas/BodyKits/Buy");
             Assert.Equal(10, SingletonMonoBehavior<PlayerProfile>.Instance.CurrentPlayerData.gold);
-            Assert.True(FreshCar().transform.Find("BodyKits/Kit2").gameObject.activeSelf);
+            Assert.True(HasKit(SeenCar(), "BodyKits/Kit2"));
+            Press(KeyCode.Escape);
+            Assert.True(HasKit(SeenCar(), "BodyKits/Kit2"));
+
+            Engine.Reset();
+            OpenMainMenu();
+            Assert.True(HasKit(SeenCar(), "BodyKits/Kit2"));
+        }
+
+        [Fact]
+        public void AnUnboughtBodyKitPreviewIsGoneAfterBack()
+        {
+            OpenLooks(4, 0);
+            Host.LooksScreen.Click("Canvas/BodyKits/BodyKitsPanel/Items/BodyKit2");
+            Assert.True(HasKit(SeenCar(), "BodyKits/Kit2"));
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.Return);
+            Assert.Null(GameObject.Find("Canvas/BodyKits/Buy"));
+            Press(KeyCode.Escape);
+            Assert.True(HasKit(SeenCar(), "BodyKits/Kit0"));
+            Assert.False(HasKit(SeenCar(), "BodyKits/Kit2"));
         }
 
         [Fact]
