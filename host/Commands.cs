@@ -62,6 +62,12 @@ namespace Host
                 case "type":
                     OnlineScreen.Type(line.Trim().Substring(4).Trim());
                     break;
+                case "player":
+                    OnlineScreen.Player(int.Parse(words[1]), words[2], words[3], words[4], int.Parse(words[5]));
+                    break;
+                case "inputs":
+                    OnlineScreen.Inputs(words[1], ParseFloat(words, 2), ParseFloat(words, 3), ParseFloat(words, 4), ParseFloat(words, 5));
+                    break;
                 case "room":
                     OnlineScreen.AddRoom(words[1], int.Parse(words[2]), int.Parse(words[3]), byte.Parse(words[4]));
                     break;
@@ -113,12 +119,14 @@ namespace Host
             foreach (CarLookManager car in UnityEngine.Object.FindObjectsOfType<CarLookManager>())
             {
                 Color paint = car.transform.Find("Body").GetComponent<MeshRenderer>().materials[0].GetColor("_Color");
-                output.WriteLine(PathOf(car.transform) + ": paint #" + ColorUtility.ToHtmlStringRGBA(paint) + ", " + Shown(car.transform.Find("BodyKits")) + ", " + Shown(car.transform.Find("Wheels/FL")));
-            }
-            RCC_SceneManager race = UnityEngine.Object.FindObjectOfType<RCC_SceneManager>();
-            if (race != null && race.activePlayerVehicle != null)
-            {
-                output.WriteLine("car: gear " + race.activePlayerVehicle.currentGear + ", " + (int)race.activePlayerVehicle.speed + " km/h");
+                RCC_CarControllerV3 controller = car.GetComponent<RCC_CarControllerV3>();
+                string player = "";
+                foreach (TMPro.TextMeshPro billboard in car.GetComponentsInChildren<TMPro.TextMeshPro>())
+                {
+                    player = " (" + billboard.text + ")";
+                }
+                output.WriteLine(PathOf(car.transform) + player + ": paint #" + ColorUtility.ToHtmlStringRGBA(paint) + ", " + Shown(car.transform.Find("BodyKits")) + ", " + Shown(car.transform.Find("Wheels/FL"))
+                    + string.Format(CultureInfo.InvariantCulture, ", gear {0}, {1:0} km/h, gas {2}, brake {3}, steer {4}", controller.currentGear, controller.speed, controller.gasInput, controller.brakeInput, controller.steerInput));
             }
         }
 

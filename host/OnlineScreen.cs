@@ -159,6 +159,41 @@ namespace Host
         }
 
         /// <summary>
+        /// The `player` command: another player's car joins the race in that slot with their name,
+        /// body colour and rims; the tuning they publish is their car's own.
+        /// </summary>
+        public static void Player(int slot, string carName, string playerName, string bodyColor, int rims)
+        {
+            GameObject prefab = Resources.Load(carName) as GameObject;
+            CarDynoManager dyno = prefab.GetComponent<CarDynoManager>();
+            RCC_CarControllerV3 controller = prefab.GetComponent<RCC_CarControllerV3>();
+            RemotePlayer(carName, new Hashtable
+            {
+                { "playerIndexKey", slot }, { "playerNameKey", playerName }, { "bodyColorStringKey", bodyColor }, { "rimsIndex", rims },
+                { "onlineFrontOffsetKey", dyno.DefaultFrontOffsetValue }, { "onlineRareOffsetKey", dyno.DefaultRearOffsetValue },
+                { "onlineFrontSuspensionDistancesetKey", controller.FrontRightWheelCollider.wheelCollider.suspensionDistance },
+                { "onlineRareSuspensionDistanceKey", controller.RearRightWheelCollider.wheelCollider.suspensionDistance },
+            });
+        }
+
+        /// <summary>
+        /// The `inputs` command: the inputs the named player streams reach their car.
+        /// </summary>
+        public static void Inputs(string playerName, float gas, float brake, float steer, float rpm)
+        {
+            foreach (PlayerNameBillboard billboard in Object.FindObjectsOfType<PlayerNameBillboard>())
+            {
+                if (billboard.GetComponent<TMPro.TextMeshPro>().text == playerName)
+                {
+                    RemoteInputs(billboard.transform.parent.gameObject, gas, brake, steer, rpm);
+                    Engine.Step();
+                    return;
+                }
+            }
+            Debug.Log("inputs: no player " + playerName);
+        }
+
+        /// <summary>
         /// The `type` command: what the keyboard would type into the focused field (focus selects
         /// the whole text, so typing replaces it).
         /// </summary>

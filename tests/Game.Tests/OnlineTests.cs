@@ -147,21 +147,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ARemoteCopyTakesItsPlayersLookAndFollowsTheReceivedInputs()
+        public void AnotherPlayerTakesTheirLookAndFollowsTheInputsTheySend()
         {
             JoinAndRace();
-            ExitGames.Client.Photon.Hashtable rival = new ExitGames.Client.Photon.Hashtable
-            {
-                { "playerIndexKey", 1 }, { "playerNameKey", "Rival" }, { "bodyColorStringKey", "#00FF00FF" }, { "rimsIndex", 1 },
-                { "onlineFrontOffsetKey", 0.8f }, { "onlineRareOffsetKey", 0.8f }, { "onlineFrontSuspensionDistancesetKey", 0.2f }, { "onlineRareSuspensionDistanceKey", 0.2f },
-            };
-            GameObject car = Host.OnlineScreen.RemotePlayer("Viper", rival);
+            Host.Commands commands = new Host.Commands(System.IO.TextWriter.Null);
+            commands.Run("player 1 Viper Rival #00FF00 1");
+            GameObject car = GameObject.Find("Viper(Clone)");
+            Assert.Equal(GameObject.Find("SpawnPoints/Spawn0").transform.position, car.transform.position);
             Assert.Equal("Rival", car.transform.Find("NameBillboard").GetComponent<TMPro.TextMeshPro>().text);
             Assert.Equal(new Color(0f, 1f, 0f), car.transform.Find("Body").GetComponent<MeshRenderer>().materials[0].GetColor("_Color"));
             Assert.True(car.transform.Find("Wheels/FL/Rims1").gameObject.activeSelf);
 
-            Host.OnlineScreen.RemoteInputs(car, 1f, 0f, -0.5f, 3000f);
-            Engine.Step();
+            commands.Run("inputs Rival 1 0 -0.5 3000");
             RCC_CarControllerV3 controller = car.GetComponent<RCC_CarControllerV3>();
             Assert.Equal(1f, controller.gasInput);
             Assert.Equal(-0.5f, controller.steerInput);
