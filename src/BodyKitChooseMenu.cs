@@ -118,8 +118,7 @@ public class BodyKitChooseMenu : MenuBase
         }
     }
     /// <summary>
-    /// -1 means use the navigation index. With no default given, the index goes back to 0 after the
-    /// kit is applied.
+    /// -1 means use the navigation index, which then stays where it is.
     /// </summary>
     void changeKit(int defaultRimsIndex = -1,int defaultBodyKitIndex=-1)
     {
@@ -127,12 +126,12 @@ public class BodyKitChooseMenu : MenuBase
         {
             case BodyKitType.mainBody:
                 int bodyKitIndexValue = defaultBodyKitIndex != -1 ?defaultBodyKitIndex: currentMenuItemNavigationIndex;
-                currentMenuItemNavigationIndex = defaultBodyKitIndex != -1 ? defaultBodyKitIndex : 0;
+                currentMenuItemNavigationIndex = defaultBodyKitIndex != -1 ? defaultBodyKitIndex : currentMenuItemNavigationIndex;
                 carsArrayParent.GetChild(currentCarIndex).GetComponent<CarLookManager>().changeBodyKit(bodyKitIndexValue);
                 break;
             case BodyKitType.rimsBody:
                 int rimsIndexValue = defaultRimsIndex != -1 ? defaultRimsIndex : currentMenuItemNavigationIndex;
-                currentMenuItemNavigationIndex = defaultRimsIndex != -1 ? defaultRimsIndex : 0;
+                currentMenuItemNavigationIndex = defaultRimsIndex != -1 ? defaultRimsIndex : currentMenuItemNavigationIndex;
                 carsArrayParent.GetChild(currentCarIndex).GetComponent<CarLookManager>().changeWheelsKit(rimsIndexValue);
                 break;
         }

@@ -19,6 +19,7 @@ public class CarLookManager : MonoBehaviour
     [SerializeField] private Material disksMaterial;
     [SerializeField] private Material outerDiskMaterial;
     [SerializeField] private Material breaksMaterial;
+    private Material disksMaterialInstance, outerDiskMaterialInstance, breaksMaterialInstance;
     [SerializeField] private Material windowMaterial;
     [SerializeField] private Transform mainColorMaterials;
     [SerializeField] private Transform windowMaterials;
@@ -451,9 +452,11 @@ public class CarLookManager : MonoBehaviour
     /// <param name="index"> index of the color material in the car visual prefab, set to -1 if there's only one color material</param>
     public void ChangeDisksColor(Color newColor, int index = -1)
     {
-        // One new instance is shared by every rim hub on this car, leaving the disksMaterial asset
-        // unchanged. Each call allocates another material.
-        Material materialToUse = new Material(disksMaterial);
+        // One instance, made on the first call and recoloured on later ones, is shared by every rim
+        // hub on this car, leaving the disksMaterial asset unchanged.
+        if (disksMaterialInstance == null)
+            disksMaterialInstance = new Material(disksMaterial);
+        Material materialToUse = disksMaterialInstance;
         if (materialToUse.HasProperty("_Color"))
         {
             materialToUse.SetColor("_Color", newColor);
@@ -488,7 +491,9 @@ public class CarLookManager : MonoBehaviour
     {
         // Unlike the other parts there is no "_VehicleColor" fallback, so a shader without
         // "_Color" gets the plain copy of outerDiskMaterial.
-        Material materialToUse = new Material(outerDiskMaterial);
+        if (outerDiskMaterialInstance == null)
+            outerDiskMaterialInstance = new Material(outerDiskMaterial);
+        Material materialToUse = outerDiskMaterialInstance;
         if (materialToUse.HasProperty("_Color"))
         {
             materialToUse.SetColor("_Color", newColor);
@@ -517,7 +522,9 @@ public class CarLookManager : MonoBehaviour
     /// <param name="index"> index of the color material in the car visual prefab, set to -1 if there's only one color material</param>
     public void ChangeBreaksColor(Color newColor, int index = -1)
     {
-        Material materialToUse = new Material(breaksMaterial);
+        if (breaksMaterialInstance == null)
+            breaksMaterialInstance = new Material(breaksMaterial);
+        Material materialToUse = breaksMaterialInstance;
         if (materialToUse.HasProperty("_Color"))
             materialToUse.SetColor("_Color", newColor);
         else if (materialToUse.HasProperty("_VehicleColor"))
@@ -551,13 +558,13 @@ public class CarLookManager : MonoBehaviour
     /// </summary>
     public void changeWheelsKit(int index)
     {
-        // Every wheel root must have a child at this index, otherwise nothing changes; it prevents
-        // some roots switching while others cannot.
+        // Every wheel root must have a wheel set at this index (its last child is the brake holder),
+        // otherwise nothing changes; it prevents some roots switching while others cannot.
         if (index < 0)
             return;
         foreach (Transform wkt in wheelsParents)
         {
-            if (index >= wkt.childCount)
+            if (index >= wkt.childCount - 1)
                 return;
         }
 

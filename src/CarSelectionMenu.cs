@@ -122,9 +122,8 @@ public class CarSelectionMenu : MenuBase
         {
             canChooseHorizontal = false;
             PlayMenuNavigationClick();
-            // Casting the stick value to int truncates, so only a fully pushed axis (±1) changes
-            // the car; partial values become 0.
-            carStandProperty.nextCar((int)val);
+            // Only the stick's direction is passed, so a partly pushed axis changes the car too.
+            carStandProperty.nextCar((int)Mathf.Sign(val));
         }
     }
 

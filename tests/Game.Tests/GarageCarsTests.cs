@@ -41,6 +41,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStickRampingUpToFullTiltBrowsesToTheNextCar()
+        {
+            OpenGarage(0);
+            InControl.InputDevice pad = new InControl.InputDevice("Pad");
+            InControl.InputManager.AttachDevice(pad);
+            pad.SetControl(InControl.InputControlType.LeftStickRight, 0.6f);
+            Engine.Step(2);
+            pad.SetControl(InControl.InputControlType.LeftStickRight, 1f);
+            Engine.Step(2);
+            pad.SetControl(InControl.InputControlType.LeftStickRight, 0f);
+            Engine.Step(2);
+            Assert.Equal("Viper", StandCar().GetComponent<CarManager>().carName);
+        }
+
+        [Fact]
         public void BuyingACarSpendsTheMoneyAndSavesTheUnlock()
         {
             OpenGarage(0, 30000);
