@@ -41,6 +41,8 @@ namespace Host
             {
                 Tile("Stock", 0, Color.white), Tile("White", 1000, Color.white), Tile("Black", 1500, Color.black),
                 Tile("Yellow", 2500, new Color(1f, 1f, 0f)), Tile("Green", 5000, new Color(0f, 0.8f, 0.2f)), Tile("Gold", 100000, new Color(1f, 0.8f, 0.2f)),
+                Tile("Red", 3000, new Color(1f, 0f, 0f)), Tile("Blue", 3000, new Color(0f, 0f, 1f)), Tile("Orange", 3500, new Color(1f, 0.5f, 0f)),
+                Tile("Purple", 4000, new Color(0.5f, 0f, 1f)), Tile("Silver", 4500, new Color(0.75f, 0.75f, 0.75f)), Tile("Pink", 6000, new Color(1f, 0.4f, 0.7f)),
             };
 
             GameObject bodyObject = Child(canvas, "BodyAndWheels");
@@ -187,7 +189,8 @@ namespace Host
 
         /// <summary>
         /// A paint shop strip: tiles under "Tiles", the selection mark, the choose label, a scroll bar
-        /// and (for smoke) the two preview particle systems.
+        /// when the tiles do not all fit on screen (nine), and (for smoke) the two preview particle
+        /// systems.
         /// </summary>
         static ChooseColorMenu Strip(GameObject canvas, string name, CarStandProperty stand, GameObject[] tiles, bool smoke, MenuBase back)
         {
@@ -202,7 +205,10 @@ namespace Host
             ChooseColorMenu menu = AddMenu<ChooseColorMenu>(strip);
             Set(menu, "carCustomizationItemPrefabArray", tiles);
             Set(menu, "carStandProperty", stand);
-            Set(menu, "scrollBar", Child(strip, "ScrollBar").AddComponent<Scrollbar>());
+            if (tiles.Length > 9)
+            {
+                Set(menu, "scrollBar", Child(strip, "ScrollBar").AddComponent<Scrollbar>());
+            }
             Set(menu, "itemsStartPosition", new Vector2(-400f, 0f));
             Set(menu, "itemDelta", 160f);
             Set(menu, "scrollViewMoveStepX", 160f);

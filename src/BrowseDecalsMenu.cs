@@ -313,9 +313,9 @@ public class BrowseDecalsMenu : MenuBase
     private bool canDeleteDecal = true;
     private void deleteInput()
     {
-        // The last index is skipped as the create item. At the 50 limit the last item is a real
-        // group, so it cannot be deleted this way.
-        if (menuItemsArray.Length > 1 && currentMenuItemNavigationIndex != menuItemsArray.Length - 1)
+        // The last index is skipped as the create item, except at the 50 limit, where the last
+        // item is a real group.
+        if (menuItemsArray.Length > 1 && (decalsLimitReached || currentMenuItemNavigationIndex != menuItemsArray.Length - 1))
         {
             DecalUiItemParent selectedDecalUiItem = menuItemsArray[currentMenuItemNavigationIndex].GetComponent<DecalUIItem>();
             if (CarInputController.cameraChangeIsPressing() && canDeleteDecal)

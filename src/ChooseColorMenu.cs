@@ -169,14 +169,14 @@ public class ChooseColorMenu : MenuBase
         menuItemArrowsParent.GetChild(1).gameObject.SetActive(true);
 
         // Jumps straight to the page that keeps the saved item in view. With index 6 that is 6 - 4
-        // + 1 = 3 pages, reduced by 4 only when it would exceed totalPages - 4.
+        // + 1 = 3 pages, reduced to totalPages when it would exceed it.
         if (index > (onScreeThumbCount / 2) && pageCounter < totalPages)
         {
             int pagesToMove = (index - (onScreeThumbCount / 2)) + 1;
 
-            if (pagesToMove > totalPages - (onScreeThumbCount / 2))
+            if (pagesToMove > totalPages)
             {
-                pagesToMove -= (onScreeThumbCount / 2);
+                pagesToMove = totalPages;
             }
 
             itemsParentNextPosition = new Vector2(itemsParentNextPosition.x - pagesToMove * scrollViewMoveStepX, itemsParentNextPosition.y);
@@ -436,7 +436,7 @@ public class ChooseColorMenu : MenuBase
 
                 //put the sign behind the arrow parent which has as index menu child count-1    
 
-                selectionMarkObject.transform.SetSiblingIndex(menuItemsArray[currentMenuItemNavigationIndex].childCount - 2);
+                selectionMarkObject.transform.SetSiblingIndex(menuItemsArray[index].childCount - 2);
             }
         }
     }
@@ -466,6 +466,7 @@ public class ChooseColorMenu : MenuBase
         pageCounter = 0;
         initialized = false;
         itemsParentTransform.GetComponent<RectTransform>().anchoredPosition = itemsParentStartPosition;
-        scrollBar.value = scrollBarStartValue;
+        if (scrollBar != null)
+            scrollBar.value = scrollBarStartValue;
     }
 }

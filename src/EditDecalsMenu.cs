@@ -58,6 +58,8 @@ public class EditDecalsMenu : MenuBase
 
     private int carDecalGroupIndex = 0;
     private int totalDecalCountForCar;
+    // The index of the trailing "add" slot in the decal list; a full group has no such item.
+    private int addDecalItemIndex;
 
     private int mainDecalsCounter = 0;
     private int categoriesMenuCounter = 0;
@@ -138,6 +140,7 @@ public class EditDecalsMenu : MenuBase
         DecalSaveObject currentDecalGroup = JsonUtility.FromJson<CarDecalArrayGroup>(carDecalData).carDecalGroupArray[decalGroupIndex];
 
         totalDecalCountForCar = currentDecalGroup.decalObjectsList.Count;
+        addDecalItemIndex = totalDecalCountForCar;
 
         // A group already holding 50 decals gets no trailing "add" slot, so 50 is the cap; below
         // that the list is one longer than the saved decals, e.g. 12 decals give 13 items with
@@ -159,7 +162,7 @@ public class EditDecalsMenu : MenuBase
             menuItemsArray[i].localScale = new Vector2(2, 2);
 
             //add
-            if (i == totalDecalCountForCar - 1)
+            if (i == addDecalItemIndex)
             {
                 go.GetComponent<DecalUiItemEdit>().initialize(-1, 0, totalDecalCountForCar, Color.white);
             }
@@ -322,7 +325,7 @@ public class EditDecalsMenu : MenuBase
         menuItemsArray[index].GetChild(menuItemsArray[index].childCount - 1).gameObject.SetActive(true);
 
         //high light current decal on vehicle
-        if (menuNavigation == MenuNavigation.createDecal && index != menuItemsArray.Length - 1) //when index = menuItemsArray.Length-1 we are at add a decal
+        if (menuNavigation == MenuNavigation.createDecal && index != addDecalItemIndex) //when index = addDecalItemIndex we are at add a decal
         {
             carDecalManager.highlightDecal(index, true);
         }
@@ -351,7 +354,7 @@ public class EditDecalsMenu : MenuBase
                     t.localScale = new Vector2(inActiveMenuItemScale, inActiveMenuItemScale);
                     menuItemsArray[i].GetChild(menuItemsArray[i].childCount - 1).gameObject.SetActive(false);
 
-                    if (menuNavigation == MenuNavigation.createDecal && i != menuItemsArray.Length - 1) //when i = menuItemsArray.Length-1 we are at add a decal
+                    if (menuNavigation == MenuNavigation.createDecal && i != addDecalItemIndex) //when i = addDecalItemIndex we are at add a decal
                     {
                         carDecalManager.highlightDecal(i, false);
                     }
@@ -381,7 +384,7 @@ public class EditDecalsMenu : MenuBase
         {
             // The cursor on the trailing "add" slot turns the choose button into Add and enables
             // creating; any other slot offers Edit and Delete.
-            if (currentMenuItemNavigationIndex == menuItemsArray.Length - 1)
+            if (currentMenuItemNavigationIndex == addDecalItemIndex)
             {
                 deleteDecalButton.SetActive(false);
                 chooseButtonText.text = GleyLocalization.Manager.GetText(WordIDs.add_id).ToUpper();
@@ -615,7 +618,7 @@ public class EditDecalsMenu : MenuBase
     {
         // Only saved decals can be deleted: never the "add" slot, and never when the list holds
         // the "add" item alone.
-        if (menuItemsArray.Length > 1 && currentMenuItemNavigationIndex != menuItemsArray.Length - 1 && deleteDecalButton.activeSelf)
+        if (menuItemsArray.Length > 1 && currentMenuItemNavigationIndex != addDecalItemIndex && deleteDecalButton.activeSelf)
         {
             DecalUiItemParent currentMenuDecalItem = menuItemsArray[currentMenuItemNavigationIndex].GetComponent<DecalUiItemEdit>();
 

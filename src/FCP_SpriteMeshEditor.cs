@@ -51,7 +51,7 @@ public class FCP_SpriteMeshEditor : MonoBehaviour
 			for (int yn = 0; yn < (vertikalPointsCount); yn++) 
 			{
 				float yPos = (float)yn / (float)y;
-				vertices[horisontalPointsCount * yn + xn] = new Vector2(xPos, yPos);
+				vertices[horisontalPointsCount * yn + xn] = new Vector2(xPos * sprite.rect.width, yPos * sprite.rect.height);
 			}
 		}
 
@@ -62,7 +62,7 @@ public class FCP_SpriteMeshEditor : MonoBehaviour
 			for (int yn = 0; yn < y; yn++)
 			{
 				float yPos = (yn + 0.5f) / y;
-				vertices[yn * x + xn + edgeVertexesCount] = new Vector2(xPos, yPos);
+				vertices[yn * x + xn + edgeVertexesCount] = new Vector2(xPos * sprite.rect.width, yPos * sprite.rect.height);
 			}
 		}
 

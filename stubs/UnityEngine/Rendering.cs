@@ -130,7 +130,9 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { rect = rect }; }
+
+        public Rect rect { get; private set; }
 
         public void OverrideGeometry(Vector2[] vertices, ushort[] triangles) { }
     }

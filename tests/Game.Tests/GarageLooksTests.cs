@@ -89,6 +89,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASavedTileNearTheEndOpensTheRowOnItsLastPage()
+        {
+            SavesManager.SetInt("Falcon_car_color_unlocked_index6", 1);
+            SavesManager.SetInt("Falcon_car_color_unlocked_index", 6);
+            OpenLooks(3, 0);
+            Engine.Wait(0.5f);
+            Assert.Equal(-480f, GameObject.Find("Canvas/BodyShop/Tiles").GetComponent<RectTransform>().anchoredPosition.x);
+        }
+
+        [Fact]
+        public void BackFromAStripWithoutAScrollBarClearsItsTiles()
+        {
+            OpenLooks(4, 2);
+            Press(KeyCode.Escape);
+            Press(KeyCode.Return);
+            Assert.Equal(2, GameObject.Find("Canvas/RimShop/Tiles").transform.childCount);
+        }
+
+        [Fact]
         public void RimTilesSaveTheKitIndexAndTileZeroIsFree()
         {
             OpenLooks(4, 2, 3000);

@@ -274,5 +274,18 @@ namespace Game.Tests
             Press(KeyCode.LeftArrow);
             Assert.Equal("SELECT", Text("Vinyls/ChooseButton"));
         }
+
+        [Fact]
+        public void AGroupOfFiftyDecalsEditsItsFiftiethAndOffersNoAdd()
+        {
+            Seed(new int[50]);
+            OpenVinyls();
+            Press(KeyCode.Space);
+            Press(KeyCode.RightArrow, 49);
+            Assert.Equal("EDIT", Text("VinylsEdit/ChooseButton"));
+            Press(KeyCode.Return);
+            Engine.Step();
+            Assert.NotNull(GameObject.Find("Canvas/VinylsEdit/ControlPanel"));
+        }
     }
 }
