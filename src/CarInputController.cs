@@ -397,7 +397,6 @@ public class CarInputController : MonoBehaviour
     {
         if (steeringWheelController != null && steeringWheelController.GearUpWasPressed)
         {
-            wheelIsEnabled = true;
             return steeringWheelController.GearUpWasPressed;
         }
         else

@@ -156,9 +156,8 @@ public class GraphicsSettingsMenu : MenuBase
         if (horizontalAxis != 0)
         {
             canChooseHorizontal = false;
-            // The cast truncates, so a partial tilt such as 0.7 moves nothing yet still needs a
-            // return to 0.
-            optionItemsCounterList[currentMenuItemNavigationIndex] += (int)horizontalAxis;
+            // One step in the push's direction, so a partial tilt such as 0.7 moves one option too.
+            optionItemsCounterList[currentMenuItemNavigationIndex] += (int)Mathf.Sign(horizontalAxis);
             // Wraps around both ways: with four options, 3 + 1 gives 0 and 0 - 1 gives 3.
             if (optionItemsCounterList[currentMenuItemNavigationIndex] > settingsValuesIndices[currentMenuItemNavigationIndex][settingsValuesIndices[currentMenuItemNavigationIndex].Count - 1])
             {

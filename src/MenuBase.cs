@@ -126,12 +126,11 @@ public class MenuBase : MonoBehaviour
         {
             // The selection sound plays on a new temporary object destroyed after the clip length,
             // so it keeps playing even if this menu is disabled or its scene is left. Without a
-            // second source the object is created but never destroyed.
-            GameObject soundGameObject = new GameObject("chooseClickSound");
-            soundGameObject.AddComponent<AudioSource>();
-
+            // second source no object is created and nothing plays.
             if (audioSources.Length > 1)
             {
+                GameObject soundGameObject = new GameObject("chooseClickSound");
+                soundGameObject.AddComponent<AudioSource>();
                 soundGameObject.GetComponent<AudioSource>().clip = audioSources[1].clip;
                 soundGameObject.GetComponent<AudioSource>().pitch = audioSources[1].pitch;
 

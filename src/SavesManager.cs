@@ -252,6 +252,10 @@ public class SavesManager
 
         public static void ClearAll()
         {
+            initialize();
             PlayerPrefs.DeleteAll();
+            // A new store holds no keys, so writing it empties the save file too.
+            saveGame = new SavegamePro.Savegame(savegameSettings);
+            saveGame.WriteToDisk();
         }
     }

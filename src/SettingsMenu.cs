@@ -350,7 +350,7 @@ public class SettingsMenu : MenuBase, ILocalizationComponent
             if (currentMenuItemNavigationIndex >= menuItemsArray.Length - 2) return;
             // Wraps past either end; with three quality labels, 2 + 1 becomes 0 and 0 - 1 becomes
             // 2.
-            optionItemsCounterList[currentMenuItemNavigationIndex] += (int)direction;
+            optionItemsCounterList[currentMenuItemNavigationIndex] += (int)Mathf.Sign(direction);
 
             if (optionItemsCounterList[currentMenuItemNavigationIndex] > settingsValuesIndices[currentMenuItemNavigationIndex][settingsValuesIndices[currentMenuItemNavigationIndex].Count - 1])
             {

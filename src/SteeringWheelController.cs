@@ -390,6 +390,7 @@ public class SteeringWheelController : MonoBehaviour
     [SerializeField]
     bool debug = false;
     bool chooseButtonIsPressing = false;
+    bool backButtonIsHolding = false;
     bool wheelIsInAction = false;
     int cameraChangeIndex = 3;
     int pauseGameIndex = 9;
@@ -678,12 +679,11 @@ public class SteeringWheelController : MonoBehaviour
             for (int i = 0; i < GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis.Length; i++)
             {
                 // Raw axis values run from -32768 to 32767. Past ±30000 the axis is read as a
-                // pedal resting near full scale: 1 - v/32767. Otherwise it is read as centred:
-                // v/32767. For example, a pedal at rest at 32767 reads 0, and pressed to 20000 it
-                // reads about 0.61.
-                float range = Mathf.Abs(GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[i]) > 30000 ? 1 - (GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[i] / maxAxisTwoSideRangeValue) : (GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[i] / maxAxisTwoSideRangeValue);
-                // Pedal-like axes are kept to 0..1 and centred axes to -1..1. A negative resting
-                // value past -30000 gives about 2, which clamps to 1 and is picked immediately.
+                // pedal resting near full scale: 1 - |v|/32767. Otherwise it is read as centred:
+                // v/32767. For example, a pedal at rest at 32767 or -32768 reads 0, and pressed to
+                // 20000 it reads about 0.61.
+                float range = Mathf.Abs(GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[i]) > 30000 ? 1 - (Mathf.Abs(GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[i]) / maxAxisTwoSideRangeValue) : (GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[i] / maxAxisTwoSideRangeValue);
+                // Pedal-like axes are kept to 0..1 and centred axes to -1..1.
                 range = Mathf.Abs(GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[i]) > 30000 ? Mathf.Clamp(range, 0f, 1f) : Mathf.Clamp(range, -1f, 1f);
 
                 // The first axis index whose reading moves more than 10% wins. Lower indices are
@@ -741,10 +741,10 @@ public class SteeringWheelController : MonoBehaviour
             for (int i = 0; i < Controllers.Count; i++)
             {
                 float maxPedalRangeValue = 32767;
-                // When the wheel has no pressed button, moving the slider on any other controller
-                // past 30% counts as a handbrake bind. The handbrake index is then reloaded from
-                // saves instead of taking a new button index.
-                if (i != GameUtils.currentForceFeedbackControllerIndex && (1 - calculatePedalRange(GIC.controllers[i].slider[0], maxPedalRangeValue)) > 0.3f)
+                // When the wheel has no pressed button and the handbrake is being mapped, moving the
+                // slider on any other controller past 30% counts as a handbrake bind. The handbrake
+                // index is then reloaded from saves instead of taking a new button index.
+                if (i != GameUtils.currentForceFeedbackControllerIndex && currentElementToAssign.ButtonName == "handbrake_key_index" && (1 - calculatePedalRange(GIC.controllers[i].slider[0], maxPedalRangeValue)) > 0.3f)
                 {
                     handbrakeButtonIndex = SavesManager.GetInt("handbrake_key_index", handbrakeButtonIndex_Default);
                     // currentElementToAssign has no null check on this path, so
@@ -911,18 +911,20 @@ public class SteeringWheelController : MonoBehaviour
                         }
                     }
 
+                    // Back fires once a press; held (it is also the default handbrake), it lets the
+                    // buttons after it be read.
                     if (i == 2)
                     {
-                        if (backButtonWasPressed == false && currentButtonId != ButtonIds.kButtonBack)
+                        if (backButtonWasPressed == false && currentButtonId != ButtonIds.kButtonBack && !backButtonIsHolding)
                         {
                             backButtonWasPressed = true;
+                            backButtonIsHolding = true;
                             currentButtonId = ButtonIds.kButtonBack;
                             return;
                         }
                         else
                         {
                             backButtonWasPressed = false;
-                            return;
                         }
                     }
 
@@ -1025,6 +1027,10 @@ public class SteeringWheelController : MonoBehaviour
                 {
                     currentButtonId = ButtonIds.kNoButtonId;
                     backButtonWasPressed = false;
+                }
+                if (GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].buttons[2] == 0)
+                {
+                    backButtonIsHolding = false;
                 }
                 if (GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].buttons[getbuttonIndexFromKey("change_camera_key_index")] == 0 && currentButtonId == ButtonIds.kButtonCameraChange)
                 {

@@ -46,7 +46,7 @@ public class TabSwitcher : MonoBehaviour {
         // activate desired tab
         Transform t = TabButtons[activaTabIndex];
         Transform c = tabContents[activaTabIndex];
-        MenuBase m = t.GetComponent<MenuBase>();
+        MenuBase m = c.GetComponent<MenuBase>();
         t.GetComponent<TabButton>().activateTab(true);
         c.gameObject.SetActive(true);
         if (m != null) {

@@ -141,6 +141,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PedalRestingAtItsNegativeEndIsNotTakenForAnAxis()
+        {
+            OpenWheelSettings("Any Force Wheel", true);
+            Host.ControlsScreen.WheelAxis(3, -32768);
+            Press(KeyCode.DownArrow, 2);
+            Press(KeyCode.Return);
+            Host.ControlsScreen.WheelAxis(2, 20000);
+            Assert.Equal(2, SavesManager.GetInt("brake_key_index", -1));
+            Assert.Equal("Wheel_axis_ 2", SettingsLabel("Wheel/Brake/Mapping/Text"));
+        }
+
+        [Fact]
         public void WheelPovAndButtonsDriveTheMenus()
         {
             Host.ControlsScreen.AttachWheel("Any Force Wheel", true);
@@ -173,6 +185,37 @@ namespace Game.Tests
             RCC_CarControllerV3 car = StartRaceWithWheel();
             Host.ControlsScreen.WheelButton(2, 0f);
             Assert.Equal(0f, car.handbrakeInput);
+        }
+
+        [Fact]
+        public void WheelGearPaddleShiftsWhileTheHandbrakeIsHeld()
+        {
+            SavesManager.SetInt("gear", 1);
+            RCC_CarControllerV3 car = StartRaceWithWheel();
+            GIC.SetSimulatedButton(0, 2, 1);
+            Engine.Step(Host.ControlsScreen.WheelPollFrames);
+            Host.ControlsScreen.WheelButton(4, 0f);
+            Assert.Equal(1f, car.handbrakeInput);
+            Assert.Equal(2, car.currentGear);
+        }
+
+        [Fact]
+        public void AskingForAWheelGearShiftKeepsKeyboardSteering()
+        {
+            RCC_CarControllerV3 car = StartRaceWithWheel();
+            GIC.SetSimulatedButton(0, 5, 1);
+            bool shifted = false;
+            for (int i = 0; i < Host.ControlsScreen.WheelPollFrames; i++)
+            {
+                Engine.Step();
+                shifted |= CarInputController.gearDownWasPressed();
+            }
+            GIC.SetSimulatedButton(0, 5, 0);
+            Engine.Step(Host.ControlsScreen.WheelPollFrames);
+            Engine.SetKey(KeyCode.D, true);
+            Engine.Step();
+            Assert.True(shifted);
+            Assert.Equal(1f, car.steerInput);
         }
 
         [Fact]

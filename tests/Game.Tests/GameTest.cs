@@ -32,6 +32,7 @@ namespace Game.Tests
             GameUtils.wheelInitialized = false;
             GameUtils.wheelIsNotAvailable = false;
             GameUtils.currentForceFeedbackControllerIndex = -1;
+            SteeringWheelButtonMappingIndices.getInstance().Instance = null;
             CarInputController.wheelIsEnabled = false;
             Singleton<DriftKingPlayer>.Instance.updateMoney(int.MaxValue, false);
         }

@@ -37,5 +37,17 @@ namespace Game.Tests
             Engine.Reset();
             Assert.Equal(0, SavesManager.GetInt("money", -1));
         }
+
+        [Fact]
+        public void ClearAllForgetsWhatTheSaveFileHolds()
+        {
+            SavesManager.SetInt("money", 500);
+            SavesManager.SetString("currentRegionString", "us");
+            SavesManager.ClearAll();
+            Assert.Equal(-1, SavesManager.GetInt("money", -1));
+
+            Engine.Reset();
+            Assert.Equal("eu", SavesManager.GetString("currentRegionString", "eu"));
+        }
     }
 }

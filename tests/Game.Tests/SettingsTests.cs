@@ -15,6 +15,19 @@ namespace Game.Tests
             return GameObject.Find("Canvas/Settings/General/" + row + "/Slider").GetComponent<Slider>();
         }
 
+        /// <summary>
+        /// A gamepad's left stick pushed right that far for a frame, then let go.
+        /// </summary>
+        static void PushStick(float value)
+        {
+            InputDevice pad = new InputDevice("Pad");
+            InputManager.AttachDevice(pad);
+            pad.SetControl(InputControlType.LeftStickRight, value);
+            Engine.Step();
+            pad.SetControl(InputControlType.LeftStickRight, 0f);
+            Engine.Step(2);
+        }
+
         [Fact]
         public void MusicSliderSavesAndSetsTheMusicVolumeThenBackLeaves()
         {
@@ -88,6 +101,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PartialStickPushStepsTheQuality()
+        {
+            OpenSettings();
+            Press(KeyCode.DownArrow, 2);
+            PushStick(0.7f);
+            Assert.Equal(0, SavesManager.GetInt("quality", -1));
+            Assert.Equal("<Low>", SettingsLabel("General/Quality/Main/Value"));
+        }
+
+        [Fact]
         public void LanguageCyclesBothWaysRelabelsAndIsKept()
         {
             OpenSettings();
@@ -122,6 +145,17 @@ namespace Game.Tests
             SceneManager.LoadScene("Garage");
             Engine.Wait(0.5f);
             Assert.Equal(PostProcessLayer.Antialiasing.FastApproximateAntialiasing, Object.FindObjectOfType<PostProcessLayer>().antialiasingMode);
+        }
+
+        [Fact]
+        public void PartialStickPushStepsTheAntialiasing()
+        {
+            OpenSettings();
+            Press(KeyCode.B);
+            Press(KeyCode.DownArrow);
+            PushStick(0.7f);
+            Assert.Equal(0, SavesManager.GetInt("current_antialiasing", -1));
+            Assert.Equal(PostProcessLayer.Antialiasing.None, Object.FindObjectOfType<PostProcessLayer>().antialiasingMode);
         }
 
         [Fact]
