@@ -105,7 +105,7 @@ public class CarManager : MonoBehaviour
                         lapIncreaseUIEvent.Invoke(currentLapCounter, totalLapCount);
                     }
                 }
-                else
+                else if (wayPointCounter == 0)
                 {
                     wayPointCounter++;
                 }
@@ -178,7 +178,7 @@ public class CarManager : MonoBehaviour
     {
         // Resets counters and refreshes the lap UI; totalLapCount stays from the last waypoint
         // reached and is 0 if none was.
-        wayPointCounter = 1;
+        wayPointCounter = 0;
         currentLapCounter = 1;
         lapIncreaseUIEvent.Invoke(currentLapCounter, totalLapCount);
     }

@@ -15,7 +15,7 @@ public class DriftFactor : MonoBehaviour
     [SerializeField]
     private int scoreToIncreaseDriftMultiplayer = 1000;
 
-    private int currentDriftUnitToAdd = -1;
+    private float currentDriftUnitToAdd = -1;
 
     private int scoreDecreaseRate = 20;
 
@@ -170,7 +170,7 @@ public class DriftFactor : MonoBehaviour
             finalDriftScore = driftScore/30;
 
 
-            driftEvent.Invoke(driftScore,driftMultiplayer,currentDriftUnitToAdd);
+            driftEvent.Invoke(driftScore,driftMultiplayer,(int)currentDriftUnitToAdd);
             comboIncreased = false;
             driftStarted = true;
             
@@ -182,7 +182,7 @@ public class DriftFactor : MonoBehaviour
         {
             // -1 tells listeners the car is not drifting this frame. The meter value is still
             // sent.
-            driftEvent.Invoke(-1,-1,currentDriftUnitToAdd);
+            driftEvent.Invoke(-1,-1,(int)currentDriftUnitToAdd);
         }
 
         if (currentDriftUnitToAdd >= scoreToIncreaseDriftMultiplayer)
@@ -215,7 +215,7 @@ public class DriftFactor : MonoBehaviour
     {
         // Decay speeds up with the multiplier. At x3 and rate 20 the meter drops 60 units per
         // second.
-        currentDriftUnitToAdd = (int) Mathf.MoveTowards(currentDriftUnitToAdd, 0, Time.deltaTime * driftMultiplayer * scoreDecreaseRate);
+        currentDriftUnitToAdd = Mathf.MoveTowards(currentDriftUnitToAdd, 0, Time.deltaTime * driftMultiplayer * scoreDecreaseRate);
 
         if (currentDriftUnitToAdd <= 0)
         {
@@ -245,8 +245,9 @@ public class DriftFactor : MonoBehaviour
         if(index == GameUtils.wallTapEventIndex){
             if(!isKnocked){
                
-                // The penalty constant is added here but subtracted for the ground fail below.
-                globalScore+=GameUtils.driftFAilScorePenalty; 
+                // The penalty is subtracted as for the ground fail below, never below zero.
+                globalScore-=GameUtils.driftFAilScorePenalty; 
+                globalScore = globalScore <= 0 ? 0 : globalScore;
                 
                 scoreEvent.Invoke(index);
                 scoreEvent.Invoke(globalScore);

@@ -150,11 +150,11 @@ public class GameManager : MonoBehaviourPunCallbacks
     }
 
     /// <summary>
-    /// Pauses when a gamepad is unplugged, but never unpauses if already paused.
+    /// Pauses when a gamepad is unplugged during the race, but never unpauses if already paused.
     /// </summary>
     private void onGamePadDetached(InputDevice inputDevice)
     {
-        if (!gamePaused)
+        if (!gamePaused && !raceFinished)
         {
             PauseGame();
         }

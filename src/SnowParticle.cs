@@ -12,15 +12,16 @@ public class SnowParticle : MonoBehaviour
     }
 
     /// <summary>
-    /// The first call only finds the Player-tagged object and records the height gap. Later calls
-    /// follow x and z while keeping that gap.
+    /// Until the Player-tagged object is found, a call only looks for it and records the height gap.
+    /// Later calls follow x and z while keeping that gap.
     /// </summary>
     void updatePosition()
     {
         if (!playerObject)
         {
             playerObject = GameObject.FindGameObjectWithTag("Player");
-            yDistanceConst = transform.position.y - playerObject.transform.position.y;
+            if (playerObject)
+                yDistanceConst = transform.position.y - playerObject.transform.position.y;
             return;
         }
         transform.position = new Vector3(playerObject.transform.position.x, playerObject.transform.position.y + yDistanceConst, playerObject.transform.position.z);

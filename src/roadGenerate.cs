@@ -165,8 +165,8 @@ public class roadGenerate : MonoBehaviour {
             roadHardess = roadHardess > 100 ? 100 : roadHardess;
             traffic += trafficIncreaseStep; //increase trafiic
             traffic = traffic > 100 ? 100 : traffic;
-            // Raised by one step only while below maxHillsPercentage, otherwise set to it.
-            hillsPercentage = hillsPercentage < maxHillsPercentage ? hillsPercentage + hillsPercentageIncreaseStep : maxHillsPercentage; //increase hills percentage
+            // Raised by one step while that stays below maxHillsPercentage, otherwise set to it.
+            hillsPercentage = hillsPercentage + hillsPercentageIncreaseStep < maxHillsPercentage ? hillsPercentage + hillsPercentageIncreaseStep : maxHillsPercentage; //increase hills percentage
         }
     }
 
@@ -253,7 +253,7 @@ public class roadGenerate : MonoBehaviour {
     int getProperRoadPeace()
     {
         int minRand = 0;
-        int randomResult = UnityEngine.Random.Range(allRoadPeaces.Count, minRand);
+        int randomResult = UnityEngine.Random.Range(minRand, allRoadPeaces.Count);
         if (lastRoadTileIndex == randomResult)
         {
             // Count-1 and Count-3 are the left extreme and left hard pieces. Count-2 and Count-4

@@ -124,6 +124,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CrossingTheFirstWaypointBackAndForthCountsNoLap()
+        {
+            StartRace(2);
+            for (int i = 0; i < 4; i++)
+            {
+                RaceScene.Enter("Waypoint0");
+            }
+            Assert.Equal("", Label("Lap"));
+            DriveLaps(1);
+            Assert.Equal("lap 2/2", Label("Lap"));
+        }
+
+        [Fact]
         public void TheTimerEndsATimedRace()
         {
             Tracks.Levels[1].levelDuration = 2f;
@@ -186,6 +199,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheEndlessRoadAlsoLaysStraightPieces()
+        {
+            StartRace(4);
+            GameObject first = GameObject.Find("road_straight(Clone)");
+            RaceScene.Drive(30f, 0f, 0f);
+            bool straight = false;
+            for (int i = 0; i < 20 && !straight; i++)
+            {
+                Engine.Wait(0.5f);
+                foreach (roadDestruction tile in Object.FindObjectsOfType<roadDestruction>())
+                {
+                    straight |= tile.name == "road_straight(Clone)" && tile.gameObject != first;
+                }
+            }
+            Assert.True(straight);
+        }
+
+        [Fact]
         public void TheRearTouchingTheEndlessRoadBelowZeroIsNoWallTap()
         {
             StartRace(4);
@@ -193,6 +224,7 @@ namespace Game.Tests
             RaceScene.Drive(20f, 0f, 0f);
             RaceScene.Hit("road_straight(Clone)", -1f);
             Assert.Equal(0, Score());
+            Assert.Null(GameObject.Find("WallTap"));
         }
 
         [Fact]
@@ -204,6 +236,18 @@ namespace Game.Tests
             RaceScene.Drive(20f, 40f, 16f);
             Assert.Equal("5x", Label("Multiplier"));
             Assert.Equal(1000f, GameObject.Find("DriftMeter").GetComponent<Slider>().value);
+        }
+
+        [Fact]
+        public void TheDriftMeterDrainsTwentyUnitsASecondAtOneTimes()
+        {
+            StartRace(1);
+            RaceScene.Drive(20f, 40f, 1f);
+            Slider meter = GameObject.Find("DriftMeter").GetComponent<Slider>();
+            float start = meter.value;
+            Engine.Wait(1f);
+            Assert.Equal("1x", Label("Multiplier"));
+            Assert.InRange(start - meter.value, 19f, 21f);
         }
 
         [Fact]
@@ -220,25 +264,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WallTapScoresOnlyWhenNotKnockedDown()
+        public void WallTapCostsThePenaltyOnlyWhenNotKnockedDown()
         {
             StartRace(1);
+            RaceScene.Drive(20f, 40f, 10f);
+            int score = Score();
+            Assert.InRange(score, 10001, 19999);
             RaceScene.Drive(20f, 0f, 0f);
             RaceScene.Hit("Wall", -1f);
-            Assert.Equal(10000, Score());
+            Assert.Equal(score - 10000, Score());
             Assert.NotNull(GameObject.Find("WallTap"));
             RaceScene.Hit("Wall", -1f);
-            Assert.Equal(10000, Score());
+            Assert.Equal(score - 10000, Score());
             Engine.Wait(2.1f);
             RaceScene.Hit("Wall", -1f);
-            Assert.Equal(20000, Score());
+            Assert.Equal(0, Score());
         }
 
         [Fact]
         public void AnEventCodeAfterTheLastTotalDoesNotChangeThePaidScore()
         {
             StartRace(2);
-            RaceScene.Drive(20f, 40f, 1f);
+            RaceScene.Drive(20f, 40f, 10f);
             RaceScene.Drive(20f, 0f, 0f);
             RaceScene.Hit("Wall", -1f);
             Engine.Wait(2.1f);
