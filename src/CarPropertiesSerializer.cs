@@ -54,12 +54,13 @@ public class CarPropertiesSerializer : MonoBehaviourPun, IPunObservable
 
     /// <summary>
     /// Eases remote inputs toward the last received values, moving at most 10 units per second, so
-    /// a jump of 0.5 takes 0.05 seconds.
+    /// a jump of 0.5 takes 0.05 seconds; the RPM moves as fast over its own range (10 times
+    /// maxEngineRPM per second).
     /// </summary>
     void interpolateGasInput()
     {
         carController._gasInput = Mathf.MoveTowards(carController._gasInput, currentGasInput, Time.deltaTime * interpolationSpeed);
         carController.steerInput = Mathf.MoveTowards(carController._steerInput, currentSteerInput, Time.deltaTime * interpolationSpeed);
-        carController.engineRPM = Mathf.MoveTowards(carController.engineRPM, currentEngineRpm, Time.deltaTime * interpolationSpeed);
+        carController.engineRPM = Mathf.MoveTowards(carController.engineRPM, currentEngineRpm, Time.deltaTime * interpolationSpeed * carController.maxEngineRPM);
     }
 }

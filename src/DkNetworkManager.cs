@@ -105,6 +105,8 @@ public class DkNetworkManager : MonoBehaviourPunCallbacks
     }
     public override void OnJoinedLobby()
     {
+        // The lobby sends its whole list after a join; rooms gone while out of it are not flagged.
+        cachedRoomList.Clear();
         print("joined to lobby");
         callbackUi.onJoinedtoLobby();
     }
@@ -122,12 +124,22 @@ public class DkNetworkManager : MonoBehaviourPunCallbacks
         if (callbackUi)
             callbackUi.onJoinedRoom();        
     }
+    public override void OnCreateRoomFailed(short returnCode, string message)
+    {
+        if (callbackUi)
+            callbackUi.onJoinOrCreateRoomFailed();
+    }
+    public override void OnJoinRoomFailed(short returnCode, string message)
+    {
+        if (callbackUi)
+            callbackUi.onJoinOrCreateRoomFailed();
+    }
     public override void OnPlayerEnteredRoom(Player newPlayer)
     {
     }
     /// <summary>
-    /// The cache is kept up to date on every update, but the menu gets only the list from the first
-    /// update after a refresh.
+    /// Each update holds only the rooms changed since the last one; the cache is kept up to date on
+    /// every update, but the menu gets the cached list only on the first update after a refresh.
     /// </summary>
     public override void OnRoomListUpdate(List<RoomInfo> roomList)
     {
@@ -145,8 +157,8 @@ public class DkNetworkManager : MonoBehaviourPunCallbacks
         }
         if (refreshingRooms)
         {
-            // Passes the raw delta list, not cachedRoomList.
-            callbackUi.OnRoomListUpdate(roomList);
+            // Passes the whole cached list, not the changes alone.
+            callbackUi.OnRoomListUpdate(new List<RoomInfo>(cachedRoomList.Values));
             refreshingRooms = false;
         }
     }

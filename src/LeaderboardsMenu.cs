@@ -222,12 +222,17 @@ public class LeaderboardsMenu : MenuBase
     /// <param name="bIOFailure"></param>
     void OnLeaderboardFindResult(LeaderboardFindResult_t pCallback, bool bIOFailure)
     {
-        // If the board is not found or I/O fails, no download starts and the loading indicator
-        // stays on.
-        if (pCallback.m_bLeaderboardFound != 0)
+        // If the board is not found or I/O fails, no download starts and the no-data message
+        // replaces the loading indicator.
+        if (pCallback.m_bLeaderboardFound != 0 && !bIOFailure)
         {
             m_SteamLeaderboard = pCallback.m_hSteamLeaderboard;
             downloadLeaderBoard();
+        }
+        else
+        {
+            loadingIndicator.SetActive(false);
+            noDataObject.SetActive(true);
         }
     }
 

@@ -335,4 +335,9 @@ public class MenuBase : MonoBehaviour
     {
         
     }
+
+    public virtual void onJoinOrCreateRoomFailed()
+    {
+
+    }
 }

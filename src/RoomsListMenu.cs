@@ -124,6 +124,9 @@ public class RoomsListMenu : MenuBase
 		this.loadingIndicator.SetActive(true);
 		this.noRoomstextObject.SetActive(false);
 		this.mRoomsList.Clear();
+		// The emptied list is shown at once (no rows, counts and paging of none, join hidden), so
+		// choosing or paging before the new list arrives finds nothing stale.
+		this.showRoomsList(this.mRoomsList, 0);
 	}
 
 	private void generateTestRoomsList()
@@ -169,6 +172,9 @@ public class RoomsListMenu : MenuBase
 		this.loadingIndicator.SetActive(true);
 		this.noRoomstextObject.SetActive(false);
 		this.mRoomsList.Clear();
+		// The emptied list is shown at once (no rows, counts and paging of none, join hidden), so
+		// choosing or paging before the new list arrives finds nothing stale.
+		this.showRoomsList(this.mRoomsList, 0);
 		this.dkNetworkManager.refreshRooms();
 	}
 
@@ -471,11 +477,12 @@ public class RoomsListMenu : MenuBase
 		}
 		if (this.joinButton.activeSelf && this.menuItemsArray.Length != 0)
 		{
-			this.joiningRoom = true;
 			RoomInfo info = this.menuItemsArray[this.currentMenuItemNavigationIndex].GetComponent<RoomListEntry>().Info;
-			// The join is sent only for rooms that advertise a "trackName" property.
+			// The join is sent only for rooms that advertise a "trackName" property; only then is
+			// input held until it is answered.
 			if (info.CustomProperties.ContainsKey("trackName"))
 			{
+				this.joiningRoom = true;
 				this.initializePlayerBeforeJoining(info.PlayerCount);
 				this.dkNetworkManager.joinRoom(info.Name);
 				this.loadingIndicator.SetActive(true);
@@ -500,6 +507,15 @@ public class RoomsListMenu : MenuBase
 				SceneManager.LoadSceneAsync("TrackLoader");
 			}
 		}
+	}
+
+	public override void onJoinOrCreateRoomFailed()
+	{
+		// The room filled, closed or went since the list was loaded, or the new room's name is
+		// taken: the list and the creation popup take input again.
+		this.joiningRoom = false;
+		this.gameStarting = false;
+		this.loadingIndicator.SetActive(false);
 	}
 
 	protected override void NavigateThroughMenuItems(float direction)

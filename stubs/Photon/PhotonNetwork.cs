@@ -96,13 +96,20 @@ namespace Photon.Pun
         /// <summary>
         /// For the host and tests: another player's room (replaced if the name exists; no players
         /// closes it). Every property is listed in the lobby; a client in the lobby gets a room-list
-        /// update next frame.
+        /// update next frame holding only this room, as the service sends only the changes (a closed
+        /// room flagged RemovedFromList). It was sent while the client was in the lobby, so it
+        /// arrives even if a lobby leave requested before is answered first.
         /// </summary>
         public static void AddRemoteRoom(string name, Hashtable customProperties, int playerCount, byte maxPlayers)
         {
             if (playerCount <= 0)
             {
-                rooms.RemoveAll(r => r.Name == name && r != room);
+                if (rooms.RemoveAll(r => r.Name == name && r != room) > 0 && inLobby)
+                {
+                    RoomInfo removed = new RoomInfo(name);
+                    removed.RemovedFromList = true;
+                    Enqueue(() => Call(t => t.OnRoomListUpdate(new List<RoomInfo> { removed })));
+                }
                 return;
             }
             RoomData data = Find(name);
@@ -120,13 +127,7 @@ namespace Photon.Pun
             if (inLobby)
             {
                 RoomInfo info = data.ToInfo();
-                Enqueue(() =>
-                {
-                    if (inLobby)
-                    {
-                        Call(t => t.OnRoomListUpdate(new List<RoomInfo> { info }));
-                    }
-                });
+                Enqueue(() => Call(t => t.OnRoomListUpdate(new List<RoomInfo> { info })));
             }
         }
 
@@ -216,6 +217,8 @@ namespace Photon.Pun
                 if (Find(name) != null)
                 {
                     Debug.LogWarning("CreateRoom failed: a room named " + name + " exists.");
+                    // 32766: ErrorCode.GameIdAlreadyExists
+                    Call(t => t.OnCreateRoomFailed(32766, "A game with the specified id already exist."));
                     return;
                 }
                 RoomOptions options = roomOptions ?? new RoomOptions();
@@ -251,6 +254,9 @@ namespace Photon.Pun
                 if (data == null || !data.IsOpen || (data.MaxPlayers > 0 && data.PlayerCount >= data.MaxPlayers))
                 {
                     Debug.LogWarning("JoinRoom failed: room " + roomName + " is missing, closed or full.");
+                    // ErrorCode.GameDoesNotExist, GameClosed or GameFull
+                    short code = data == null ? (short)32758 : !data.IsOpen ? (short)32764 : (short)32765;
+                    Call(t => t.OnJoinRoomFailed(code, "Game " + roomName + " is missing, closed or full."));
                     return;
                 }
                 data.PlayerCount++;

@@ -195,7 +195,15 @@ namespace Photon.Pun
         {
         }
 
+        public virtual void OnCreateRoomFailed(short returnCode, string message)
+        {
+        }
+
         public virtual void OnJoinedRoom()
+        {
+        }
+
+        public virtual void OnJoinRoomFailed(short returnCode, string message)
         {
         }
 

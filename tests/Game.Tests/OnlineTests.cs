@@ -83,6 +83,53 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Canvas/Online/Buttons/Prev"));
         }
 
+        /// <summary>
+        /// Refresh (C), then on the very next frame, before the new list has arrived, another key.
+        /// </summary>
+        static void RefreshThenPress(KeyCode key)
+        {
+            Engine.SetKey(KeyCode.C, true);
+            Engine.Step();
+            Engine.SetKey(KeyCode.C, false);
+            Press(key);
+        }
+
+        [Fact]
+        public void ChoosingBeforeTheRefreshedListArrivesDoesNothing()
+        {
+            AddRooms(3);
+            OpenOnline();
+            RefreshThenPress(KeyCode.Return);
+            Engine.Step(2);
+            Assert.DoesNotContain(Engine.LogLines, line => line.Contains("Exception"));
+            Assert.False(PhotonNetwork.InRoom);
+            Assert.Equal(3, Rows().Length);
+        }
+
+        [Fact]
+        public void TurningThePageBeforeTheRefreshedListArrivesDoesNothing()
+        {
+            AddRooms(9);
+            OpenOnline();
+            RefreshThenPress(KeyCode.B);
+            Engine.Step(2);
+            Assert.DoesNotContain(Engine.LogLines, line => line.Contains("Exception"));
+            Assert.Equal(8, Rows().Length);
+        }
+
+        [Fact]
+        public void ARoomClosingAsTheListIsRefreshedLeavesTheOthersListed()
+        {
+            AddRooms(3);
+            OpenOnline();
+            Engine.SetKey(KeyCode.C, true);
+            Engine.Step();
+            Engine.SetKey(KeyCode.C, false);
+            Host.OnlineScreen.AddRoom("Room2", 3, 0, 4);
+            Engine.Step(2);
+            Assert.Equal(new[] { "Room1", "Room3" }, Rows().Select(row => row.Split('|')[1]));
+        }
+
         [Fact]
         public void EightRoomsMakeOnePage()
         {
@@ -103,6 +150,31 @@ namespace Game.Tests
             Engine.Step(2);
             Assert.False(PhotonNetwork.InRoom);
             Assert.Equal("Garage", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void ChoosingARoomWithNoTrackKeepsTheListWorking()
+        {
+            PhotonNetwork.AddRemoteRoom("Odd", new ExitGames.Client.Photon.Hashtable(), 1, 4);
+            MainMenu mainMenu = OpenOnline();
+            Press(KeyCode.Return);
+            Engine.Step(2);
+            Press(KeyCode.Escape);
+            Assert.True(mainMenu.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ChoosingARoomThatFilledSinceTheListLoadedKeepsTheListWorking()
+        {
+            Host.OnlineScreen.AddRoom("Alpha", 3, 1, 4);
+            MainMenu mainMenu = OpenOnline();
+            Host.OnlineScreen.AddRoom("Alpha", 3, 4, 4);
+            Press(KeyCode.Return);
+            Engine.Step(2);
+            Assert.False(PhotonNetwork.InRoom);
+            Assert.Null(GameObject.Find("Canvas/Online/Loading"));
+            Press(KeyCode.Escape);
+            Assert.True(mainMenu.gameObject.activeSelf);
         }
 
         /// <summary>
@@ -171,6 +243,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnotherPlayersEngineRpmReachesWhatTheySendWithinASecond()
+        {
+            JoinAndRace();
+            Host.Commands commands = new Host.Commands(System.IO.TextWriter.Null);
+            commands.Run("player 1 Viper Rival #00FF00 1");
+            commands.Run("inputs Rival 0 0 0 7000");
+            Engine.Wait(0.5f);
+            Assert.Equal(7000f, GameObject.Find("Viper(Clone)").GetComponent<RCC_CarControllerV3>().engineRPM);
+        }
+
+        [Fact]
         public void CreatingARoomSendsItsOptionsAndLoadsTheTrack()
         {
             OpenOnline();
@@ -193,6 +276,23 @@ namespace Game.Tests
             RCC_CarControllerV3 car = Host.RaceScene.PlayerCar;
             Assert.True(car.GetComponent<PhotonView>().IsMine);
             Assert.Equal(GameObject.Find("SpawnPoints/Spawn0").transform.position, car.transform.position);
+        }
+
+        [Fact]
+        public void CreatingARoomWithATakenNameKeepsTheListWorking()
+        {
+            Host.OnlineScreen.AddRoom("Mine", 3, 1, 4);
+            MainMenu mainMenu = OpenOnline();
+            Press(KeyCode.Space);
+            Host.OnlineScreen.Type("Mine");
+            Press(KeyCode.DownArrow, 3);
+            Press(KeyCode.Return);
+            Engine.Step(2);
+            Assert.False(PhotonNetwork.InRoom);
+            Assert.Null(GameObject.Find("Canvas/Online/Loading"));
+            Press(KeyCode.Escape);
+            Press(KeyCode.Escape);
+            Assert.True(mainMenu.gameObject.activeSelf);
         }
 
         [Fact]
