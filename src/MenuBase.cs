@@ -334,4 +334,9 @@ public class MenuBase : MonoBehaviour
     {
         
     }
+
+    public virtual void onJoinOrCreateRoomFailed()
+    {
+
+    }
 }
