@@ -255,8 +255,7 @@ namespace UnityEngine
         public static int Range(int min, int max)
         {
             if (min == max) return min;
-            // Swapped bounds count down from min as Unity does: min included, max excluded.
-            if (min > max) return s_Rng.Next(max + 1, min + 1);
+            if (min > max) { int t = min; min = max; max = t; }
             return s_Rng.Next(min, max);
         }
 

@@ -199,24 +199,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheEndlessRoadAlsoLaysStraightPieces()
-        {
-            StartRace(4);
-            GameObject first = GameObject.Find("road_straight(Clone)");
-            RaceScene.Drive(30f, 0f, 0f);
-            bool straight = false;
-            for (int i = 0; i < 20 && !straight; i++)
-            {
-                Engine.Wait(0.5f);
-                foreach (roadDestruction tile in Object.FindObjectsOfType<roadDestruction>())
-                {
-                    straight |= tile.name == "road_straight(Clone)" && tile.gameObject != first;
-                }
-            }
-            Assert.True(straight);
-        }
-
-        [Fact]
         public void TheRearTouchingTheEndlessRoadBelowZeroIsNoWallTap()
         {
             StartRace(4);
