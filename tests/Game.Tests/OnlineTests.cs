@@ -84,14 +84,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Refresh (C), then on the very next frame, before the new list has arrived, another key.
+        /// Refresh (C) for one frame; the new list has not arrived yet.
         /// </summary>
-        static void RefreshThenPress(KeyCode key)
+        static void StartRefresh()
         {
             Engine.SetKey(KeyCode.C, true);
             Engine.Step();
             Engine.SetKey(KeyCode.C, false);
-            Press(key);
         }
 
         [Fact]
@@ -99,7 +98,8 @@ namespace Game.Tests
         {
             AddRooms(3);
             OpenOnline();
-            RefreshThenPress(KeyCode.Return);
+            StartRefresh();
+            Press(KeyCode.Return);
             Engine.Step(2);
             Assert.DoesNotContain(Engine.LogLines, line => line.Contains("Exception"));
             Assert.False(PhotonNetwork.InRoom);
@@ -111,7 +111,8 @@ namespace Game.Tests
         {
             AddRooms(9);
             OpenOnline();
-            RefreshThenPress(KeyCode.B);
+            StartRefresh();
+            Press(KeyCode.B);
             Engine.Step(2);
             Assert.DoesNotContain(Engine.LogLines, line => line.Contains("Exception"));
             Assert.Equal(8, Rows().Length);
@@ -122,9 +123,7 @@ namespace Game.Tests
         {
             AddRooms(3);
             OpenOnline();
-            Engine.SetKey(KeyCode.C, true);
-            Engine.Step();
-            Engine.SetKey(KeyCode.C, false);
+            StartRefresh();
             Host.OnlineScreen.AddRoom("Room2", 3, 0, 4);
             Engine.Step(2);
             Assert.Equal(new[] { "Room1", "Room3" }, Rows().Select(row => row.Split('|')[1]));
