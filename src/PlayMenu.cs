@@ -105,9 +105,8 @@ public class PlayMenu : MenuBase
 
 	protected override void ChooseMenuItem(int back = 0)
 	{
-		int num = this.currentMenuItemNavigationIndex;
 		// Choosing item 1 turns practice mode on; other items keep the previous flag value.
-		if (num == 1)
+		if (this.currentMenuItemNavigationIndex == 1)
 		{
 			GameUtils.PracticeRace = true;
 		}
