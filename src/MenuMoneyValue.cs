@@ -28,7 +28,7 @@ public class MenuMoneyValue : MonoBehaviour
             // reaches the new balance even when that is 0.
             float lerpValue = prevMoneyAmount > Singleton<DriftKingPlayer>.Instance.Money? Time.deltaTime * prevMoneyAmount/3f: Time.deltaTime * Singleton<DriftKingPlayer>.Instance.Money ;
             float finalMoney = Singleton<DriftKingPlayer>.Instance.Money;
-            moneyLerpCounter = Mathf.MoveTowards(moneyLerpCounter, (float)finalMoney, lerpValue);
+            moneyLerpCounter = Mathf.MoveTowards(moneyLerpCounter, finalMoney, lerpValue);
 
             // Truncated to int, so the loop continues until the shown value matches exactly and
             // the else branch syncs everything.
