@@ -193,14 +193,14 @@ public class GraphicsSettingsMenu : MenuBase
 
         for (int i = 0; i < menuItemsArray.Length; i++)
         {
-            Transform selectedItem = menuItemsArray[i];
+            Transform item = menuItemsArray[i];
             if (i != index)
             {
                 Button localBtnComponent = menuItemsArray[i].GetChild(0).GetComponent<Button>();
                 if (localBtnComponent != null && localBtnComponent.enabled)
                 {
                     localBtnComponent.targetGraphic.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, inactiveMenuItemColor.a);
-                    selectedItem.localScale = new Vector2(inActiveMenuItemScale, inActiveMenuItemScale);
+                    item.localScale = new Vector2(inActiveMenuItemScale, inActiveMenuItemScale);
                 }
             }
         }

@@ -89,15 +89,15 @@ public class PlayMenu : MenuBase
 		}
 		for (int i = 0; i < this.menuItemsArray.Length; i++)
 		{
-			Transform rectTransform = this.menuItemsArray[i];
+			Transform item = this.menuItemsArray[i];
 			if (i != index)
 			{
-				UnityEngine.UI.Button button2 = this.menuItemsArray[i].GetChild(0).GetComponent<UnityEngine.UI.Button>();
+				UnityEngine.UI.Button itemButton = this.menuItemsArray[i].GetChild(0).GetComponent<UnityEngine.UI.Button>();
 				this.menuItemsArray[i].GetChild(this.menuItemsArray[i].childCount - 1).gameObject.SetActive(false);
-				if (button2)
+				if (itemButton)
 				{
-					button2.targetGraphic.color = new Color(this.inactiveMenuItemColor.r, this.inactiveMenuItemColor.g, this.inactiveMenuItemColor.b, this.inactiveMenuItemColor.a);
-					rectTransform.localScale = new Vector2(this.inActiveMenuItemScale, this.inActiveMenuItemScale);
+					itemButton.targetGraphic.color = new Color(this.inactiveMenuItemColor.r, this.inactiveMenuItemColor.g, this.inactiveMenuItemColor.b, this.inactiveMenuItemColor.a);
+					item.localScale = new Vector2(this.inActiveMenuItemScale, this.inActiveMenuItemScale);
 				}
 			}
 		}

@@ -136,14 +136,14 @@ public class SettingsMenu : MenuBase, ILocalizationComponent
   // inactivating other itemMenu
   for (int i = 0; i < menuItemsArray.Length; i++)
   {
-   Transform currentMenuButton = menuItemsArray[i];
+   Transform item = menuItemsArray[i];
    if (i != index)
    {
-    Button nextbutton = menuItemsArray[i].GetChild(0).GetComponent<Button>();
-    if (nextbutton && nextbutton.enabled)
+    Button itemButton = menuItemsArray[i].GetChild(0).GetComponent<Button>();
+    if (itemButton && itemButton.enabled)
     {
-     nextbutton.targetGraphic.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, inactiveMenuItemColor.a);
-     currentMenuButton.localScale = new Vector2(inActiveMenuItemScale, inActiveMenuItemScale);
+     itemButton.targetGraphic.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, inactiveMenuItemColor.a);
+     item.localScale = new Vector2(inActiveMenuItemScale, inActiveMenuItemScale);
     }
    }
   }
