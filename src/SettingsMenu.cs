@@ -33,7 +33,7 @@ public class SettingsMenu : MenuBase, ILocalizationComponent
     [SerializeField] private Button languageButton;
     [SerializeField] private Button regionButton;
     [SerializeField] private Slider sfxSlider, musicSlider, smokeOpacitySlider;
-    private SoundEnabler[] allAudioSources;
+    private SoundEnabler[] soundEnablers;
     private string currentLanguageString;
  [SerializeField] private Text wheelNameText;
 
@@ -422,13 +422,13 @@ public class SettingsMenu : MenuBase, ILocalizationComponent
  /// </summary>
  public void enableSounds()
  {
-  if (allAudioSources==null)  allAudioSources = FindObjectsOfType<SoundEnabler>();
+  if (soundEnablers==null)  soundEnablers = FindObjectsOfType<SoundEnabler>();
 
         float sfx = SavesManager.GetFloat("sfx", 1);
         float music = SavesManager.GetFloat("music", 0.2f);
-        foreach (SoundEnabler a in allAudioSources)
+        foreach (SoundEnabler soundEnabler in soundEnablers)
         {
-            a.enableSounds(sfx, music);
+            soundEnabler.enableSounds(sfx, music);
         }
 
     }
