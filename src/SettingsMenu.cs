@@ -320,13 +320,13 @@ public class SettingsMenu : MenuBase, ILocalizationComponent
         // Sliders respond every frame past half deflection; the cycling rows below need the stick
         // back at 0 before the next step.
         float direction= CarInputController.getLeftStickHorizontalAxis();
-        float sliderStep = 0.5f;
+        float sliderThreshold = 0.5f;
 
         switch (currentMenuItemNavigationIndex)
         {
-            case 0: if (Mathf.Abs(direction) >= sliderStep) { sliderActions(sfxSlider, direction, "sfx"); }; break;
-            case 1: if (Mathf.Abs(direction) >= sliderStep) { sliderActions(musicSlider, direction, "music"); }; break;
-            case 6: if (Mathf.Abs(direction) >= sliderStep) { sliderActions(smokeOpacitySlider, direction, "smokeOpacity"); }; break;
+            case 0: if (Mathf.Abs(direction) >= sliderThreshold) { sliderActions(sfxSlider, direction, "sfx"); }; break;
+            case 1: if (Mathf.Abs(direction) >= sliderThreshold) { sliderActions(musicSlider, direction, "music"); }; break;
+            case 6: if (Mathf.Abs(direction) >= sliderThreshold) { sliderActions(smokeOpacitySlider, direction, "smokeOpacity"); }; break;
 
 
         }
