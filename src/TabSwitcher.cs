@@ -33,24 +33,24 @@ public class TabSwitcher : MonoBehaviour {
         for (int i = 0; i < TabButtons.Length; i++) {
             // TabButtons and tabContents are paired by index; tabContents must be at least as long
             // as TabButtons.
-            Transform t1 = TabButtons[i];
-            Transform c1 = tabContents[i];
-            MenuBase m1 = c1.GetComponent<MenuBase>();
-            t1.GetComponent<TabButton>().activateTab(false);
-            c1.gameObject.SetActive(false);
-            if (m1 != null) {
-                m1.SetMenuActivated(false);
+            Transform tabButton = TabButtons[i];
+            Transform tabContent = tabContents[i];
+            MenuBase tabMenu = tabContent.GetComponent<MenuBase>();
+            tabButton.GetComponent<TabButton>().activateTab(false);
+            tabContent.gameObject.SetActive(false);
+            if (tabMenu != null) {
+                tabMenu.SetMenuActivated(false);
             }
         }
 
         // activate desired tab
-        Transform t = TabButtons[activaTabIndex];
-        Transform c = tabContents[activaTabIndex];
-        MenuBase m = c.GetComponent<MenuBase>();
-        t.GetComponent<TabButton>().activateTab(true);
-        c.gameObject.SetActive(true);
-        if (m != null) {
-            m.SetMenuActivated(true);
+        Transform activeTabButton = TabButtons[activaTabIndex];
+        Transform activeTabContent = tabContents[activaTabIndex];
+        MenuBase activeTabMenu = activeTabContent.GetComponent<MenuBase>();
+        activeTabButton.GetComponent<TabButton>().activateTab(true);
+        activeTabContent.gameObject.SetActive(true);
+        if (activeTabMenu != null) {
+            activeTabMenu.SetMenuActivated(true);
         }
 
         audioSource.Play();
