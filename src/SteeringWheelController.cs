@@ -444,9 +444,9 @@ public class SteeringWheelController : MonoBehaviour
         // Saved values are stored as floats and truncated to int. The defaults are a range of
         // 25000 raw units and a resistance of 50.
         float newSteeringRange = SavesManager.GetFloat("steering_range", 25000f);
-        float newSteeringReaction = SavesManager.GetFloat("steering_resistance", 50f);
+        float newSteeringResistance = SavesManager.GetFloat("steering_resistance", 50f);
         currentSteeringRange = (int)newSteeringRange;
-        currentSteeringResistance = (int)newSteeringReaction;
+        currentSteeringResistance = (int)newSteeringResistance;
     }
 
 
@@ -527,7 +527,7 @@ public class SteeringWheelController : MonoBehaviour
                     GIC_Controller c = Controllers[i];
                     if (c.Info.HasForceFeedback == false)
                     {
-                        string score_received = c.Info.Name.ToLower();
+                        string controllerName = c.Info.Name.ToLower();
                         for (int i2 = 0; i2 < GameUtils.StringConstants.wheelModels.Count; i2++)
                         {
                             GameUtils.WheelDeviceModel wheelModel = GameUtils.StringConstants.wheelModels[i2];
@@ -536,7 +536,7 @@ public class SteeringWheelController : MonoBehaviour
                             // Both brand and model must appear in the lowercased device name. The
                             // break exits only the model loop, so a later matching controller can
                             // overwrite the chosen index.
-                            if (score_received.Contains(brand_name) && score_received.Contains(device_name))
+                            if (controllerName.Contains(brand_name) && controllerName.Contains(device_name))
                             {
                                 CarInputController.steeringWheelController = this;
 
@@ -794,7 +794,7 @@ public class SteeringWheelController : MonoBehaviour
         if (GameUtils.currentForceFeedbackControllerIndex >= 0 && awaitingNewButtonMapping == false && awaitingNewAxisMapping == false)
         {
             float maxPedalRangeValue = 32767;
-            float maxHandBrakeRangeValue = 32767;
+            float maxBrakeRangeValue = 32767;
 
             for (int i = 0; i < GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis.Length; i++)
             {
@@ -811,7 +811,7 @@ public class SteeringWheelController : MonoBehaviour
 
                 if (Mathf.Abs(GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[SteeringWheelButtonMappingIndices.getInstance().BrakeAxisIndex]) > 0)
                 {
-                    brakeInput = calculatePedalRange(GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[SteeringWheelButtonMappingIndices.getInstance().BrakeAxisIndex], maxHandBrakeRangeValue);
+                    brakeInput = calculatePedalRange(GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].axis[SteeringWheelButtonMappingIndices.getInstance().BrakeAxisIndex], maxBrakeRangeValue);
                 }
                 else
                 {
