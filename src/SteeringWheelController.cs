@@ -1018,7 +1018,7 @@ public class SteeringWheelController : MonoBehaviour
                 }
                 // These release checks run for every i. currentButtonId is cleared only once the
                 // latched button reads 0, which lets the same button fire again.
-                if (GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].buttons[0] == 0 && currentButtonId == ButtonIds.kButtonChoose)
+                if (GIC.controllers[GameUtils.currentForceFeedbackControllerIndex].buttons[chooseButtonIndex] == 0 && currentButtonId == ButtonIds.kButtonChoose)
                 {
                     currentButtonId = ButtonIds.kNoButtonId;
                     chooseButtonWasPressed = false;

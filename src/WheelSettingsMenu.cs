@@ -133,7 +133,7 @@ public class WheelSettingsMenu : MenuBase {
                     steeringWheelController.AwaitingNewButtonMapping = true;
                     // Subtracting 3 turns the menu row into a 0-based button slot, so row 3
                     // becomes slot 0.
-                    steeringWheelController.prepareButtonForAssignLoop(currentMenuItemNavigationIndex - 3);
+                    steeringWheelController.prepareButtonForAssignLoop(currentMenuItemNavigationIndex - buttonMappingStartIndex);
                     awaitingToAssign = true;
                 }
             }
