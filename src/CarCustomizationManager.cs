@@ -172,19 +172,19 @@ public class CarCustomizationManager : MonoBehaviour
     {
         // Slider 0.5 gives 50000. The car only gets 10000 to 100000, so slider values below 0.1 or
         // above 1 are clamped; the slider value itself is stored, as initializeUI reads it back.
-        float tempValue = slider.value * 10 * 10000;
+        float springForce = slider.value * 10 * 10000;
         if (currentCarController != null)
         {
-            RCC_Customization.SetFrontSuspensionsSpringForce(currentCarController, Mathf.Clamp(tempValue, 10000, 100000));
+            RCC_Customization.SetFrontSuspensionsSpringForce(currentCarController, Mathf.Clamp(springForce, 10000, 100000));
         }
         carDataStorage.frontSuspensionSprings = slider.value;
     }
     public void SetRearSuspensionsSpringForceBySlider(Slider slider)
     {
-        float tempValue = slider.value * 10 * 10000;
+        float springForce = slider.value * 10 * 10000;
         if (currentCarController != null)
         {
-            RCC_Customization.SetRearSuspensionsSpringForce(currentCarController, Mathf.Clamp(tempValue, 10000, 100000));
+            RCC_Customization.SetRearSuspensionsSpringForce(currentCarController, Mathf.Clamp(springForce, 10000, 100000));
         }
         carDataStorage.rearSuspensionSprings = slider.value;
     }
@@ -192,19 +192,19 @@ public class CarCustomizationManager : MonoBehaviour
     {
         // Slider 0.5 gives 5000. The car gets it clamped to 1000–10000; the slider value itself is
         // stored, as initializeUI reads it back.
-        float tempValue = slider.value * 10 * 1000;
+        float springDamper = slider.value * 10 * 1000;
         if (currentCarController != null)
         {
-            RCC_Customization.SetFrontSuspensionsSpringDamper(currentCarController, Mathf.Clamp(tempValue, 1000, 10000));
+            RCC_Customization.SetFrontSuspensionsSpringDamper(currentCarController, Mathf.Clamp(springDamper, 1000, 10000));
         }
         carDataStorage.frontSuspensionDampers = slider.value;
     }
     public void SetRearSuspensionsSpringDamperBySlider(Slider slider)
     {
-        float tempValue = slider.value * 10 * 1000;
+        float springDamper = slider.value * 10 * 1000;
         if (currentCarController != null)
         {
-            RCC_Customization.SetRearSuspensionsSpringDamper(currentCarController, Mathf.Clamp(tempValue, 1000, 10000));
+            RCC_Customization.SetRearSuspensionsSpringDamper(currentCarController, Mathf.Clamp(springDamper, 1000, 10000));
         }
         carDataStorage.rearSuspensionDampers = slider.value;
     }
