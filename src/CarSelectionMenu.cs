@@ -103,12 +103,12 @@ public class CarSelectionMenu : MenuBase
     }
     protected override void HorizontalInput()
     {
-        float val = CarInputController.getLeftStickHorizontalAxis();
+        float horizontalInput = CarInputController.getLeftStickHorizontalAxis();
         // One car change per stick push: the stick must return to exactly 0 before another change
         // is accepted.
         if (canChooseHorizontal == false)
         {
-            if (val == 0)
+            if (horizontalInput == 0)
             {
                 canChooseHorizontal = true;
             }
@@ -118,12 +118,12 @@ public class CarSelectionMenu : MenuBase
             }
         }
 
-        if (val != 0)
+        if (horizontalInput != 0)
         {
             canChooseHorizontal = false;
             PlayMenuNavigationClick();
             // Only the stick's direction is passed, so a partly pushed axis changes the car too.
-            carStandProperty.nextCar((int)Mathf.Sign(val));
+            carStandProperty.nextCar((int)Mathf.Sign(horizontalInput));
         }
     }
 

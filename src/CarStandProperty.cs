@@ -179,10 +179,10 @@ public class CarStandProperty : MonoBehaviour
         }
         if (Input.GetMouseButton(0))
         {
-            float val = Input.mousePosition.x - prevMousePos.x;
-            lastSignOfRotation = Mathf.Sign(val);
+            float mouseDeltaX = Input.mousePosition.x - prevMousePos.x;
+            lastSignOfRotation = Mathf.Sign(mouseDeltaX);
             // Mouse drag maps pixels to degrees per call: 10 px to the right rotates by -2.
-            carRotateSpeed = -(val / 5f);
+            carRotateSpeed = -(mouseDeltaX / 5f);
             prevMousePos = Input.mousePosition;
         }
         else
