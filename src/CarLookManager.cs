@@ -562,23 +562,23 @@ public class CarLookManager : MonoBehaviour
         // otherwise nothing changes; it prevents some roots switching while others cannot.
         if (index < 0)
             return;
-        foreach (Transform wkt in wheelsParents)
+        foreach (Transform wheelsKitTransform in wheelsParents)
         {
-            if (index >= wkt.childCount - 1)
+            if (index >= wheelsKitTransform.childCount - 1)
                 return;
         }
 
         for (int i = 0; i < wheelsParents.Length; i++)
         {
-            Transform wkt = wheelsParents[i];
+            Transform wheelsKitTransform = wheelsParents[i];
             // Stops before the last child, the brake holder, so brakes stay visible whichever
             // wheel set is chosen.
-            for (int j = 0; j < wkt.childCount - 1; j++)
-                wkt.GetChild(j).gameObject.SetActive(false);
+            for (int j = 0; j < wheelsKitTransform.childCount - 1; j++)
+                wheelsKitTransform.GetChild(j).gameObject.SetActive(false);
         }
 
-        foreach (Transform wkt in wheelsParents)
-            wkt.GetChild(index).gameObject.SetActive(true);
+        foreach (Transform wheelsKitTransform in wheelsParents)
+            wheelsKitTransform.GetChild(index).gameObject.SetActive(true);
 
         // The chosen index is recorded in the storage object, not in the saved data.
         carDataObject.wheelsKitIndex = index;
