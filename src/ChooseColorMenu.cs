@@ -145,7 +145,7 @@ public class ChooseColorMenu : MenuBase
 
             // With 12 items and 9 on screen, totalPages is 3 and the size is 4 / 12 = 0.33. With
             // fewer than 9 items totalPages is negative.
-            scrollBar.size = (totalPages + 1f) / (float)menuItemsArray.Length;
+            scrollBar.size = (totalPages + 1f) / menuItemsArray.Length;
             // The parent's start position is captured only the first time, so a reopening after a
             // scroll restores the original spot, not the scrolled one.
             if (itemsParentStartPosition == Vector2.zero)
@@ -228,7 +228,7 @@ public class ChooseColorMenu : MenuBase
     /// </summary>
     protected override void activateItem(int index)
     {
-        Image buttonImage = (Image)menuItemsArray[index].GetChild(0).GetComponent<Image>();
+        Image buttonImage = menuItemsArray[index].GetChild(0).GetComponent<Image>();
         if (buttonImage != null)
         {
             buttonImage.color = new Color(activeMenuItemColor.r, activeMenuItemColor.g, activeMenuItemColor.b, activeMenuItemColor.a);
@@ -249,7 +249,7 @@ public class ChooseColorMenu : MenuBase
 
             if (i != index)
             {
-                Image navigationArrowimage = (Image)menuItemsArray[i].GetChild(0).GetComponent<Image>();
+                Image navigationArrowimage = menuItemsArray[i].GetChild(0).GetComponent<Image>();
                 if (navigationArrowimage != null)
                 {
                     navigationArrowimage.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, inactiveMenuItemColor.a);
