@@ -105,7 +105,6 @@ public class ChooseColorMenu : MenuBase
 
 
         float currItemDeltaX = itemsStartPosition.x;
-        float deltaX = itemDelta;
         itemsDeltaX = itemDelta;
 
         for (int i = 0; i < carCustomizationItemPrefabArray.Length; i++)
@@ -118,7 +117,7 @@ public class ChooseColorMenu : MenuBase
             // passes -1.
             menuItemsArray[i].GetComponent<ColorUnlockMenuItem>().initialize(carStandProperty.getCurrentCarController().GetComponent<CarLookManager>(), carStandProperty.getCurrentCarController().GetComponent<CarManager>(), currentSettingsChangeString, (colorSettingsIndex == 0) ? colorSettingsIndex : -1);
             menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(currItemDeltaX, menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition.y);
-            currItemDeltaX += deltaX;
+            currItemDeltaX += itemDelta;
             var currentNavigationArrowScaleMultiplier = 1.5f;
             var arrowsParentTransform = menuItemsArray[i].GetChild(menuItemsArray[i].childCount - 1);
             // The arrow scale is read from the first item only, so each later item gets the same
@@ -245,8 +244,6 @@ public class ChooseColorMenu : MenuBase
 
         for (int i = 0; i < menuItemsArray.Length; i++)
         {
-            var navigationArrow = menuItemsArray[i];
-
             if (i != index)
             {
                 Image navigationArrowimage = menuItemsArray[i].GetChild(0).GetComponent<Image>();
