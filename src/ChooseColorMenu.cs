@@ -104,20 +104,20 @@ public class ChooseColorMenu : MenuBase
         selectionMark.gameObject.SetActive(false);
 
 
-        float currItemDeltaX = itemsStartPosition.x;
+        float currentItemX = itemsStartPosition.x;
         itemsDeltaX = itemDelta;
 
         for (int i = 0; i < carCustomizationItemPrefabArray.Length; i++)
         {
             GameObject levelItem = Instantiate(carCustomizationItemPrefabArray[i], itemsParentTransform);
             levelItem.transform.localPosition = Vector2.zero;
-            levelItem.GetComponent<RectTransform>().anchoredPosition = new Vector2(currItemDeltaX, itemsStartPosition.y);
+            levelItem.GetComponent<RectTransform>().anchoredPosition = new Vector2(currentItemX, itemsStartPosition.y);
             menuItemsArray[i] = levelItem.transform;
             // Only settings index 0 passes its index through to the item; every other setting
             // passes -1.
             menuItemsArray[i].GetComponent<ColorUnlockMenuItem>().initialize(carStandProperty.getCurrentCarController().GetComponent<CarLookManager>(), carStandProperty.getCurrentCarController().GetComponent<CarManager>(), currentSettingsChangeString, (colorSettingsIndex == 0) ? colorSettingsIndex : -1);
-            menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(currItemDeltaX, menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition.y);
-            currItemDeltaX += itemDelta;
+            menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(currentItemX, menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition.y);
+            currentItemX += itemDelta;
             var currentNavigationArrowScaleMultiplier = 1.5f;
             var arrowsParentTransform = menuItemsArray[i].GetChild(menuItemsArray[i].childCount - 1);
             // The arrow scale is read from the first item only, so each later item gets the same
@@ -246,10 +246,10 @@ public class ChooseColorMenu : MenuBase
         {
             if (i != index)
             {
-                Image navigationArrowimage = menuItemsArray[i].GetChild(0).GetComponent<Image>();
-                if (navigationArrowimage != null)
+                Image inactiveButtonImage = menuItemsArray[i].GetChild(0).GetComponent<Image>();
+                if (inactiveButtonImage != null)
                 {
-                    navigationArrowimage.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, inactiveMenuItemColor.a);
+                    inactiveButtonImage.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, inactiveMenuItemColor.a);
                 }
 
                 //deactivation of navigation arrows
