@@ -143,18 +143,18 @@ public class EngineUpgradeCanvas : MenuBase
 
         // The arrow index comes back out of the label colour. If increaseColor equals
         // decreaseColor, the first branch always wins.
-        int engineIndex = carEngineRpmLabel.color == increaseColor ? 0 : carEngineRpmLabel.color == decreaseColor ? 1 : -1;
+        int rpmIndex = carEngineRpmLabel.color == increaseColor ? 0 : carEngineRpmLabel.color == decreaseColor ? 1 : -1;
         int speedIndex = carSpeedLabel.color == increaseColor ? 0 : carSpeedLabel.color == decreaseColor ? 1 : -1;
         // For weight, a lighter car uses arrow child 1 and a heavier car uses child 0, which is
         // the reverse of the other two stats.
         int weightIndex = carWeightLabel.color == increaseColor ? 1 : carWeightLabel.color == decreaseColor ? 0 : -1;
 
-        if (engineIndex != -1)
+        if (rpmIndex != -1)
         {
-            carEngineRpmLabel.transform.GetChild(engineIndex).gameObject.SetActive(true);
+            carEngineRpmLabel.transform.GetChild(rpmIndex).gameObject.SetActive(true);
 
-            Image arrow = carEngineRpmLabel.transform.GetChild(engineIndex).GetComponent<Image>();
-            arrow.color = engineIndex == 1 ? decreaseColor : engineIndex == 0 ? increaseColor : Color.white;
+            Image arrow = carEngineRpmLabel.transform.GetChild(rpmIndex).GetComponent<Image>();
+            arrow.color = rpmIndex == 1 ? decreaseColor : rpmIndex == 0 ? increaseColor : Color.white;
         }
 
         if (speedIndex != -1)
