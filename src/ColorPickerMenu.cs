@@ -64,13 +64,13 @@ public class ColorPickerMenu : MenuBase
         //initialising menu items
         totalMenuItemsArraySize = (MenuItemParents[0].childCount * 3);
         menuItemsArray = new Transform[totalMenuItemsArraySize];
-        int indexes = 0;
+        int itemIndex = 0;
         for (int i = 0; i < MenuItemParents.Length; i++)
         {
             foreach (Transform colorItem in MenuItemParents[i])
             {
-                menuItemsArray[indexes] = colorItem;
-                indexes++;
+                menuItemsArray[itemIndex] = colorItem;
+                itemIndex++;
             }
         }
     }
