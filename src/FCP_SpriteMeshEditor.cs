@@ -46,11 +46,11 @@ public class FCP_SpriteMeshEditor : MonoBehaviour
 
 		for (int xn = 0; xn < (horisontalPointsCount); xn++) //building axis-bound vertices
 		{
-			float xPos = (float)xn / (float)x;
+			float xPos = (float)xn / x;
 
 			for (int yn = 0; yn < (vertikalPointsCount); yn++) 
 			{
-				float yPos = (float)yn / (float)y;
+				float yPos = (float)yn / y;
 				vertices[horisontalPointsCount * yn + xn] = new Vector2(xPos * sprite.rect.width, yPos * sprite.rect.height);
 			}
 		}
