@@ -75,7 +75,7 @@ public class FCP_SpriteMeshEditor : MonoBehaviour
 				int ovn = 12 * (yn * x + xn); //offset vertex number (start number of four-square)
 
 				int bl = yn * horisontalPointsCount + xn; //bottom
-				ushort br = (ushort)(yn * x + xn + edgeVertexesCount); //middle
+				ushort center = (ushort)(yn * x + xn + edgeVertexesCount); //middle
 
 				//four triangles, outer corners
 				triangles[ovn + 11] = triangles[ovn + 00] = (ushort)(bl + 00);
@@ -84,7 +84,7 @@ public class FCP_SpriteMeshEditor : MonoBehaviour
 				triangles[ovn + 09] = triangles[ovn + 08] = (ushort)(bl + horisontalPointsCount);
 
 				//center
-				triangles[ovn + 01] = triangles[ovn + 04] = triangles[ovn + 07] = triangles[ovn + 10] = br;
+				triangles[ovn + 01] = triangles[ovn + 04] = triangles[ovn + 07] = triangles[ovn + 10] = center;
 			}
 
 		sprite.OverrideGeometry(vertices, triangles);
