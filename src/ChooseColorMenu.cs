@@ -104,21 +104,20 @@ public class ChooseColorMenu : MenuBase
         selectionMark.gameObject.SetActive(false);
 
 
-        float currItemDeltaX = itemsStartPosition.x;
-        float deltaX = itemDelta;
+        float currentItemX = itemsStartPosition.x;
         itemsDeltaX = itemDelta;
 
         for (int i = 0; i < carCustomizationItemPrefabArray.Length; i++)
         {
             GameObject levelItem = Instantiate(carCustomizationItemPrefabArray[i], itemsParentTransform);
             levelItem.transform.localPosition = Vector2.zero;
-            levelItem.GetComponent<RectTransform>().anchoredPosition = new Vector2(currItemDeltaX, itemsStartPosition.y);
+            levelItem.GetComponent<RectTransform>().anchoredPosition = new Vector2(currentItemX, itemsStartPosition.y);
             menuItemsArray[i] = levelItem.transform;
             // Only settings index 0 passes its index through to the item; every other setting
             // passes -1.
             menuItemsArray[i].GetComponent<ColorUnlockMenuItem>().initialize(carStandProperty.getCurrentCarController().GetComponent<CarLookManager>(), carStandProperty.getCurrentCarController().GetComponent<CarManager>(), currentSettingsChangeString, (colorSettingsIndex == 0) ? colorSettingsIndex : -1);
-            menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(currItemDeltaX, menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition.y);
-            currItemDeltaX += deltaX;
+            menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(currentItemX, menuItemsArray[i].GetComponent<RectTransform>().anchoredPosition.y);
+            currentItemX += itemDelta;
             var currentNavigationArrowScaleMultiplier = 1.5f;
             var arrowsParentTransform = menuItemsArray[i].GetChild(menuItemsArray[i].childCount - 1);
             // The arrow scale is read from the first item only, so each later item gets the same
@@ -145,7 +144,7 @@ public class ChooseColorMenu : MenuBase
 
             // With 12 items and 9 on screen, totalPages is 3 and the size is 4 / 12 = 0.33. With
             // fewer than 9 items totalPages is negative.
-            scrollBar.size = (totalPages + 1f) / (float)menuItemsArray.Length;
+            scrollBar.size = (totalPages + 1f) / menuItemsArray.Length;
             // The parent's start position is captured only the first time, so a reopening after a
             // scroll restores the original spot, not the scrolled one.
             if (itemsParentStartPosition == Vector2.zero)
@@ -228,7 +227,7 @@ public class ChooseColorMenu : MenuBase
     /// </summary>
     protected override void activateItem(int index)
     {
-        Image buttonImage = (Image)menuItemsArray[index].GetChild(0).GetComponent<Image>();
+        Image buttonImage = menuItemsArray[index].GetChild(0).GetComponent<Image>();
         if (buttonImage != null)
         {
             buttonImage.color = new Color(activeMenuItemColor.r, activeMenuItemColor.g, activeMenuItemColor.b, activeMenuItemColor.a);
@@ -245,14 +244,12 @@ public class ChooseColorMenu : MenuBase
 
         for (int i = 0; i < menuItemsArray.Length; i++)
         {
-            var navigationArrow = menuItemsArray[i];
-
             if (i != index)
             {
-                Image navigationArrowimage = (Image)menuItemsArray[i].GetChild(0).GetComponent<Image>();
-                if (navigationArrowimage != null)
+                Image inactiveButtonImage = menuItemsArray[i].GetChild(0).GetComponent<Image>();
+                if (inactiveButtonImage != null)
                 {
-                    navigationArrowimage.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, inactiveMenuItemColor.a);
+                    inactiveButtonImage.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, inactiveMenuItemColor.a);
                 }
 
                 //deactivation of navigation arrows
