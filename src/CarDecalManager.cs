@@ -167,16 +167,16 @@ public class CarDecalManager : MonoBehaviour
       decalBox.GetComponent<DecalBoundingBox>().SideIndex = sideIndex;
       decalBox.GetComponent<DecalBoundingBox>().DecalIndex = decalIndex;
       decalBox.GetComponent<DecalBoundingBox>().CategoryIndex = categoryIndex;
-      Decal component = decalObject.GetComponent<Decal>();
-      if (component != null)
+      Decal decalComponent = decalObject.GetComponent<Decal>();
+      if (decalComponent != null)
       {
-        component.DecalMaterial = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].material;
-        component.InstancedColor = color;
-        component.UVOffset = offset;
-        component.UVTiling = tiling;
-        component.DecalFlipXDelta = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].flipXDelta;
-        component.DecalFlipYDelta = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].flipYDelta;
-        component.RotationDirectionCounter = rotationDirectionCounter;
+        decalComponent.DecalMaterial = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].material;
+        decalComponent.InstancedColor = color;
+        decalComponent.UVOffset = offset;
+        decalComponent.UVTiling = tiling;
+        decalComponent.DecalFlipXDelta = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].flipXDelta;
+        decalComponent.DecalFlipYDelta = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].flipYDelta;
+        decalComponent.RotationDirectionCounter = rotationDirectionCounter;
       }
       // The list stores the bounding boxes, not the decal objects. A list position is the same
       // index used for the saved decal at that position.
@@ -221,10 +221,10 @@ public class CarDecalManager : MonoBehaviour
   {
     this.editDecalsMenu = editDecalsMenu;
     this.menuInputFrame = Time.frameCount;
-    DecalBoundingBox component = this.allDecalObjectsList[decalIndex].GetComponent<DecalBoundingBox>();
-    this.currentDecal = component.DecalObject;
+    DecalBoundingBox boxComponent = this.allDecalObjectsList[decalIndex].GetComponent<DecalBoundingBox>();
+    this.currentDecal = boxComponent.DecalObject;
     this.boundingBox = this.allDecalObjectsList[decalIndex];
-    this.boundingBox.GetComponent<DecalBoundingBox>().DecalIndex = component.DecalIndex;
+    this.boundingBox.GetComponent<DecalBoundingBox>().DecalIndex = boxComponent.DecalIndex;
     // Setting this to false makes the next save overwrite the group being edited instead of
     // appending a new one.
     this.creatingNewDecal = false;
@@ -232,10 +232,10 @@ public class CarDecalManager : MonoBehaviour
     this.editing = true;
     this.modifying = true;
     this.mirroring = false;
-    this.categoryIndex = component.CategoryIndex;
+    this.categoryIndex = boxComponent.CategoryIndex;
     this.decalIndex = decalIndex;
     // The side comes from the box, so move, scale and mirror use the axes of the decal's own side.
-    this.sideIndex = component.SideIndex;
+    this.sideIndex = boxComponent.SideIndex;
     this.currentDecalSide = (CarDecalManager.DecalSides) this.sideIndex;
     this.currentDecalPosition = this.decalTransforms[this.sideIndex].position;
   }
@@ -283,15 +283,15 @@ public class CarDecalManager : MonoBehaviour
     this.boundingBox.GetComponent<DecalBoundingBox>().CategoryIndex = categoryIndex;
     this.boundingBox.GetComponent<DecalBoundingBox>().DecalIndex = decalIndex;
     this.boundingBox.GetComponent<DecalBoundingBox>().SideIndex = sideIndex;
-    Decal component = this.currentDecal.GetComponent<Decal>();
-    if (component != null)
+    Decal decalComponent = this.currentDecal.GetComponent<Decal>();
+    if (decalComponent != null)
     {
-      component.DecalMaterial = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].material;
-      component.DecalFlipXDelta = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].flipXDelta;
-      component.DecalFlipYDelta = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].flipYDelta;
-      component.InstancedColor = this.currentDecalColor;
-      component.MaterialCategoryIndex = categoryIndex;
-      component.MaterialDecalIndex = decalIndex;
+      decalComponent.DecalMaterial = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].material;
+      decalComponent.DecalFlipXDelta = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].flipXDelta;
+      decalComponent.DecalFlipYDelta = this.vynilsData.vynils[categoryIndex].vynilMaterialArray[decalIndex].flipYDelta;
+      decalComponent.InstancedColor = this.currentDecalColor;
+      decalComponent.MaterialCategoryIndex = categoryIndex;
+      decalComponent.MaterialDecalIndex = decalIndex;
     }
     // This caches the start angles, which createMirrorDecal uses to derive the mirrored rotation.
     this.currentDecalRotationAngles = this.currentDecal.transform.localRotation.eulerAngles;
@@ -428,10 +428,10 @@ public class CarDecalManager : MonoBehaviour
     DecalSaveObject carDecalGroup = carDecalArrayGroup.carDecalGroupArray[groupIndex];
     DecalSaveArayObject savedDecal = carDecalGroup.decalObjectsList[decalIndex];
     carDecalGroup.decalObjectsList.Remove(savedDecal);
-    DecalBoundingBox component = this.allDecalObjectsList[decalIndex].GetComponent<DecalBoundingBox>();
-    component.enableBoundingBox(false);
+    DecalBoundingBox boxComponent = this.allDecalObjectsList[decalIndex].GetComponent<DecalBoundingBox>();
+    boxComponent.enableBoundingBox(false);
     // Only the inner decal is destroyed here. The box is only hidden and taken out of the list.
-    Object.Destroy(component.DecalObject);
+    Object.Destroy(boxComponent.DecalObject);
     this.allDecalObjectsList.RemoveAt(decalIndex);
     if (this.allDecalObjectsList.Count == 0)
     {
@@ -549,12 +549,12 @@ public class CarDecalManager : MonoBehaviour
         direction = -1f;
       else if (rightPressed)
         direction = 1f;
-      Decal component = this.currentDecal.GetComponent<Decal>();
+      Decal decalComponent = this.currentDecal.GetComponent<Decal>();
       // The signed time the bumpers are held builds up here. createMirrorDecal reads it to choose
       // which mirrored angle formula to use.
-      component.RotationDirectionCounter += direction * Time.deltaTime;
+      decalComponent.RotationDirectionCounter += direction * Time.deltaTime;
       // The decal's own counter wraps to 0 after a full turn (12 s at 30 degrees a second).
-      component.RotationDirectionCounter = Mathf.Abs(component.RotationDirectionCounter) > this.maxDirectionalCount ? 0.0f : component.RotationDirectionCounter;
+      decalComponent.RotationDirectionCounter = Mathf.Abs(decalComponent.RotationDirectionCounter) > this.maxDirectionalCount ? 0.0f : decalComponent.RotationDirectionCounter;
       // At 30 degrees a second and 0.02 s per frame, each frame turns the decal 0.6 degrees.
       this.currentDecalRotationCounter = direction * Vector3.up * this.decalRotateSpeed * Time.deltaTime;
       this.currentDecal.transform.Rotate(this.currentDecalRotationCounter);
@@ -747,14 +747,14 @@ public class CarDecalManager : MonoBehaviour
   {
     if (this.allDecalObjectsList.Count <= 0)
       return;
-    DecalBoundingBox component = this.allDecalObjectsList[index].GetComponent<DecalBoundingBox>();
-    component.enableBoundingBox(highlihtFlag);
+    DecalBoundingBox boxComponent = this.allDecalObjectsList[index].GetComponent<DecalBoundingBox>();
+    boxComponent.enableBoundingBox(highlihtFlag);
     if (!highlihtFlag)
       return;
-    this.currentDecal = component.DecalObject;
-    this.sideIndex = component.SideIndex;
+    this.currentDecal = boxComponent.DecalObject;
+    this.sideIndex = boxComponent.SideIndex;
     this.currentDecalRotationAngles = this.currentDecal.transform.localRotation.eulerAngles;
-    this.currentBoundingBoxScale = component.transform.localScale;
+    this.currentBoundingBoxScale = boxComponent.transform.localScale;
   }
 
   /// <summary>
