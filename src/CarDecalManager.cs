@@ -214,10 +214,10 @@ public class CarDecalManager : MonoBehaviour
   }
 
   /// <summary>
-  /// decalIndex is a position in the live list. categoryIndex is stored as the group index to edit,
+  /// decalIndex is a position in the live list. decalGroupIndex is stored as the group index to edit,
   /// and the real category comes from the box.
   /// </summary>
-  public void modify(EditDecalsMenu editDecalsMenu, int categoryIndex, int decalIndex)
+  public void modify(EditDecalsMenu editDecalsMenu, int decalGroupIndex, int decalIndex)
   {
     this.editDecalsMenu = editDecalsMenu;
     this.menuInputFrame = Time.frameCount;
@@ -228,7 +228,7 @@ public class CarDecalManager : MonoBehaviour
     // Setting this to false makes the next save overwrite the group being edited instead of
     // appending a new one.
     this.creatingNewDecal = false;
-    this.currentDecalGroupIndexToEdit = categoryIndex;
+    this.currentDecalGroupIndexToEdit = decalGroupIndex;
     this.editing = true;
     this.modifying = true;
     this.mirroring = false;
