@@ -207,13 +207,13 @@ public class EditDecalsMenu : MenuBase
     {
         resetMenuItems();
 
-        int separatorArraySize = vynilsData.vynils.Length;
+        int categoriesMenuArraySize = vynilsData.vynils.Length;
 
-        menuItemsArray = new Transform[separatorArraySize];
+        menuItemsArray = new Transform[categoriesMenuArraySize];
 
         Vector2 spawnPos = decalMenuItemsStartPosition;
 
-        for (int i = 0; i < separatorArraySize; i++)
+        for (int i = 0; i < categoriesMenuArraySize; i++)
         {
             GameObject go = Instantiate(decalUiItemPrefab, Vector3.zero, Quaternion.identity);
             go.transform.SetParent(itemsParent.transform);
@@ -223,7 +223,7 @@ public class EditDecalsMenu : MenuBase
 
             menuItemsArray[i] = go.transform;
             menuItemsArray[i].localScale = new Vector2(2, 2);
-            go.GetComponent<DecalUiItemEdit>().initialize(i, separatorArraySize);
+            go.GetComponent<DecalUiItemEdit>().initialize(i, categoriesMenuArraySize);
 
             enableMenuItem(go.transform);
 
@@ -345,12 +345,12 @@ public class EditDecalsMenu : MenuBase
 
             if (i != index)
             {
-                Image tempImg = menuItemsArray[i].GetChild(0).GetComponent<Image>();
+                Image itemIcon = menuItemsArray[i].GetChild(0).GetComponent<Image>();
 
-                if (tempImg)
+                if (itemIcon)
                 {
                     float alpha = (menuNavigation == MenuNavigation.chooseCarSides) ? 255f : inactiveMenuItemColor.a;
-                    tempImg.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, alpha);
+                    itemIcon.color = new Color(inactiveMenuItemColor.r, inactiveMenuItemColor.g, inactiveMenuItemColor.b, alpha);
                     t.localScale = new Vector2(inActiveMenuItemScale, inActiveMenuItemScale);
                     menuItemsArray[i].GetChild(menuItemsArray[i].childCount - 1).gameObject.SetActive(false);
 
@@ -519,13 +519,13 @@ public class EditDecalsMenu : MenuBase
                 // last items fill the window; with fewer than 7 items the strip fits and stays.
                 // Example with 10 items and cursor 8: 8 - (6 - (10 - 8)) = 4 steps left; with
                 // cursor 5: 5 - 3 = 2 steps.
-                int indexBeforeMove = directPositionIndex > menuItemsArray.Length - 3
+                int stepsCount = directPositionIndex > menuItemsArray.Length - 3
                     ? directPositionIndex - (6 - (menuItemsArray.Length - directPositionIndex))
                     : directPositionIndex - 3;
 
                 foreach (Transform item in menuItemsArray)
                 {
-                    item.GetComponent<RectTransform>().anchoredPosition = new Vector2(item.GetComponent<RectTransform>().anchoredPosition.x + direction* indexBeforeMove * menuItemStepX, item.GetComponent<RectTransform>().anchoredPosition.y);
+                    item.GetComponent<RectTransform>().anchoredPosition = new Vector2(item.GetComponent<RectTransform>().anchoredPosition.x + direction* stepsCount * menuItemStepX, item.GetComponent<RectTransform>().anchoredPosition.y);
                     enableMenuItem(item.transform);
                 }
             }
