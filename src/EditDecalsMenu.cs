@@ -299,8 +299,7 @@ public class EditDecalsMenu : MenuBase
 
         for (int i = 0; i < carSidesMenuArraySize; i++)
         {
-            Transform temp = carChooseSidesParent.GetChild(0).GetChild(i);
-            menuItemsArray[i] = temp.transform;
+            menuItemsArray[i] = carChooseSidesParent.GetChild(0).GetChild(i);
         }
 
         currentMenuItemNavigationIndex = carSidesCounter;
