@@ -43,12 +43,12 @@ public class DecalUIItem : DecalUiItemParent
 
             if (carDecalArrayGroup.carDecalGroupArray.Count > 0)
             {
-                DecalSaveObject savedDecal = carDecalArrayGroup.carDecalGroupArray[currentIndex];
+                DecalSaveObject decalGroup = carDecalArrayGroup.carDecalGroupArray[currentIndex];
                 // Fills one thumbnail per saved decal in the group; saved decals past the last
                 // thumbnail are not shown.
-                for (int j = 0; j < savedDecal.decalObjectsList.Count; j++)
+                for (int j = 0; j < decalGroup.decalObjectsList.Count; j++)
                 {
-                    DecalSaveArayObject decalSaveArrayObject = savedDecal.decalObjectsList[j];
+                    DecalSaveArayObject decalSaveArrayObject = decalGroup.decalObjectsList[j];
                     // Category and decal indexes from the save file look up the thumbnail sprite
                     // in vynilsData.
                     Sprite currentSprite = vynilsData.vynils[decalSaveArrayObject.categoryIndex].vynilMaterialArray[decalSaveArrayObject.decalIndex].thumb;
