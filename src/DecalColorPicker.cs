@@ -16,7 +16,7 @@ public class DecalColorPicker : MenuBase
     private Decal currentDecal;
     private Decal mirrorDecal;
 
-    private Color currentColor;
+    private Color startColor;
 
     /// <summary>
     /// Number of colours in one row; navigation assumes every row is this long.
@@ -35,7 +35,7 @@ public class DecalColorPicker : MenuBase
         this.currentDecal = currentDecal;
         this.mirrorDecal = mirrorDecal;
         // Keeps the starting colour so Back can restore it.
-        currentColor = currentDecal.InstancedColor;
+        startColor = currentDecal.InstancedColor;
 
         #region ASSIGNING ITEMS
         int assignedItems = 0;
@@ -235,10 +235,10 @@ public class DecalColorPicker : MenuBase
         {
             // Back undoes the preview by restoring the starting colour; both paths then return to
             // the decal editor.
-            currentDecal.GetComponent<Decal>().InstancedColor = currentColor;
+            currentDecal.GetComponent<Decal>().InstancedColor = startColor;
             if (mirrorDecal != null)
             {
-                mirrorDecal.InstancedColor = currentColor;
+                mirrorDecal.InstancedColor = startColor;
 
             }
         }
