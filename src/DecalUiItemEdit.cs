@@ -20,9 +20,7 @@ public class DecalUiItemEdit : DecalUiItemParent
         categoryIndex = decalSaveArrayObject.categoryIndex;
         decalIndex = decalSaveArrayObject.decalIndex;
 
-        Color currentDecalColor = decalSaveArrayObject.color;
-
-        initialize(categoryIndex, decalIndex, totalMenuItems, currentDecalColor);
+        initialize(categoryIndex, decalIndex, totalMenuItems, decalSaveArrayObject.color);
     }
 
     /// <summary>
