@@ -70,40 +70,40 @@ public class PauseMenu : MenuBase
 
 	protected override void activateItem(int index)
 	{
-		UnityEngine.UI.Image image = null;
-		UnityEngine.UI.Image image2 = null;
+		UnityEngine.UI.Image inactiveImage = null;
+		UnityEngine.UI.Image activeImage = null;
 		if (this.menuItemsArray.Length != 0)
 		{
 			// Each item must have a first child with two child Images, the first shown when
 			// inactive and the second when active.
-			image = this.menuItemsArray[index].GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Image>();
-			image2 = this.menuItemsArray[index].GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.Image>();
+			inactiveImage = this.menuItemsArray[index].GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Image>();
+			activeImage = this.menuItemsArray[index].GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.Image>();
 		}
 		// With an empty item list the image stays null and the per-item loop does nothing.
-		if (image)
+		if (inactiveImage)
 		{
 			if (!this.menuItemActivationByColor)
 			{
-				image.enabled = false;
-				image2.enabled = true;
+				inactiveImage.enabled = false;
+				activeImage.enabled = true;
 			}
 			this.menuItemsArray[index].localScale = new Vector2(this.activeMenuItemScale, this.activeMenuItemScale);
 		}
 		for (int i = 0; i < this.menuItemsArray.Length; i++)
 		{
-			Transform rectTransform = this.menuItemsArray[i];
+			Transform item = this.menuItemsArray[i];
 			if (i != index)
 			{
-				UnityEngine.UI.Image image3 = this.menuItemsArray[i].GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Image>();
-				UnityEngine.UI.Image image4 = this.menuItemsArray[i].GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.Image>();
-				if (image3)
+				UnityEngine.UI.Image itemInactiveImage = this.menuItemsArray[i].GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Image>();
+				UnityEngine.UI.Image itemActiveImage = this.menuItemsArray[i].GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.Image>();
+				if (itemInactiveImage)
 				{
 					if (!this.menuItemActivationByColor)
 					{
-						image3.enabled = true;
-						image4.enabled = false;
+						itemInactiveImage.enabled = true;
+						itemActiveImage.enabled = false;
 					}
-					rectTransform.localScale = new Vector2(this.inActiveMenuItemScale, this.inActiveMenuItemScale);
+					item.localScale = new Vector2(this.inActiveMenuItemScale, this.inActiveMenuItemScale);
 				}
 			}
 		}
