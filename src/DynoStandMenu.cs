@@ -332,25 +332,21 @@ public class DynoStandMenu : MenuBase
     {
         // Dividing by 100 reverses the ×100 scaling used to show the value, so a slider at 20
         // gives 0.2.
-        float sliderTmp = slider.value / 100f;
-        RCC_Customization.SetFrontSuspensionsDistances(currentCar, sliderTmp);
+        RCC_Customization.SetFrontSuspensionsDistances(currentCar, slider.value / 100f);
     }
 
     public void setRearSuspensionDistance(Slider slider)
     {
-        float sliderTmp = slider.value / 100f;
-        RCC_Customization.SetRearSuspensionsDistances(currentCar, sliderTmp);
+        RCC_Customization.SetRearSuspensionsDistances(currentCar, slider.value / 100f);
     }
 
     public void setFrontSuspensionOffset(Slider slider)
     {
-        float sliderTmp = slider.value / 100f;
-        wheelCollidersManager.setFrontOffset(sliderTmp);
+        wheelCollidersManager.setFrontOffset(slider.value / 100f);
     }
     public void setRearSuspensionOffset(Slider slider)
     {
-        float sliderTmp = slider.value / 100f;
-        wheelCollidersManager.setRearOffset(sliderTmp);
+        wheelCollidersManager.setRearOffset(slider.value / 100f);
     }
 
     /// <summary>
