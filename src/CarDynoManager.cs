@@ -79,7 +79,6 @@ public class CarDynoManager : MonoBehaviour
         }
         CarLookManager carLookManager = GetComponent<CarLookManager>();
         int selectedEngineIndex = SavesManager.GetInt(carManager.carName + "_engine_index", 0);
-        _ = carController.GetComponent<Rigidbody>().mass;
 
         // The first time this car is seen, it stores the controller's stock values as the base for
         // later upgrade changes. Later runs read those stored values back.
@@ -196,7 +195,6 @@ public class CarDynoManager : MonoBehaviour
     public void updateNewEngineParametersWithIndex(int currentEngineIndex)
     {
         CarLookManager carLookManager = GetComponent<CarLookManager>();
-        _ = carController.GetComponent<Rigidbody>().mass;
 
         int calculatedEngineRpm = defaultEngineRpm + (int)(defaultEngineRpm * carLookManager.CarDataObject.enginePowerPercentageIncreaseValues[currentEngineIndex] / 100);
         int calculatedSpeed = defaultSpeed + ((int)(defaultSpeed * carLookManager.CarDataObject.maxSpeedPercentageIncreaseValues[currentEngineIndex] / 100));
