@@ -216,9 +216,9 @@ public class CarDynoManager : MonoBehaviour
         wheelBrakeOriginalParents = new Transform[wheelBreaks.Length];
         for (int i = 0; i < wheelBreaks.Length; i++)
         {
-            Transform wheel = wheelBreaks[i];
-            wheelBrakeOriginalParents[i] = wheel.parent.parent;
-            wheel.SetParent(wheelBrakeOriginalParents[i].parent);
+            Transform brake = wheelBreaks[i];
+            wheelBrakeOriginalParents[i] = brake.parent.parent;
+            brake.SetParent(wheelBrakeOriginalParents[i].parent);
         }
     }
 
