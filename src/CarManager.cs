@@ -279,14 +279,14 @@ public class CarManager : MonoBehaviour
         {
             carLookManager.ChangeBreaksColor(breaksColor);
         }
-        object decalBytesKey ;
+        object decalBytes ;
         object decalIndex;
-        playerCustomData.TryGetValue("decalJsonStringKey", out decalBytesKey);
+        playerCustomData.TryGetValue("decalJsonStringKey", out decalBytes);
         playerCustomData.TryGetValue("currentDecalIndexKey", out decalIndex);
 
 
         //Decode json data to a string
-        if (decalBytesKey is byte[] decalByteData && decalIndex is int decalIndexValue)
+        if (decalBytes is byte[] decalByteData && decalIndex is int decalIndexValue)
         {
             string decalDataJsonString = System.Text.Encoding.UTF8.GetString(decalByteData);
             carDecalManager.initialize(decalDataJsonString, decalIndexValue);

@@ -173,9 +173,9 @@ public class CollisionHandler : MonoBehaviour
                     ? 0
                     : waypoint.WaypointIndex + 1;
 
-                var occupant = waypoint.transform.parent.GetChild(nextWaypointIndex);
+                var nextWaypoint = waypoint.transform.parent.GetChild(nextWaypointIndex);
 
-                WaypointUpdateEvent.Invoke(occupant);
+                WaypointUpdateEvent.Invoke(nextWaypoint);
             }
         }
         else if (other.tag == "failresetpoint")

@@ -268,10 +268,10 @@ public class GameManager : MonoBehaviourPunCallbacks
             {
                 // Online, the spawn slot comes from the player property playerIndexKey, numbered
                 // from 1, hence the -1 for the child index; without the key no car is spawned.
-                if (PhotonNetwork.LocalPlayer.CustomProperties.TryGetValue("playerIndexKey", out object obj))
+                if (PhotonNetwork.LocalPlayer.CustomProperties.TryGetValue("playerIndexKey", out object playerIndex))
                 {
-                    currentInstantiatePointIndex = (int)obj;
-                    print("Instantiating Player " + (int)obj);
+                    currentInstantiatePointIndex = (int)playerIndex;
+                    print("Instantiating Player " + (int)playerIndex);
                     instantiatePosition = carInstantiatePoint.childCount > 0 ? carInstantiatePoint.GetChild(currentInstantiatePointIndex - 1).position : carInstantiatePoint.position;
 
                     // Photon spawns by prefab name, so the prefab must be loadable by that name.

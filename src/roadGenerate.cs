@@ -217,14 +217,14 @@ public class roadGenerate : MonoBehaviour {
             // Hill tiles get no obstacles or props and do not advance roadCounter.
             if (!hillBuilded)
             { //if not a hill built than do the procedure for choosing road type
-                int rightLeftPeaceDistance = getProperRoadPeace();// get index of the needed peace of road from the array
+                int roadPeaceIndex = getProperRoadPeace();// get index of the needed peace of road from the array
                 // Any index at or past the end of the list skips this frame without placing a
                 // tile.
-                if (rightLeftPeaceDistance >= allRoadPeaces.Count)
+                if (roadPeaceIndex >= allRoadPeaces.Count)
                 {	
                     return; //if something went wrong return 
                 }
-                loadingRoadPrefab = allRoadPeaces[rightLeftPeaceDistance];
+                loadingRoadPrefab = allRoadPeaces[roadPeaceIndex];
                 makeRoadSegment(loadingRoadPrefab); //create new road tile
                 makeSpoilers();
                 makeSideProps();
