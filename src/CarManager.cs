@@ -229,8 +229,7 @@ public class CarManager : MonoBehaviour
         playerCustomData.TryGetValue("playerNameKey", out playerName);
         if (playerNameBillboard != null)
         {
-            string aux = playerName as string;
-            playerNameBillboard.updateTextWithPlayerName(aux);
+            playerNameBillboard.updateTextWithPlayerName(playerName as string);
         }
        
 
