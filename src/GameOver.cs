@@ -84,20 +84,20 @@ public class GameOver : MenuBase
             currentMenuItemNavigationIndex = 1;
             index = currentMenuItemNavigationIndex;
         }
-        Image menuImage = null;
-        Image menuImage2 = null;
+        Image inactiveImage = null;
+        Image activeImage = null;
         if (menuItemsArray.Length > 0)
         {
-            menuImage = menuItemsArray[index].GetChild(0).GetChild(0).GetComponent<Image>();
-            menuImage2 = menuItemsArray[index].GetChild(0).GetChild(1).GetComponent<Image>();
+            inactiveImage = menuItemsArray[index].GetChild(0).GetChild(0).GetComponent<Image>();
+            activeImage = menuItemsArray[index].GetChild(0).GetChild(1).GetComponent<Image>();
         }
 
-        if (menuImage)
+        if (inactiveImage)
         {
             if (!menuItemActivationByColor)
             {
-                menuImage.enabled = false;
-                menuImage2.enabled = true;
+                inactiveImage.enabled = false;
+                activeImage.enabled = true;
             }
             menuItemsArray[index].localScale = new Vector2(activeMenuItemScale, activeMenuItemScale);
         }
@@ -107,15 +107,15 @@ public class GameOver : MenuBase
             Transform menuItem = menuItemsArray[i];
             if (i != index)
             {
-                Image mImage = menuItemsArray[i].GetChild(0).GetChild(0).GetComponent<Image>();
-                Image menuImage2Temp = menuItemsArray[i].GetChild(0).GetChild(1).GetComponent<Image>();
+                Image itemInactiveImage = menuItemsArray[i].GetChild(0).GetChild(0).GetComponent<Image>();
+                Image itemActiveImage = menuItemsArray[i].GetChild(0).GetChild(1).GetComponent<Image>();
 
-                if (mImage)
+                if (itemInactiveImage)
                 {
                     if (!menuItemActivationByColor)
                     {
-                        mImage.enabled = true;
-                        menuImage2Temp.enabled = false;
+                        itemInactiveImage.enabled = true;
+                        itemActiveImage.enabled = false;
                     }
                     menuItem.localScale = new Vector2(inActiveMenuItemScale, inActiveMenuItemScale);
                 }
