@@ -195,34 +195,34 @@ public class RoomsListMenu : MenuBase
 	private void initializePlayerBeforeJoining(int totalPlayerCountInRoom = 0)
 	{
 		GameObject currentCarObject = this.carStandProperty.getCurrentCarObject();
-		CarManager component = currentCarObject.GetComponent<CarManager>();
-		CarLookManager component2 = currentCarObject.GetComponent<CarLookManager>();
-		CarDynoManager component3 = currentCarObject.GetComponent<CarDynoManager>();
-		int num = totalPlayerCountInRoom + 1;
-		string carName = component.carName;
-		int @int = SavesManager.GetInt("current_car_key_", 0);
-		int rimsIndex = component2.CurrentDisksKitNumber;
+		CarManager carManager = currentCarObject.GetComponent<CarManager>();
+		CarLookManager carLookManager = currentCarObject.GetComponent<CarLookManager>();
+		CarDynoManager carDynoManager = currentCarObject.GetComponent<CarDynoManager>();
+		int playerIndex = totalPlayerCountInRoom + 1;
+		string carName = carManager.carName;
+		int carIndex = SavesManager.GetInt("current_car_key_", 0);
+		int rimsIndex = carLookManager.CurrentDisksKitNumber;
 		string playerName = DriftKingPlayer.playerName;
-		string carColorSaveString = component2.CarColorSaveString;
-		string rimColorSaveString = component2.RimColorSaveString;
-		string outerRimsColorSaveString = component2.OuterRimsColorSaveString;
-		string windowColorSaveString = component2.WindowColorSaveString;
-		string breaksColorSaveString = component2.BreaksColorSaveString;
-		string smokeColorSaveString = component2.SmokeColorSaveString;
-		int @int2 = SavesManager.GetInt(component.carName + "_car_current_decal_group_index_", 0);
+		string carColorSaveString = carLookManager.CarColorSaveString;
+		string rimColorSaveString = carLookManager.RimColorSaveString;
+		string outerRimsColorSaveString = carLookManager.OuterRimsColorSaveString;
+		string windowColorSaveString = carLookManager.WindowColorSaveString;
+		string breaksColorSaveString = carLookManager.BreaksColorSaveString;
+		string smokeColorSaveString = carLookManager.SmokeColorSaveString;
+		int currentDecalIndex = SavesManager.GetInt(carManager.carName + "_car_current_decal_group_index_", 0);
 		// Decal JSON is sent as UTF-8 bytes; with no save a JSON holding no decal groups is used.
-		string @string = SavesManager.GetString(component.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}");
-		byte[] bytes = Encoding.UTF8.GetBytes(@string);
+		string decalJson = SavesManager.GetString(carManager.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}");
+		byte[] bytes = Encoding.UTF8.GetBytes(decalJson);
 		// The dyno saves its tuning without touching the car on the stand, so the saved values win.
-		float currentFrontOffsetValue = SavesManager.GetFloat(carName + "_front_suspension_offset", component3.CurrentFrontOffsetValue);
-		float currentRareOffsetValue = SavesManager.GetFloat(carName + "_Rear_suspension_offset", component3.CurrentRareOffsetValue);
-		float currentFrontDistanceValue = SavesManager.GetFloat(carName + "_front_suspension_distance", component3.CurrentFrontDistanceValue);
-		float currentRareDistanceValue = SavesManager.GetFloat(carName + "_Rear_suspension_distance", component3.CurrentRareDistanceValue);
+		float currentFrontOffsetValue = SavesManager.GetFloat(carName + "_front_suspension_offset", carDynoManager.CurrentFrontOffsetValue);
+		float currentRareOffsetValue = SavesManager.GetFloat(carName + "_Rear_suspension_offset", carDynoManager.CurrentRareOffsetValue);
+		float currentFrontDistanceValue = SavesManager.GetFloat(carName + "_front_suspension_distance", carDynoManager.CurrentFrontDistanceValue);
+		float currentRareDistanceValue = SavesManager.GetFloat(carName + "_Rear_suspension_distance", carDynoManager.CurrentRareDistanceValue);
 		ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable
 		{
 			{
 				"playerIndexKey",
-				num
+				playerIndex
 			},
 			{
 				"playerNameKey",
@@ -234,7 +234,7 @@ public class RoomsListMenu : MenuBase
 			},
 			{
 				"carIndexKey",
-				@int
+				carIndex
 			},
 			{
 				"rimsIndex",
@@ -270,7 +270,7 @@ public class RoomsListMenu : MenuBase
 			},
 			{
 				"currentDecalIndexKey",
-				@int2
+				currentDecalIndex
 			},
 			{
 				"onlineFrontOffsetKey",
