@@ -415,23 +415,23 @@ public class RoomsListMenu : MenuBase
 		// are shown.
 		this.lastLeaderBoardIndex = ((this.totalRoomsCount > this.maxRecordPerPage) ? Mathf.Min(this.firstLeaderboardIndex + this.maxRecordPerPage, this.totalRoomsCount) : this.totalRoomsCount);
 		this.lastLeaderBoardIndex = ((this.lastLeaderBoardIndex > this.totalRoomsCount) ? this.totalRoomsCount : this.lastLeaderBoardIndex);
-		int num = this.lastLeaderBoardIndex - this.firstLeaderboardIndex;
-		this.menuItemsArray = new Transform[num];
+		int pageEntryCount = this.lastLeaderBoardIndex - this.firstLeaderboardIndex;
+		this.menuItemsArray = new Transform[pageEntryCount];
 		this.currentMenuItemNavigationIndex = 0;
-		float num2 = this.itemsStartPositionY;
+		float positionY = this.itemsStartPositionY;
 
 		// i indexes the whole room list while j indexes the entries on this page.
 		for (int i = this.firstLeaderboardIndex, j = 0; i < this.lastLeaderBoardIndex; i++, j++)
 		{
-			GameObject gameObject = Object.Instantiate<GameObject>(this.roomListEntryPrefab, Vector2.zero, Quaternion.identity);
-			gameObject.transform.SetParent(this.itemsParent);
+			GameObject roomEntry = Object.Instantiate<GameObject>(this.roomListEntryPrefab, Vector2.zero, Quaternion.identity);
+			roomEntry.transform.SetParent(this.itemsParent);
 			// Entries stack downward from itemsStartPositionY in 130-unit steps: 500, 370, 240 and
 			// so on.
-			gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, num2);
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.GetComponent<RoomListEntry>().initializeRoomListItemWithInfo(i + 1, this.mRoomsList[i]);
-			this.menuItemsArray[j] = gameObject.transform;
-			num2 -= this.deltaYStep;
+			roomEntry.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, positionY);
+			roomEntry.transform.localScale = Vector3.one;
+			roomEntry.GetComponent<RoomListEntry>().initializeRoomListItemWithInfo(i + 1, this.mRoomsList[i]);
+			this.menuItemsArray[j] = roomEntry.transform;
+			positionY -= this.deltaYStep;
 		}
 		this.activateItem(this.currentMenuItemNavigationIndex);
 		this.updateNextAndPrevButtons();
