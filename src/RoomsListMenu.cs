@@ -53,9 +53,9 @@ public class RoomsListMenu : MenuBase
 
 	private float deltaYStep = 130f;
 
-	private int firstLeaderboardIndex;
+	private int firstRoomIndex;
 
-	private int lastLeaderBoardIndex;
+	private int lastRoomIndex;
 
 	private int leaderBoardPageCounter;
 
@@ -410,18 +410,18 @@ public class RoomsListMenu : MenuBase
 
 	private void showRoomsOnScreen()
 	{
-		this.firstLeaderboardIndex = this.pagesCounter * this.maxRecordPerPage;
+		this.firstRoomIndex = this.pagesCounter * this.maxRecordPerPage;
 		// Example: 19 rooms on page 2 gives first 16 and last min(24, 19) = 19, so three entries
 		// are shown.
-		this.lastLeaderBoardIndex = ((this.totalRoomsCount > this.maxRecordPerPage) ? Mathf.Min(this.firstLeaderboardIndex + this.maxRecordPerPage, this.totalRoomsCount) : this.totalRoomsCount);
-		this.lastLeaderBoardIndex = ((this.lastLeaderBoardIndex > this.totalRoomsCount) ? this.totalRoomsCount : this.lastLeaderBoardIndex);
-		int pageEntryCount = this.lastLeaderBoardIndex - this.firstLeaderboardIndex;
+		this.lastRoomIndex = ((this.totalRoomsCount > this.maxRecordPerPage) ? Mathf.Min(this.firstRoomIndex + this.maxRecordPerPage, this.totalRoomsCount) : this.totalRoomsCount);
+		this.lastRoomIndex = ((this.lastRoomIndex > this.totalRoomsCount) ? this.totalRoomsCount : this.lastRoomIndex);
+		int pageEntryCount = this.lastRoomIndex - this.firstRoomIndex;
 		this.menuItemsArray = new Transform[pageEntryCount];
 		this.currentMenuItemNavigationIndex = 0;
 		float positionY = this.itemsStartPositionY;
 
 		// i indexes the whole room list while j indexes the entries on this page.
-		for (int i = this.firstLeaderboardIndex, j = 0; i < this.lastLeaderBoardIndex; i++, j++)
+		for (int i = this.firstRoomIndex, j = 0; i < this.lastRoomIndex; i++, j++)
 		{
 			GameObject roomEntry = Object.Instantiate<GameObject>(this.roomListEntryPrefab, Vector2.zero, Quaternion.identity);
 			roomEntry.transform.SetParent(this.itemsParent);
