@@ -377,9 +377,9 @@ public class RoomsListMenu : MenuBase
 		if (this.itemsParent.childCount > 0)
 		{
 			// Iterating a Transform yields its direct children.
-			foreach (object obj in this.itemsParent)
+			foreach (Transform child in this.itemsParent)
 			{
-				Object.Destroy(((Transform)obj).gameObject);
+				Object.Destroy(child.gameObject);
 			}
 		}
 	}
