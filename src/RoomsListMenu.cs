@@ -571,10 +571,10 @@ public class RoomsListMenu : MenuBase
 			Transform rectTransform = this.menuItemsArray[i];
 			if (i != index)
 			{
-				UnityEngine.UI.Image image2 = this.menuItemsArray[i].GetChild(0).GetComponent<UnityEngine.UI.Image>();
-				if (image2 && image2.enabled)
+				UnityEngine.UI.Image otherImage = this.menuItemsArray[i].GetChild(0).GetComponent<UnityEngine.UI.Image>();
+				if (otherImage && otherImage.enabled)
 				{
-					image2.color = new Color(this.inactiveMenuItemColor.r, this.inactiveMenuItemColor.g, this.inactiveMenuItemColor.b, 255f);
+					otherImage.color = new Color(this.inactiveMenuItemColor.r, this.inactiveMenuItemColor.g, this.inactiveMenuItemColor.b, 255f);
 					rectTransform.localScale = new Vector2(this.inActiveMenuItemScale, this.inActiveMenuItemScale);
 				}
 			}
