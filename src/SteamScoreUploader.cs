@@ -60,11 +60,11 @@ public class SteamScoreUploader
         if (pCallback.m_bLeaderboardFound != 0)
         {
             m_SteamLeaderboard = pCallback.m_hSteamLeaderboard; 
-            uploadTestScore();
+            uploadScore();
         }
     }
 
-    void uploadTestScore()
+    void uploadScore()
     {
         OnLeaderboardScoreUploadedCallResult = CallResult<LeaderboardScoreUploaded_t>.Create(OnLeaderboardScoreUploaded);
         // KeepBest leaves the stored entry unchanged when the new score is not better under the
