@@ -328,7 +328,7 @@ public class LeaderboardsMenu : MenuBase
         {
 
             LeaderboardEntry_t le = mLeaderboardEntries[i];
-            GameObject newEntry = Object.Instantiate(leaderboardEntryPrefab, Vector2.zero, Quaternion.identity) as GameObject;
+            GameObject newEntry = Object.Instantiate(leaderboardEntryPrefab, Vector2.zero, Quaternion.identity);
             // SetParent keeps world position by default; anchoredPosition and scale are then set
             // to place the row.
             newEntry.transform.SetParent(itemsParent);
