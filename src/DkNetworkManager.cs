@@ -50,7 +50,7 @@ public class DkNetworkManager : MonoBehaviourPunCallbacks
         // Trims the buffer to the length Steam reports.
         System.Array.Resize<byte>(ref array, (int)num);
         StringBuilder stringBuilder = new StringBuilder();
-        for (int i = 0; i < (long)num; i++)
+        for (int i = 0; i < num; i++)
         {
             stringBuilder.AppendFormat("{0:x2}", array[i]);
         }
