@@ -44,15 +44,15 @@ public class DkNetworkManager : MonoBehaviourPunCallbacks
     /// </summary>
     string GetSteamAuthTicket(out HAuthTicket hAuthTicket)
     {
-        byte[] array = new byte[1024];
-        uint num;
-        hAuthTicket = SteamUser.GetAuthSessionTicket(array, array.Length, out num);
+        byte[] ticket = new byte[1024];
+        uint ticketLength;
+        hAuthTicket = SteamUser.GetAuthSessionTicket(ticket, ticket.Length, out ticketLength);
         // Trims the buffer to the length Steam reports.
-        System.Array.Resize<byte>(ref array, (int)num);
+        System.Array.Resize<byte>(ref ticket, (int)ticketLength);
         StringBuilder stringBuilder = new StringBuilder();
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < ticketLength; i++)
         {
-            stringBuilder.AppendFormat("{0:x2}", array[i]);
+            stringBuilder.AppendFormat("{0:x2}", ticket[i]);
         }
         return stringBuilder.ToString();
     }
