@@ -53,9 +53,9 @@ public class RoomsListMenu : MenuBase
 
 	private float deltaYStep = 130f;
 
-	private int firstLeaderboardIndex;
+	private int firstRoomIndex;
 
-	private int lastLeaderBoardIndex;
+	private int lastRoomIndex;
 
 	private int leaderBoardPageCounter;
 
@@ -195,34 +195,34 @@ public class RoomsListMenu : MenuBase
 	private void initializePlayerBeforeJoining(int totalPlayerCountInRoom = 0)
 	{
 		GameObject currentCarObject = this.carStandProperty.getCurrentCarObject();
-		CarManager component = currentCarObject.GetComponent<CarManager>();
-		CarLookManager component2 = currentCarObject.GetComponent<CarLookManager>();
-		CarDynoManager component3 = currentCarObject.GetComponent<CarDynoManager>();
-		int num = totalPlayerCountInRoom + 1;
-		string carName = component.carName;
-		int @int = SavesManager.GetInt("current_car_key_", 0);
-		int rimsIndex = component2.CurrentDisksKitNumber;
+		CarManager carManager = currentCarObject.GetComponent<CarManager>();
+		CarLookManager carLookManager = currentCarObject.GetComponent<CarLookManager>();
+		CarDynoManager carDynoManager = currentCarObject.GetComponent<CarDynoManager>();
+		int playerIndex = totalPlayerCountInRoom + 1;
+		string carName = carManager.carName;
+		int carIndex = SavesManager.GetInt("current_car_key_", 0);
+		int rimsIndex = carLookManager.CurrentDisksKitNumber;
 		string playerName = DriftKingPlayer.playerName;
-		string carColorSaveString = component2.CarColorSaveString;
-		string rimColorSaveString = component2.RimColorSaveString;
-		string outerRimsColorSaveString = component2.OuterRimsColorSaveString;
-		string windowColorSaveString = component2.WindowColorSaveString;
-		string breaksColorSaveString = component2.BreaksColorSaveString;
-		string smokeColorSaveString = component2.SmokeColorSaveString;
-		int @int2 = SavesManager.GetInt(component.carName + "_car_current_decal_group_index_", 0);
+		string carColorSaveString = carLookManager.CarColorSaveString;
+		string rimColorSaveString = carLookManager.RimColorSaveString;
+		string outerRimsColorSaveString = carLookManager.OuterRimsColorSaveString;
+		string windowColorSaveString = carLookManager.WindowColorSaveString;
+		string breaksColorSaveString = carLookManager.BreaksColorSaveString;
+		string smokeColorSaveString = carLookManager.SmokeColorSaveString;
+		int currentDecalIndex = SavesManager.GetInt(carManager.carName + "_car_current_decal_group_index_", 0);
 		// Decal JSON is sent as UTF-8 bytes; with no save a JSON holding no decal groups is used.
-		string @string = SavesManager.GetString(component.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}");
-		byte[] bytes = Encoding.UTF8.GetBytes(@string);
+		string decalJson = SavesManager.GetString(carManager.carName + "_car_decal_json_data", "{\"carDecalGroupArray\":[]}");
+		byte[] bytes = Encoding.UTF8.GetBytes(decalJson);
 		// The dyno saves its tuning without touching the car on the stand, so the saved values win.
-		float currentFrontOffsetValue = SavesManager.GetFloat(carName + "_front_suspension_offset", component3.CurrentFrontOffsetValue);
-		float currentRareOffsetValue = SavesManager.GetFloat(carName + "_Rear_suspension_offset", component3.CurrentRareOffsetValue);
-		float currentFrontDistanceValue = SavesManager.GetFloat(carName + "_front_suspension_distance", component3.CurrentFrontDistanceValue);
-		float currentRareDistanceValue = SavesManager.GetFloat(carName + "_Rear_suspension_distance", component3.CurrentRareDistanceValue);
+		float currentFrontOffsetValue = SavesManager.GetFloat(carName + "_front_suspension_offset", carDynoManager.CurrentFrontOffsetValue);
+		float currentRareOffsetValue = SavesManager.GetFloat(carName + "_Rear_suspension_offset", carDynoManager.CurrentRareOffsetValue);
+		float currentFrontDistanceValue = SavesManager.GetFloat(carName + "_front_suspension_distance", carDynoManager.CurrentFrontDistanceValue);
+		float currentRareDistanceValue = SavesManager.GetFloat(carName + "_Rear_suspension_distance", carDynoManager.CurrentRareDistanceValue);
 		ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable
 		{
 			{
 				"playerIndexKey",
-				num
+				playerIndex
 			},
 			{
 				"playerNameKey",
@@ -234,7 +234,7 @@ public class RoomsListMenu : MenuBase
 			},
 			{
 				"carIndexKey",
-				@int
+				carIndex
 			},
 			{
 				"rimsIndex",
@@ -270,7 +270,7 @@ public class RoomsListMenu : MenuBase
 			},
 			{
 				"currentDecalIndexKey",
-				@int2
+				currentDecalIndex
 			},
 			{
 				"onlineFrontOffsetKey",
@@ -377,9 +377,9 @@ public class RoomsListMenu : MenuBase
 		if (this.itemsParent.childCount > 0)
 		{
 			// Iterating a Transform yields its direct children.
-			foreach (object obj in this.itemsParent)
+			foreach (Transform child in this.itemsParent)
 			{
-				Object.Destroy(((Transform)obj).gameObject);
+				Object.Destroy(child.gameObject);
 			}
 		}
 	}
@@ -410,28 +410,28 @@ public class RoomsListMenu : MenuBase
 
 	private void showRoomsOnScreen()
 	{
-		this.firstLeaderboardIndex = this.pagesCounter * this.maxRecordPerPage;
+		this.firstRoomIndex = this.pagesCounter * this.maxRecordPerPage;
 		// Example: 19 rooms on page 2 gives first 16 and last min(24, 19) = 19, so three entries
 		// are shown.
-		this.lastLeaderBoardIndex = ((this.totalRoomsCount > this.maxRecordPerPage) ? Mathf.Min(this.firstLeaderboardIndex + this.maxRecordPerPage, this.totalRoomsCount) : this.totalRoomsCount);
-		this.lastLeaderBoardIndex = ((this.lastLeaderBoardIndex > this.totalRoomsCount) ? this.totalRoomsCount : this.lastLeaderBoardIndex);
-		int num = this.lastLeaderBoardIndex - this.firstLeaderboardIndex;
-		this.menuItemsArray = new Transform[num];
+		this.lastRoomIndex = ((this.totalRoomsCount > this.maxRecordPerPage) ? Mathf.Min(this.firstRoomIndex + this.maxRecordPerPage, this.totalRoomsCount) : this.totalRoomsCount);
+		this.lastRoomIndex = ((this.lastRoomIndex > this.totalRoomsCount) ? this.totalRoomsCount : this.lastRoomIndex);
+		int pageEntryCount = this.lastRoomIndex - this.firstRoomIndex;
+		this.menuItemsArray = new Transform[pageEntryCount];
 		this.currentMenuItemNavigationIndex = 0;
-		float num2 = this.itemsStartPositionY;
+		float positionY = this.itemsStartPositionY;
 
 		// i indexes the whole room list while j indexes the entries on this page.
-		for (int i = this.firstLeaderboardIndex, j = 0; i < this.lastLeaderBoardIndex; i++, j++)
+		for (int i = this.firstRoomIndex, j = 0; i < this.lastRoomIndex; i++, j++)
 		{
-			GameObject gameObject = Object.Instantiate<GameObject>(this.roomListEntryPrefab, Vector2.zero, Quaternion.identity);
-			gameObject.transform.SetParent(this.itemsParent);
+			GameObject roomEntry = Object.Instantiate<GameObject>(this.roomListEntryPrefab, Vector2.zero, Quaternion.identity);
+			roomEntry.transform.SetParent(this.itemsParent);
 			// Entries stack downward from itemsStartPositionY in 130-unit steps: 500, 370, 240 and
 			// so on.
-			gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, num2);
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.GetComponent<RoomListEntry>().initializeRoomListItemWithInfo(i + 1, this.mRoomsList[i]);
-			this.menuItemsArray[j] = gameObject.transform;
-			num2 -= this.deltaYStep;
+			roomEntry.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, positionY);
+			roomEntry.transform.localScale = Vector3.one;
+			roomEntry.GetComponent<RoomListEntry>().initializeRoomListItemWithInfo(i + 1, this.mRoomsList[i]);
+			this.menuItemsArray[j] = roomEntry.transform;
+			positionY -= this.deltaYStep;
 		}
 		this.activateItem(this.currentMenuItemNavigationIndex);
 		this.updateNextAndPrevButtons();
@@ -571,10 +571,10 @@ public class RoomsListMenu : MenuBase
 			Transform rectTransform = this.menuItemsArray[i];
 			if (i != index)
 			{
-				UnityEngine.UI.Image image2 = this.menuItemsArray[i].GetChild(0).GetComponent<UnityEngine.UI.Image>();
-				if (image2 && image2.enabled)
+				UnityEngine.UI.Image otherImage = this.menuItemsArray[i].GetChild(0).GetComponent<UnityEngine.UI.Image>();
+				if (otherImage && otherImage.enabled)
 				{
-					image2.color = new Color(this.inactiveMenuItemColor.r, this.inactiveMenuItemColor.g, this.inactiveMenuItemColor.b, 255f);
+					otherImage.color = new Color(this.inactiveMenuItemColor.r, this.inactiveMenuItemColor.g, this.inactiveMenuItemColor.b, 255f);
 					rectTransform.localScale = new Vector2(this.inActiveMenuItemScale, this.inActiveMenuItemScale);
 				}
 			}
