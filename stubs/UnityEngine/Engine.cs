@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        const float Frame = 1f / 60f;
+        internal const float Frame = 1f / 60f;
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -610,7 +610,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Engine.s_DeltaTime; } }
-        public static float unscaledDeltaTime { get { return 1f / 60f; } }
+        public static float unscaledDeltaTime { get { return Engine.Frame; } }
         public static float time { get { return (float)Engine.s_Time; } }
         public static int frameCount { get { return Engine.s_FrameCount; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
