@@ -281,7 +281,7 @@ public class CarLookManager : MonoBehaviour
         // the storage's wheelsKitIndex.
         currentDisksKitNumber = carDataObject.wheelsKitIndex;
 
-        changeCubeMaps();
+        updateDriverVisibility();
 
         // changeWheelsKit ignores an out-of-range index, so a stale saved index leaves the current
         // wheel set visible.
@@ -292,10 +292,9 @@ public class CarLookManager : MonoBehaviour
         loadCarColorData();
     }
 
-    public void changeCubeMaps()
+    public void updateDriverVisibility()
     {
-        // Despite the method name, only the driver's visibility changes: shown when the track
-        // index is above 1, hidden for 0 and 1.
+        // The driver is shown when the track index is above 1, hidden for 0 and 1.
         if (GameUtils.currentTrackToLoad > 1)
         {
             if (driverObject != null)

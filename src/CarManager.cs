@@ -233,7 +233,7 @@ public class CarManager : MonoBehaviour
         }
        
 
-        carLookManager.changeCubeMaps();
+        carLookManager.updateDriverVisibility();
 
         object bodyColorString;
         playerCustomData.TryGetValue("bodyColorStringKey", out bodyColorString);

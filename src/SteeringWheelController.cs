@@ -947,7 +947,7 @@ public class SteeringWheelController : MonoBehaviour
                     if (i == getbuttonIndexFromKey("gear_down_key_index"))
                     {
                         // This gates on gearUpWasPressed, so gear down is ignored while a gear-up
-                        // event is pending. The check at 900 mirrors it.
+                        // event is pending. The gear-up check below mirrors it.
                         if (gearUpWasPressed == false && currentButtonId != ButtonIds.kButtonGearDown)
                         {
                             gearDownWasPressed = true;
